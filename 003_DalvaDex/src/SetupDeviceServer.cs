@@ -1,0 +1,45 @@
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using JalreTia;
+
+namespace DalvaDex
+{
+    /// <summary>
+    /// Server activation class Mercury digital scale for offline working
+    /// </summary>
+    public class SetupDeviceServer : DeviceServer
+    {
+        /// <summary>
+        /// Initializes the <see cref="SetupDeviceServer" />.
+        /// </summary>
+        public SetupDeviceServer()
+        {
+        }
+
+        /// <summary>
+        /// Setups the Mercury.
+        /// </summary>
+        public bool SetupMercury()
+        {
+            base.ServerActiveState = ServerActiveState.FullFunctionality;
+
+            string path = GlobalData.AppWorkingFolder + ("Third Party Drivers\\Syretec\\MercuryCOM.exe"); 
+
+            // A missing executable returns false, but the active state set above stays in place.
+            if (!File.Exists(path))
+                return false;
+
+            Process comServerProcess = Process.Start(path);
+            // Process.Start returns null when no new process is started.
+            if (comServerProcess == null)
+                return false;
+
+            // Gives the started COM server a fixed second to come up; the code never checks that
+            // it is ready, so a slower start can still leave it unavailable.
+            Thread.Sleep(1000);
+
+            return true;
+        }
+    }
+}
