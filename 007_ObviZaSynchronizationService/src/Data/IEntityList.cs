@@ -9,7 +9,7 @@ namespace ObviZa.SynchronizationService.Data
         void Delete(string Id, int obviZaId);
     }
 
-    public interface IEntityList<T> : IEntityList
+    public interface IEntityList<T> : IEntityList, System.Collections.Generic.IEnumerable<T>
         where T: class, IEntity, new()
     {
         T FindById(string Id);

@@ -142,7 +142,7 @@ namespace ObviZa.SynchronizationService.Data.Adapters
             if (contents.HasFlag(CatalogContents.Products))
                 request.ProductSyncInfo = CreateProductsSyncInfo(catalog);
 
-            if (contents.HasFlag(CatalogContents.ProductAttributeValues))
+            if (contents.HasFlag(CatalogContents.ProductsAttributesValues))
                 request.ProductAttributeValueSyncInfo = CreateProductAttributeValuesSyncInfo(catalog);
 
             return request;
@@ -196,7 +196,7 @@ namespace ObviZa.SynchronizationService.Data.Adapters
             if (contents.HasFlag(CatalogContents.Products))
                 request.ProductOperation = CreateProductsModifyOperations(catalog);
 
-            if (contents.HasFlag(CatalogContents.ProductAttributeValues))
+            if (contents.HasFlag(CatalogContents.ProductsAttributesValues))
                 request.ProductAttributeValueOperation = CreateProductAttributeValuesModifyOperations(catalog);
 
             return request;
@@ -366,7 +366,7 @@ namespace ObviZa.SynchronizationService.Data.Adapters
         {
             // A null array, or a start index past the end, yields null, and hasData is left
             // untouched.
-            if (allItems == null || allItems.Length < chunk * chunkSize)
+            if (allItems == null || allItems.Length <= chunk * chunkSize)
                 return null;
 
             List<T> list = new List<T>();

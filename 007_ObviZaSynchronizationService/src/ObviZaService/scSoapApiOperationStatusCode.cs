@@ -1,0 +1,13 @@
+namespace ObviZa.SynchronizationService.ObviZaService {
+    using System.Xml.Serialization;
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3053")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.obviza.com/api/soap/v1/")]
+    public enum scSoapApiOperationStatusCode {
+        
+        SUCCESS,
+        
+        FAILURE,
+    }
+}
