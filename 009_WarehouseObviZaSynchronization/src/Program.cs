@@ -70,10 +70,10 @@ namespace Warehouse.ObviZaSynchronization
           syncAgent.SynchronizeCatalog(CatalogContents.ProductClasses, chunkSize);
 
           Log.Trace(">>> ProductClassesAttributes");
-          syncAgent.SynchronizeCatalog(CatalogContents.ProductClassesAttributes, chunkSize);
+          syncAgent.SynchronizeCatalog(CatalogContents.ProductClassAttributes, chunkSize);
 
           Log.Trace(">>> ProductClassesAttributesValues");
-          syncAgent.SynchronizeCatalog(CatalogContents.ProductClassesAttributesValues, chunkSize);
+          syncAgent.SynchronizeCatalog(CatalogContents.ProductClassAttributeValues, chunkSize);
 
           Log.Trace(">>> Categories");
           syncAgent.SynchronizeCatalog(CatalogContents.Categories, chunkSize);

@@ -36,7 +36,7 @@ namespace Warehouse.ObviZaSynchronization
 		public Objects objects;
 		public Users users;
 		public Groups groups;
-        public VATGroup vatgroups;
+        public VATGroups vatgroups;
         
         public Order order;
 		public Sale sale;
@@ -118,10 +118,15 @@ namespace Warehouse.ObviZaSynchronization
                 if (objID == 0)
                     objID = productID;
 
+                goods = new Goods(dbApp, dbApp, ref config);
                 goods.Load(objID);
+                partners = new Partners(dbApp, dbApp, ref config);
                 partners.Load();
+                objects = new Objects(dbApp, dbApp, ref config);
                 objects.Load();
+                groups = new Groups(dbApp, dbApp, ref config);
                 groups.Load();
+                vatgroups = new VATGroups(dbApp, dbApp, ref config);
                 vatgroups.Load();
 
                 if (createDictionary)

@@ -4,6 +4,7 @@ namespace JalreTia.Operations
     
     using Telbebex.Common.CommonModule;
 	using Telbebex.Nomenclatures.CommonModule;
+	using Warehouse.ObviZaSynchronization;
 
 	/// <summary>
 	/// Builds refund documents on whPro.refund. Init must succeed before any AddRow, because the

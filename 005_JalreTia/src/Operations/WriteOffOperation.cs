@@ -8,6 +8,7 @@ using Telbebex.Nomenclatures;
 
 using Telbebex.Common.CommonModule;
 using Telbebex.MHostCLI;
+using Warehouse.ObviZaSynchronization;
 
 namespace JalreTia.Operations
 {

@@ -157,7 +157,7 @@ namespace Warehouse.ObviZaSynchronization.Data.Adapters
             continue;
           }
 
-          // Only one entry is kept per product and attribute pair. For a MultiComboBox attribute,
+          // Only one entry is kept per product and attribute pair. For a MultipleSelect attribute,
           // later rows add their ValueId to that entry; for any other type the later rows are
           // logged and dropped. The linear searches make this quadratic in the number of rows.
           ProductAttributeValue existingAttribute = catalog.ProductsAttributesValues.FirstOrDefault(e => e.ProductId == productAttributeValue.ProductId && e.ProductClassAttributeId == productAttributeValue.ProductClassAttributeId);
@@ -166,7 +166,7 @@ namespace Warehouse.ObviZaSynchronization.Data.Adapters
             catalog.ProductsAttributesValues.Add(productAttributeValue);
             continue;
           }
-          else if (productClassAttribute.Type.Value != ProductClassAttributeType.MultiComboBox)
+          else if (productClassAttribute.Type.Value != ProductClassAttributeType.MultipleSelect)
           {
             Log.Error("Attribute with Id='{0}' is of type {1}, but two different values for the attribute are set for product with Id='{2}': one ProductAttributeValue with Id='{3}' and another ProductAttributeValue with Id='{4}'.", productClassAttribute.Id, productClassAttribute.Type, productAttributeValue.ProductId, existingAttribute.Id, productAttributeValue.Id);
             continue;

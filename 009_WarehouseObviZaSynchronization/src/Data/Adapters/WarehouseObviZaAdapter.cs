@@ -53,7 +53,7 @@ namespace Warehouse.ObviZaSynchronization.Data.Adapters
     /// <param name="catalog">Product catalog (src).</param>
     /// <param name="contents">Kind of contents to update into the ObviZa endpoint (Categories, Manufacturers, etc.).</param>
     /// <param name="chunkSize">Maximum number of items to be processed and sent per call.</param>
-    public virtual void UpdateObviZaFromCatalog(Catalog catalog, CatalogContents contents, int chunkSize)
+    public override void UpdateObviZaFromCatalog(Catalog catalog, CatalogContents contents, int chunkSize)
     {
       Log.Trace("Preparing service.modify() request...");
       SoapApiServiceInterfaceClient soapClient = CreateObviZaServiceProxy(); // For the service interface proxy.

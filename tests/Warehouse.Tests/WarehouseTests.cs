@@ -1,0 +1,137 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using JalreTia.Operations;
+using Warehouse.ObviZaSynchronization;
+using Xunit;
+
+namespace Warehouse.Tests
+{
+	/// <summary>
+	/// WarehousePro and the JalreTia operations on the sample warehouse, which stubs/warehouse-db/setup.py
+	/// makes anew at each run in bin/warehouse, with its registry value in a registry of its own there.
+	/// </summary>
+	public class WarehouseTests
+	{
+		static WarehouseTests()
+		{
+			string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "warehouse");
+			string registry = Path.Combine(folder, "registry");
+			// Mono settles where its registry is at the first registry call of the process and keeps it.
+			string machineRegistry = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
+			Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software");
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", machineRegistry);
+
+			string dir = folder;
+			while (!File.Exists(Path.Combine(dir, "stubs", "warehouse-db", "setup.py")))
+				dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+			ProcessStartInfo start = new ProcessStartInfo("python3", "\"" + Path.Combine(dir, "stubs", "warehouse-db", "setup.py") + "\" \"" + folder + "\"");
+			start.UseShellExecute = false;
+			start.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
+			using (Process setup = Process.Start(start))
+			{
+				setup.WaitForExit();
+				Assert.Equal(0, setup.ExitCode);
+			}
+		}
+
+		private static WarehousePro Open()
+		{
+			WarehousePro whPro = new WarehousePro();
+			Assert.Equal(WhProInitResult.Normal, whPro.Init());
+			Assert.True(whPro.LoadNomenclatures(true));
+			whPro.partners.Find(1);
+			whPro.objects.Find(1);
+			return whPro;
+		}
+
+		private static DataTable Rows(WarehousePro whPro, string table, int operType, int acct)
+		{
+			return whPro.dbApp.ExecuteDataset("SELECT * FROM " + table + " WHERE OperType = ? AND Acct = ? ORDER BY ID", operType, acct).Tables[0];
+		}
+
+		[Fact]
+		public void InitAndLoadNomenclaturesReadTheSampleWarehouse()
+		{
+			WarehousePro whPro = Open();
+
+			Assert.Equal(1, whPro.activeUser.ID);
+			Assert.Equal(5, whPro.goods.NomenclatureDataSet.Tables["goods"].Rows.Count);
+			Assert.Equal(2, whPro.partners.NomenclatureDataSet.Tables["partners"].Rows.Count);
+			Assert.Equal(2, whPro.objects.NomenclatureDataSet.Tables["objects"].Rows.Count);
+			Assert.Equal(4, whPro.groups.NomenclatureDataSet.Tables[0].Rows.Count);
+			Assert.Equal(3, whPro.vatgroups.NomenclatureDataSet.Tables[0].Rows.Count);
+			Assert.Equal(3, whPro.barcodesDictionary["3800001000035"]);
+			Assert.Equal(4, whPro.barcodesDictionary["Golden Mill"]);
+		}
+
+		[Fact]
+		public void SaleOfTwoGoodsIsSavedUnderTheNextSaleNumber()
+		{
+			WarehousePro whPro = Open();
+			SaleOperation sale = new SaleOperation(whPro);
+			Assert.True(sale.Init(whPro.partners.Partner, whPro.objects.Object));
+
+			Assert.True(sale.AddByCode("2", 3, 1.00, 0));
+			Assert.True(sale.AddByID(4, 1, 1.20, 10));
+			Assert.Equal(2, sale.RowCount);
+			Assert.True(sale.Save());
+
+			// The sample's nextacct holds SAL1001.
+			Assert.Equal(1001, sale.DocNumber);
+			DataTable rows = Rows(whPro, "Operations", 2, 1001);
+			Assert.Equal(new[] { 2, 4 }, rows.Rows.Cast<DataRow>().Select(r => (int)r["GoodID"]));
+			Assert.Equal(new[] { 3.0, 1.0 }, rows.Rows.Cast<DataRow>().Select(r => (double)r["Qtty"]));
+			Assert.Equal(3 * 1.00 + 1.20 * 0.9, (double)Rows(whPro, "Payments", 2, 1001).Rows[0]["Qtty"], 6);
+		}
+
+		[Fact]
+		public void RefundIsSavedWithItsPaymentAtThePartnersDiscount()
+		{
+			WarehousePro whPro = Open();
+			whPro.partners.Find("Sunrise Trading Ltd");
+			RefundOperation refund = new RefundOperation(whPro);
+			Assert.True(refund.Init(whPro.partners.Partner, whPro.objects.Object));
+
+			Assert.True(refund.AddByID(3, 2, 2.80));
+			Assert.True(refund.Save());
+
+			// The sample's nextacct holds RFN201; the partner has 5% discount.
+			Assert.Equal(201, whPro.refund.DocNumber);
+			DataTable rows = Rows(whPro, "Operations", 34, 201);
+			Assert.Equal(3, (int)rows.Rows.Cast<DataRow>().Single()["GoodID"]);
+			Assert.Equal(2, (int)rows.Rows[0]["PartnerID"]);
+			Assert.Equal(2 * 2.80 * 0.95, (double)Rows(whPro, "Payments", 34, 201).Rows[0]["Qtty"], 6);
+		}
+
+		[Fact]
+		public void WriteOffIsSavedUnderTheNextWriteOffNumber()
+		{
+			WarehousePro whPro = Open();
+			WriteOffOperation writeOff = new WriteOffOperation(whPro);
+			Assert.True(writeOff.Init(whPro.partners.Partner, whPro.objects.Object));
+
+			Assert.True(writeOff.AddByID(5, 2, 3.50, 0));
+			Assert.True(writeOff.Save());
+
+			// The sample's nextacct holds WOF11.
+			Assert.Equal(11, writeOff.DocNumber);
+			Assert.Equal(5, (int)Rows(whPro, "Operations", 35, 11).Rows.Cast<DataRow>().Single()["GoodID"]);
+		}
+
+		[Fact]
+		public void RowOfAnUnknownGoodIsRefused()
+		{
+			WarehousePro whPro = Open();
+			SaleOperation sale = new SaleOperation(whPro);
+			sale.Init(whPro.partners.Partner, whPro.objects.Object);
+
+			Assert.False(sale.AddByID(99, 1, 1.00));
+			Assert.False(sale.AddByCode("99", 1, 1.00, 0));
+			Assert.Equal(0, sale.RowCount);
+		}
+	}
+}
