@@ -49,7 +49,7 @@ namespace DatecsDP500PlusOnline
       _IPPort = true;
 
       // поддержка интерфейсов
-      SupportedInterfaces = new List<Interfaces> { Interfaces.Ethernet };
+      SupportedInterfaces = new List<Interfaces> { Interfaces.Network };
 
       SetCulture();
       AssemblyVersion = Assembly.GetExecutingAssembly().GetName().ToString();

@@ -11,6 +11,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Runtime;
 using JalreTia;
+using Managers = JalreTia.Managers;
 using JalreTia.Operations;
 using Telbebex.Common;
 using Telbebex.Nomenclatures;
@@ -541,9 +542,9 @@ namespace KASBI_03M_Offline
         // возможность подключения множества устройств данного типа друг за другом
         MultiDevice = true;
         // скорость работы устройства по умолчанию
-        DefaultBaudRate = BaudRates.br19200;
+        DefaultBaudRate = BaudRates.bps19200;
         // интерфейсы, поддерживаемые устройством
-        SupportedInterfaces = new List<Interfaces> { Interfaces.COM };
+        SupportedInterfaces = new List<Interfaces> { Interfaces.Serial };
         AssemblyVersion = Assembly.GetExecutingAssembly().GetName().ToString();
 
       arabic = new Arabic();
@@ -683,20 +684,20 @@ namespace KASBI_03M_Offline
     {
       SendDataTimer = new Timer()
       {
-        Interval = (StartTypeSendData == StartTypes.Interval)
+        Interval = (StartTypeSendData == StartTypes.Cycle)
         ? SendDataInterval * 60000
         : 60000,
         Tag = false
       };
 
-      // StartNow fires after 1 second. DoNotUse never starts the timer, and its Tag is set to true
-      // at once.
-      if (StartTypeSendData == StartTypes.StartNow) SendDataTimer.Interval = 1000;
+      // WithServerStart fires after 1 second. DoNotStart never starts the timer, and its Tag is set to
+      // true at once.
+      if (StartTypeSendData == StartTypes.WithServerStart) SendDataTimer.Interval = 1000;
 
       SendDataTimer.Tick += SendDataTimerTick;
       System.Threading.Thread.Sleep(100);
 
-      if (StartTypeSendData != StartTypes.DoNotUse) SendDataTimer.Start(); else SendDataTimer.Tag = true;
+      if (StartTypeSendData != StartTypes.DoNotStart) SendDataTimer.Start(); else SendDataTimer.Tag = true;
     }
 
     /// <summary>
@@ -706,16 +707,16 @@ namespace KASBI_03M_Offline
     {
       GetDataTimer = new Timer()
       {
-        Interval = (StartTypeGetData == StartTypes.Interval)
+        Interval = (StartTypeGetData == StartTypes.Cycle)
         ? GetDataInterval * 60000
         : 60000,
         Tag = false
       };
-      if (StartTypeGetData == StartTypes.StartNow) GetDataTimer.Interval = 1000;
+      if (StartTypeGetData == StartTypes.WithServerStart) GetDataTimer.Interval = 1000;
 
       GetDataTimer.Tick += GetDataTimerTick;
 
-      if (StartTypeGetData != StartTypes.DoNotUse) GetDataTimer.Start(); else GetDataTimer.Tag = true;
+      if (StartTypeGetData != StartTypes.DoNotStart) GetDataTimer.Start(); else GetDataTimer.Tag = true;
     }
 
     /// <summary>
@@ -734,24 +735,24 @@ namespace KASBI_03M_Offline
       System.Threading.Thread.Sleep(1000);
       switch (StartTypeSendData)
       {
-        case StartTypes.StartNow:
+        case StartTypes.WithServerStart:
 
           SendItems();
           // Tag = true marks this schedule as finished. ThreadTimerTick stops the server once both
           // tags are true.
           SendDataTimer.Tag = true;
           break;
-        case StartTypes.Interval:
+        case StartTypes.Cycle:
           SendItems();
           SendDataTimer.Start();
           break;
-        case StartTypes.TimeOfDay:
+        case StartTypes.EveryDayAtExactTime:
           // The time is compared to the minute. With a 60 s interval, the tick lands in the
           // matching minute about once a day.
           if (DateTime.Now.ToString("HH:mm") == TimeToSendData.ToString("HH:mm")) SendItems();
           SendDataTimer.Start();
           break;
-        case StartTypes.DateAndTime:
+        case StartTypes.ExactDateTime:
           if (DateTime.Now.ToString("dd/MM/yyyy HH:mm") == TimeToSendData.ToString("dd/MM/yyyy HH:mm"))
           {
             SendItems();
@@ -778,19 +779,19 @@ namespace KASBI_03M_Offline
 
       switch (StartTypeGetData)
       {
-        case StartTypes.StartNow:
+        case StartTypes.WithServerStart:
           GetOperations();
           GetDataTimer.Tag = true;
           break;
-        case StartTypes.Interval:
+        case StartTypes.Cycle:
           GetOperations();
           GetDataTimer.Start();
           break;
-        case StartTypes.TimeOfDay:
+        case StartTypes.EveryDayAtExactTime:
           if (DateTime.Now.ToString("HH:mm") == TimeToGetData.ToString("HH:mm")) GetOperations();
           GetDataTimer.Start();
           break;
-        case StartTypes.DateAndTime:
+        case StartTypes.ExactDateTime:
           if (DateTime.Now.ToString("dd/MM/yyyy HH:mm") == TimeToGetData.ToString("dd/MM/yyyy HH:mm"))
           {
             GetOperations();
@@ -803,7 +804,7 @@ namespace KASBI_03M_Offline
     private void ThreadTimerTick(object sender, EventArgs e)
     {
       ThreadTimer.Stop();
-      // The non-short-circuit & evaluates both tags. Either timer with DoNotUse counts as finished
+      // The non-short-circuit & evaluates both tags. Either timer with DoNotStart counts as finished
       // from the start.
       if ((bool)SendDataTimer.Tag & (bool)GetDataTimer.Tag)
       {

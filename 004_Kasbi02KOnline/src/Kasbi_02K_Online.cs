@@ -1,6 +1,5 @@
 using Kasbi_02K_Online;
 using JalreTia;
-using JalreTia.Factories;
 using JalreTia.Managers;
 using JalreTia.Operations;
 using System.Text;
@@ -954,9 +953,9 @@ namespace Kasbi_02K_Online
             this._ServerEncoding = true;
 
             this.MultiDevice = true;
-            this.DefaultBaudRate = BaudRates.BAUD_RATE_9600;
+            this.DefaultBaudRate = BaudRates.bps9600;
             this.DefaultRequestInterval = 30;
-            this.SupportedInterfaces = new List<Interfaces> { Interfaces.SERIAL_PORT };
+            this.SupportedInterfaces = new List<Interfaces> { Interfaces.Serial };
             this.SetCulture();
             this.AssemblyVersion = MethodBase.GetCurrentMethod().DeclaringType.Assembly.GetName().ToString();
             arabic = new Arabic();

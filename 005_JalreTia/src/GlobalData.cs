@@ -17,6 +17,7 @@ using Telbebex.CommonGUI;
 
 using JalreTia.Managers;
 using JalreTia.Operations;
+using Warehouse.ObviZaSynchronization;
 
 namespace JalreTia
 {
@@ -45,6 +46,7 @@ namespace JalreTia
 		public static List<string> ParallelList;
 		public static List<string> USBList;
 		public static string AppWorkingFolder;
+		public static Dictionary<string, int> EncodingDictionary;
 		#endregion
 
 		public string _connection = "";
@@ -132,6 +134,7 @@ namespace JalreTia
 			splashScreen = new SplashScreen();
 			splashScreen.Show();
 			splashScreen.SetStatus("Loading settings");
+			InitEncodings();
 		}
 
 		/// <summary>
@@ -243,7 +246,7 @@ namespace JalreTia
 
 			// LoadNomenclatures runs only when Init succeeded. On any failure WHPro ends as null,
 			// so callers must check it before use.
-			if (Returning != WhProInitResult.Successful || !WHPro.LoadNomenclatures(true))
+			if (Returning != WhProInitResult.Normal || !WHPro.LoadNomenclatures(true))
 			{
 				// A failed login is always reported, even when showWarning is false.
 				if (Returning != WhProInitResult.LoginFailed)
@@ -282,6 +285,15 @@ namespace JalreTia
 				}
 				if (WHPro.config.GetObjectID() > 0) MessageBox.Show(WHPro.config.GetObjectID().ToString());
 				WHPro.UserLogin();
+			}
+		}
+
+		private static void InitEncodings()
+		{
+			EncodingDictionary = new Dictionary<string, int>();
+			foreach (System.Text.EncodingInfo enc in System.Text.Encoding.GetEncodings())
+			{
+				EncodingDictionary.Add(enc.DisplayName + " (" + enc.Name + ", " + enc.CodePage + ")", enc.CodePage);
 			}
 		}
 

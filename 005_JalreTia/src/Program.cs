@@ -11,7 +11,6 @@ namespace JalreTia
 	using Telbebex.Data;
 
 	using JalreTia;
-    using JalreTia.Export;
     using JalreTia.PropertyGridExt;
 
     /// <summary>

@@ -95,7 +95,7 @@ namespace SerialReader
 
 			SupportedInterfaces = new List<Interfaces>
 				{
-					Interfaces.RS,
+					Interfaces.Serial,
 					Interfaces.USBHook,
 					Interfaces.WinHook
 				};
@@ -104,7 +104,7 @@ namespace SerialReader
 			// at construction time.
 			switch (Interface)
 			{
-				case Interfaces.RS:
+				case Interfaces.Serial:
 					DefaultRequestInterval = 250;
 					break;
 				case Interfaces.USBHook:
@@ -160,7 +160,7 @@ namespace SerialReader
 
 			switch (Interface)
 			{
-				case Interfaces.RS:
+				case Interfaces.Serial:
 					_port = new SerialPort();
 					_scanTimer.Interval = RequestInterval;
 					StartWorking("COM" + PortNumber, BaudRate, Parity, DataBits, StopBit, RequestInterval);
@@ -367,22 +367,22 @@ namespace SerialReader
 			string sym = "";
 			switch (SymbolFilterType)
 			{
-				case SymbolFilterTypes.NoFilter:
+				case SymbolFilterTypes.None:
 					sym += chr;
 					break;
-				case SymbolFilterTypes.OnlyLetters:
+				case SymbolFilterTypes.Alpha:
 					if (char.IsLetter(chr))
 						sym += chr;
 					break;
-				case SymbolFilterTypes.OnlyDigits:
+				case SymbolFilterTypes.Numeric:
 					if (char.IsDigit(chr))
 						sym += chr;
 					break;
-				case SymbolFilterTypes.OnlyLettersAndDigits:
+				case SymbolFilterTypes.AlphaNumeric:
 					if (char.IsLetterOrDigit(chr))
 						sym += chr;
 					break;
-				case SymbolFilterTypes.AllowedGroups:
+				case SymbolFilterTypes.PrintableCharacters:
 					if (char.IsSymbol(chr) || char.IsLetterOrDigit(chr) || char.IsPunctuation(chr) || char.IsSeparator(chr))
 						sym += chr;
 					break;
