@@ -825,9 +825,8 @@ namespace DatecsDP500PlusOnline
           if (i == to)
           {
             // The glyph form depends on the neighbours. After a letter that does not join forward
-            // (IsGhost), the next letter takes its first form. A word of one character reads past
-            // the end here.
-            if (text[i + 1] == ' ') position = Position.Indep;
+            // (IsGhost), the next letter takes its first form. A word of one character stands alone.
+            if (i == from || text[i + 1] == ' ') position = Position.Indep;
             else position = Position.First;
           }
           else
@@ -1325,7 +1324,7 @@ namespace DatecsDP500PlusOnline
       {
         int count = Math.Min(socket.Available, inBuffer.Length - j);
         j = j + (socket.Receive(inBuffer, j, count, SocketFlags.None));
-        received = j >= inBuffer[0];
+        received = j > inBuffer[0];
       }
 
       ProcessPacket(new PacketObject(inBuffer));

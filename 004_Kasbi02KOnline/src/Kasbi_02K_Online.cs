@@ -840,7 +840,7 @@ namespace Kasbi_02K_Online
                 else
                 {
                     if (GlobalData.WHPro.goods.Find(code)
-                        == Telbebex.Nomenclatures.INomenclature.SearchResultsType.NoSearch)
+                        == Telbebex.Nomenclatures.INomenclature.SearchResultsType.Exact)
                     {
                         itemFound = true;
                     }
@@ -1124,7 +1124,7 @@ namespace Kasbi_02K_Online
                 if (ECRCurrentIndex >= ECREnumCount) ECRCurrentIndex = 0;
                 // factorySign and ECRSerial are switched to the polled register before
                 // CreatePacket, because CreatePacket puts the serial into the packet.
-                factorySign = Convert.ToByte(ECR[ECRCurrentIndex].Liter);
+                byte.TryParse(ECR[ECRCurrentIndex].Liter, out factorySign);
                 ECRSerial = ECR[ECRCurrentIndex].ECRSerialNumber;
                 CreatePacket((byte)Kasbi_02K_Online.OperationCode.Scan);
                 SendMessage();
@@ -1483,8 +1483,8 @@ namespace Kasbi_02K_Online
         {
             // Nothing is registered unless both the register's object and its partner are found.
             // Any other search result leaves this method without a change.
-            if (GlobalData.WHPro.objects.Find(ECR[ECRCurrentIndex].Object) != Telbebex.Nomenclatures.INomenclature.SearchResultsType.NoSearch) return;
-            if (GlobalData.WHPro.partners.Find(ECR[ECRCurrentIndex].Partner) != Telbebex.Nomenclatures.INomenclature.SearchResultsType.NoSearch) return;
+            if (GlobalData.WHPro.objects.Find(ECR[ECRCurrentIndex].Object) != Telbebex.Nomenclatures.INomenclature.SearchResultsType.Exact) return;
+            if (GlobalData.WHPro.partners.Find(ECR[ECRCurrentIndex].Partner) != Telbebex.Nomenclatures.INomenclature.SearchResultsType.Exact) return;
 
             // One open operation is kept per register. The first registered request creates it,
             // and its refund flag decides between a refund and a sale.

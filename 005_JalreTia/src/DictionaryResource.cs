@@ -246,6 +246,11 @@ namespace JalreTia
       ru.Add("TRANSFER_REGISTRATION", "Вы хотите перебросить (удалить) лицензию (регистрацию) продукта?");
       ru.Add("TRANSFER_REGISTRATION_WARNING", "Внимание! Лицензия будет удалена! Это действие необратимо! Продолжить?");
       ru.Add("TRANSFER_NO", "Пожалуйста, запишите внимательно этот код! Код переброса лицензии:");
+      ru.Add("RemoveLicense", "Удалить лицензию");
+      ru.Add("QuestionToRemoveLicense", "Удалить лицензию с этого компьютера?");
+      ru.Add("TitleQuestionToRemoveLicense", "Удаление лицензии");
+      ru.Add("RegisterNumber: {0}\r\nSerialNumber: {1}", "Регистрационный номер: {0}\r\nСерийный номер: {1}");
+      ru.Add("InfoForLicense", "Данные для лицензии");
 
       #endregion
       #region [ en ]
@@ -442,6 +447,11 @@ namespace JalreTia
       en.Add("TRANSFER_REGISTRATION", "Do you want to transfer (delete) product's license (registration)?");
       en.Add("TRANSFER_REGISTRATION_WARNING", "Attention!!! The licence for this computer will be deleted! The action is irreversible! Do you want to continue?");
       en.Add("TRANSFER_NO", "Please write down this number carefully! Code for license transferring:");
+      en.Add("RemoveLicense", "Remove license");
+      en.Add("QuestionToRemoveLicense", "Remove the license from this computer?");
+      en.Add("TitleQuestionToRemoveLicense", "License removal");
+      en.Add("RegisterNumber: {0}\r\nSerialNumber: {1}", "Registration number: {0}\r\nSerial number: {1}");
+      en.Add("InfoForLicense", "License data");
       #endregion
       #region [ bg ]
       bg.Add("Logs", "Лог");
@@ -635,6 +645,11 @@ namespace JalreTia
       bg.Add("TRANSFER_REGISTRATION", "Желаете ли прехвърляне (изтриване) на лиценза (регистрацията) на програмата?");
       bg.Add("TRANSFER_REGISTRATION_WARNING", "Внимание! Ще бъде извършено изтриване на лиценза за този компютър! Действието е необратимо! Желаете ли продължение?");
       bg.Add("TRANSFER_NO", "Моля запишете внимателно този код! Код за прехвърляне на лиценз:");
+      bg.Add("RemoveLicense", "Премахване на лиценза");
+      bg.Add("QuestionToRemoveLicense", "Да се премахне ли лицензът от този компютър?");
+      bg.Add("TitleQuestionToRemoveLicense", "Премахване на лиценз");
+      bg.Add("RegisterNumber: {0}\r\nSerialNumber: {1}", "Регистрационен номер: {0}\r\nСериен номер: {1}");
+      bg.Add("InfoForLicense", "Данни за лиценза");
       #endregion
     }
 

@@ -288,6 +288,30 @@ namespace JalreTia
 			}
 		}
 
+		/// <summary>
+		/// Method for Checking License
+		/// </summary>
+		/// <returns></returns>
+		public static bool CheckLicense()
+		{
+			bool result = true;
+			int status = LicenseForm.GetLicenseStatus();
+			if (status == -1)
+			{
+				LicenseForm lf = new LicenseForm();
+				if (lf.ShowDialog() == DialogResult.Cancel)
+					result = false;
+			}
+			else
+				if (status == -2)
+				{
+					LicenseForm lf = new LicenseForm(true);
+					if (lf.ShowDialog() == DialogResult.Cancel)
+						result = false;
+				}
+			return result;
+		}
+
 		private static void InitEncodings()
 		{
 			EncodingDictionary = new Dictionary<string, int>();

@@ -9,7 +9,7 @@ namespace JalreTia
 {
 	/// <summary>
 	/// The main window: the server sections with their state, the buttons that act on the chosen
-	/// one, its settings in a grid, and the Actions and Settings menus.
+	/// one, its settings in a grid, and the Actions, Settings and Help menus.
 	/// </summary>
 	public class MainForm : Form
 	{
@@ -57,6 +57,8 @@ namespace JalreTia
 				CultureInfo ci = culture.Value;
 				languageMenu.DropDownItems.Add(new ToolStripMenuItem(ci.NativeName, null, delegate { SetLanguage(ci); }) { Tag = ci });
 			}
+			ToolStripMenuItem help = AddMenu(menu.Items, "Help", null);
+			AddMenu(help.DropDownItems, "Licensing", delegate { using (LicenseForm form = new LicenseForm()) form.ShowDialog(this); });
 
 			propertyGrid.PropertyValueChanged += delegate { SectionChanged(); };
 			devicesBox.Controls.Add(sectionsList);

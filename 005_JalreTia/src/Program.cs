@@ -54,6 +54,8 @@ namespace JalreTia
 
 			// GlobalData must exist before MainForm is built.
 			GlobalData.Instance();
+			if (!GlobalData.CheckLicense())
+				return;
 			System.Windows.Forms.Application.Run(new MainForm());
 		}
 	}

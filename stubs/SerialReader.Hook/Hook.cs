@@ -1,8 +1,10 @@
-// Stands in for SerialReader.Hook, the Windows keyboard hooks of the SerialReader plug-in
-// (a global keyboard hook, raw input from USB readers, and typing into the active window through
-// the Windows API), which do not exist here. Compile-only placeholder: the events are there but
-// nothing raises them yet, and typing throws until a stand-in that works here is written.
+// Stands in for SerialReader.Hook, the Windows keyboard hooks and input calls of the SerialReader
+// plug-in (a global keyboard hook, raw input from USB readers, and typing into the active window
+// through the Windows API), which this machine lacks. Nothing here hooks the keyboard, so the hook
+// events are never raised; the keys and texts the plug-in sends to the active window are recorded
+// in KeyboardInput.Sent, in order, and printed on the console.
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace SerialReader.Hook
@@ -15,14 +17,26 @@ namespace SerialReader.Hook
 
 	public class KeyboardInput
 	{
+		/// <summary>
+		/// What was sent: "Key X" for each key pressed, "Text Y" for each text set.
+		/// </summary>
+		public static readonly List<string> Sent = new List<string>();
+
 		public void PressKey(Keys key)
 		{
-			throw new NotImplementedException("SerialReader.Hook stand-in: PressKey");
+			Record("Key " + key);
 		}
 
 		public void PressKey(byte key)
 		{
 			PressKey((Keys)key);
+		}
+
+		internal static void Record(string sent)
+		{
+			lock (Sent)
+				Sent.Add(sent);
+			Console.WriteLine("SerialReader.Hook: " + sent);
 		}
 	}
 
@@ -30,7 +44,7 @@ namespace SerialReader.Hook
 	{
 		public static void SetText(string text)
 		{
-			throw new NotImplementedException("SerialReader.Hook stand-in: SetText");
+			KeyboardInput.Record("Text " + text);
 		}
 	}
 

@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using DatecsRegister;
+using JalreTia;
+using Xunit;
+using Plugin = DatecsDP500PlusOnline.DatecsDP500PlusOnline;
+
+namespace Datecs.Tests
+{
+	/// <summary>
+	/// The plug-in, started by its StartWorking as a section of JalreTia starts it, against the register
+	/// stand-in on a free port, over a new sample warehouse (stubs/warehouse-db/setup.py in bin/warehouse,
+	/// with its registry value in a registry of its own there). The plug-in runs on a thread of its own
+	/// that pumps its messages (its timer), as the program's window thread does.
+	/// </summary>
+	public class DatecsTests : IDisposable
+	{
+		static readonly string Folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "warehouse");
+		static readonly string Registry = Path.Combine(Folder, "registry");
+		readonly Register register = new Register(0) { Output = TextWriter.Null };
+		readonly Thread program;
+		volatile bool stop;
+
+		static DatecsTests()
+		{
+			// Mono settles where its registry is at the first registry call and keeps it.
+			string machineRegistry = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Registry);
+			Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software");
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", machineRegistry);
+			GlobalData.AppWorkingFolder = Folder + Path.DirectorySeparatorChar;
+			JalreTia.Managers.Logger.Instance();
+			GlobalData.EncodingDictionary = new Dictionary<string, int> { { "UTF-8", 65001 } };
+		}
+
+		public DatecsTests()
+		{
+			string dir = Folder;
+			while (!File.Exists(Path.Combine(dir, "stubs", "warehouse-db", "setup.py")))
+				dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+			ProcessStartInfo start = new ProcessStartInfo("python3", "\"" + Path.Combine(dir, "stubs", "warehouse-db", "setup.py") + "\" \"" + Folder + "\"");
+			start.UseShellExecute = false;
+			start.RedirectStandardOutput = true;
+			start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Registry;
+			using (Process setup = Process.Start(start))
+			{
+				setup.StandardOutput.ReadToEnd();
+				setup.WaitForExit();
+			}
+
+			program = new Thread(() =>
+			{
+				Plugin plugin = new Plugin { IPAddress = "127.0.0.1", IPPort = register.Port.ToString(), ServerEncoding = "UTF-8" };
+				plugin.StartWorking();
+				while (!stop)
+				{
+					Application.DoEvents();
+					Thread.Sleep(5);
+				}
+				plugin.StopWorking();
+			}) { IsBackground = true };
+			program.Start();
+			Assert.True(register.SaleOpen.WaitOne(20000));
+		}
+
+		private void Stop()
+		{
+			stop = true;
+			program.Join(10000);
+		}
+
+		public void Dispose()
+		{
+			Stop();
+			register.Dispose();
+		}
+
+		private static object[][] Rows(string sql)
+		{
+			return GlobalData.WHPro.dbApp.ExecuteDataset(sql).Tables[0].Rows.Cast<DataRow>().Select(row => row.ItemArray).ToArray();
+		}
+
+		[Fact]
+		public void Two_goods_looked_up_by_code_and_barcode_are_sold_and_booked()
+		{
+			List<string[]> answers = register.Run(new[] { "2", "3800001000042:2", "pay:5" });
+
+			Assert.Equal(new[] { "2", "Mineral water 0.5 l", "1.00" }, new[] { answers[0][0], answers[0][1].Trim(), answers[0][4] });
+			Assert.Equal(new[] { "4", "White bread 500 g", "1.20" }, new[] { answers[1][0], answers[1][1].Trim(), answers[1][4] });
+			Assert.Equal(new[] { new object[] { 1001, 2, 1.0, 1.0 }, new object[] { 1001, 4, 2.0, 1.2 } },
+				Rows("SELECT Acct, GoodID, Qtty, PriceOut FROM Operations WHERE OperType = 2 ORDER BY ID"));
+			Assert.Equal(new object[] { 1001, 1, 1, "1", 3.4 }, Assert.Single(Rows("SELECT Acct, ReceiptID, ReceiptType, ECRID, Total FROM ecrreceipts")));
+
+			Stop();
+			Assert.True(register.SaleClosed.WaitOne(5000));
+		}
+
+		[Fact]
+		public void An_unknown_code_is_answered_with_good_1()
+		{
+			string[] answer = register.LookUp("999");
+
+			Assert.Equal(new[] { "1", "Sundry goods", "1.00" }, new[] { answer[0], answer[1].Trim(), answer[4] });
+		}
+
+		[Fact]
+		public void A_request_whose_last_byte_comes_late_is_read_as_one_frame()
+		{
+			register.LastByteApart = true;
+
+			Assert.Equal("Mineral water 0.5 l", register.LookUp("2")[1].Trim());
+			Assert.Equal("White bread 500 g", register.LookUp("4")[1].Trim());
+		}
+
+		[Fact]
+		public void A_negative_line_with_no_sale_before_it_is_booked_as_a_refund()
+		{
+			register.Run(new[] { "5:-1" });
+
+			Assert.Empty(Rows("SELECT ID FROM Operations WHERE OperType = 2"));
+			Assert.Equal(new object[] { 201, 5, 1.0, 3.5 }, Assert.Single(Rows("SELECT Acct, GoodID, Qtty, PriceOut FROM Operations WHERE OperType = 34")));
+			Assert.Equal(new object[] { 201, 3, 3.5 }, Assert.Single(Rows("SELECT Acct, ReceiptType, Total FROM ecrreceipts")));
+		}
+	}
+}

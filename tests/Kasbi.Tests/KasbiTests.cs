@@ -1,0 +1,150 @@
+using System;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using JalreTia;
+using Xunit;
+
+namespace Kasbi.Tests
+{
+	/// <summary>
+	/// The KASBI plug-ins in the program: a section of each type with one register (number 12, of the
+	/// sample's "Main shop" and "Retail customer"), started as the main window starts it, with the
+	/// stand-in register or the test itself on the far end of its serial line.
+	/// </summary>
+	public class KasbiTests : IClassFixture<Host>
+	{
+		const string Online = "Касби-02К Online", Offline = "Касби-03М Offline";
+		readonly Host host;
+
+		public KasbiTests(Host host)
+		{
+			this.host = host;
+		}
+
+		static string[] Rows(string sql, params object[] args)
+		{
+			return GlobalData.WHPro.dbApp.ExecuteDataset(sql, args).Tables[0].Rows.Cast<DataRow>()
+				.Select(row => String.Join(" ", row.ItemArray.Select(value => Convert.ToString(value, CultureInfo.InvariantCulture)))).ToArray();
+		}
+
+		[Fact]
+		public void Online_register_gets_goods_by_code_and_barcode_and_its_receipt_is_booked_as_a_sale()
+		{
+			using (Line line = new Line("24", "02k", "12", "2"))
+			{
+				DeviceServer server = host.Start(host.Section(Online, "24"), line);
+				Assert.True(Host.Pump(server, () => line.Has("<- 20 poll"), 20));
+				line.Type("code 2 3");
+				line.Type("barcode 3800001000035");
+				line.Type("close");
+				Assert.True(Host.Pump(server, () => line.Has("accepted: C8"), 60), String.Join("\n", line.Printed));
+
+				Assert.True(line.Has("<- 21 item: PLU 2, barcode 3800001000028, name 'Mineral water 0', price 1.00"));
+				Assert.True(line.Has("<- 21 item: PLU 3, barcode 3800001000035, name 'Orange juice 1 ', price 2.80"));
+				// The receipt (number, total) and the lines of its sale (good, quantity, price).
+				Assert.Equal(new[] { "1 5.8 2 3 1", "1 5.8 3 1 2.8" }, Rows("SELECT e.ReceiptID, e.Total, o.GoodID, o.Qtty, o.PriceOut FROM ecrreceipts e "
+					+ "JOIN Operations o ON o.OperType = e.OperType AND o.Acct = e.Acct WHERE e.ECRID = ? AND e.OperType = 2 ORDER BY o.ID", "12"));
+			}
+		}
+
+		[Fact]
+		public void Offline_register_gets_the_goods_of_the_chosen_groups_and_its_journal_becomes_sales()
+		{
+			string journal = Path.Combine(Host.Bin, "journal.txt");
+			File.WriteAllLines(journal, new[] { "date 14.03.2025", "receipt 10:15", "2 3 1.00", "4 1 1.20", "receipt 16:40", "3 2 2.80" });
+			using (Line line = new Line("23", "03m", "12", "2", journal))
+			{
+				ServerSectionConfig section = host.Section(Offline, "23");
+				section.GoodsGroupList = "Drinks,Bakery";
+				section.StartTypeSendData = StartTypes.WithServerStart;
+				section.StartTypeGetData = StartTypes.WithServerStart;
+				DeviceServer server = host.Start(section, line);
+				// Once both schedules have run, the server stops itself.
+				Assert.True(Host.Pump(server, () => !server.Started, 60), String.Join("\n", line.Printed));
+
+				Assert.Equal(new[]
+				{
+					"<- 0B good: PLU 2, barcode 3800001000028, name 'Mineral water 0', price 1.00, stock 1000, unit 0, VAT 1",
+					"<- 0B good: PLU 3, barcode 3800001000035, name 'Orange juice 1 ', price 2.80, stock 1000, unit 0, VAT 1",
+					"<- 0B good: PLU 4, barcode 3800001000042, name 'White bread 500', price 1.20, stock 1000, unit 0, VAT 2",
+				}, line.Printed.Where(p => p.StartsWith("<- 0B")));
+				// Two sales, noted with the register, the operation and the receipt's time.
+				Assert.Equal(new[] { "12/00_14032025_1015 2 3 1", "12/00_14032025_1015 4 1 1.2", "12/00_14032025_1640 3 2 2.8" },
+					Rows("SELECT Note, GoodID, Qtty, PriceOut FROM Operations WHERE OperType = 2 AND Note LIKE ? ORDER BY ID", "12/00_14032025%"));
+				Assert.Equal(new[] { "2" }, Rows("SELECT COUNT(DISTINCT Acct) FROM Operations WHERE OperType = 2 AND Note LIKE ?", "12/00_14032025%"));
+			}
+		}
+
+		[Fact]
+		public void Online_frames_carry_length_BCD_register_number_and_checksum_and_a_request_cut_short_waits_for_its_end()
+		{
+			using (Line line = new Line("22"))
+			{
+				DeviceServer server = host.Start(host.Section(Online, "22"), line);
+				// A poll: start, LEN 3 (the bytes after the start but the checksum), register 12 in BCD, 20, checksum of 12 and 20.
+				byte[] poll = { 0x00, 0x03, 0x12, 0x20, 0x32 };
+				// A look-up of code 2, cut short until the program polls no more; its item record begins so.
+				byte[] lookup = { 0x00, 0x0A, 0x12, 0xA1, 0x00, 0x02, 0x00, 0x00, 0x00, 0x03, 0x00, 0xB8 };
+				byte[] record = { 0x00, 0x2C, 0x12, 0x21 };
+				bool early = true;
+				Thread register = new Thread(() =>
+				{
+					Line.Wait(() => line.Count(poll) > 0, 10);
+					line.Write(new byte[] { 0x00, 0x03, 0x12, 0x0A, 0x1C });
+					Line.Wait(() => line.Count(poll) > 3, 20);
+					line.Write(lookup.Take(6));
+					Thread.Sleep(1000);
+					early = line.Frame(record, 46) != null;
+					line.Write(lookup.Skip(6));
+				});
+				register.Start();
+				Assert.True(Host.Pump(server, () => line.Frame(record, 46) != null, 40));
+				register.Join();
+				Assert.False(early);
+				byte[] item = line.Frame(record, 46);
+				Assert.Equal(item[45], (byte)item.Skip(2).Take(43).Sum(b => b));
+				Assert.Equal("Mineral water 03800001000028", Encoding.ASCII.GetString(item, 4, 28));
+			}
+		}
+
+		[Fact]
+		public void Offline_frames_carry_data_length_BCD_register_number_and_checksum_and_a_reply_cut_short_waits_for_its_end()
+		{
+			using (Line line = new Line("21"))
+			{
+				ServerSectionConfig section = host.Section(Offline, "21");
+				section.GoodsGroupList = "Bakery";
+				section.StartTypeSendData = StartTypes.WithServerStart;
+				section.StartTypeGetData = StartTypes.DoNotStart;
+				DeviceServer server = host.Start(section, line);
+				// Clearing the goods: STX, LEN 0 (the data bytes), register 12 in BCD, 13, checksum of all before it;
+				// the register's reply, the same, cut short; the good of the group begins so.
+				byte[] clear = { 0x02, 0x00, 0x12, 0x13, 0x27 };
+				byte[] good = { 0x02, 0x27, 0x12, 0x0B };
+				bool early = true;
+				Thread register = new Thread(() =>
+				{
+					Line.Wait(() => line.Frame(clear, 5) != null, 10);
+					line.Write(clear.Take(3));
+					Thread.Sleep(1000);
+					early = line.Frame(good, 44) != null;
+					line.Write(clear.Skip(3));
+					Line.Wait(() => line.Frame(good, 44) != null, 10);
+					line.Write(new byte[] { 0x02, 0x00, 0x12, 0x0B, 0x1F });
+				});
+				register.Start();
+				// Once the goods are sent, the server stops itself.
+				Assert.True(Host.Pump(server, () => !server.Started, 30));
+				register.Join();
+				Assert.False(early);
+				byte[] frame = line.Frame(good, 44);
+				Assert.Equal(frame[43], (byte)frame.Take(43).Sum(b => b));
+				Assert.Equal("3800001000042", Encoding.ASCII.GetString(frame, 4, 13));
+			}
+		}
+	}
+}
