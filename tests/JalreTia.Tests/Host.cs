@@ -27,6 +27,16 @@ namespace JalreTia.Tests
 			GlobalData.Instance();
 			File.Delete(GlobalData.AppWorkingFolder + "JalreTia.config");
 			GlobalData.Instance();
+			Licensed();
+		}
+
+		/// <summary>
+		/// The licence check that Program.Main runs after GlobalData.Instance(); each start counts.
+		/// </summary>
+		public static void Licensed()
+		{
+			if (!GlobalData.CheckLicense())
+				throw new InvalidOperationException("the licence check ended the start");
 		}
 
 		public static string Repo
@@ -55,6 +65,7 @@ namespace JalreTia.Tests
 				if (server.Started)
 					server.StopWorking();
 			GlobalData.Instance();
+			Licensed();
 		}
 	}
 }

@@ -56,6 +56,8 @@ namespace Kasbi.Tests
 				foreach (string plugin in Plugins)
 					File.Copy(Path.Combine(Repo, "build/JalreTia/DeviceDrivers", plugin), Path.Combine(drivers, plugin), true);
 				GlobalData.Instance();
+				if (!GlobalData.CheckLicense())
+					throw new InvalidOperationException("the licence check ended the start");
 				if (GlobalData.ServerManager == null || !GlobalData.ServerDictionary.ContainsKey("Касби-02К Online"))
 					throw new InvalidOperationException("GlobalData did not start with the KASBI plug-ins, see JalreTia.log in " + GlobalData.AppWorkingFolder);
 			}

@@ -53,6 +53,7 @@ namespace Reader.Tests
 				Directory.CreateDirectory(drivers);
 				File.Copy(Path.Combine(Repo, "build/JalreTia/DeviceDrivers/SerialReader.dll"), Path.Combine(drivers, "SerialReader.dll"), true);
 				GlobalData.Instance();
+				Assert.True(GlobalData.CheckLicense());
 			}
 			Directory.SetCurrentDirectory(Application.StartupPath);
 			scanner = new Scanner(Path.Combine(Directory.GetCurrentDirectory(), "COM61"));
