@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using DatecsRegister;
 using JalreTia;
+using Tests.Shared;
 using Xunit;
 using Plugin = DatecsDP500PlusOnline.DatecsDP500PlusOnline;
 
@@ -21,38 +22,21 @@ namespace Datecs.Tests
 	/// </summary>
 	public class DatecsTests : IDisposable
 	{
-		static readonly string Folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "warehouse");
-		static readonly string Registry = Path.Combine(Folder, "registry");
 		readonly Register register = new Register(0) { Output = TextWriter.Null };
 		readonly Thread program;
 		volatile bool stop;
 
 		static DatecsTests()
 		{
-			// Mono settles where its registry is at the first registry call and keeps it.
-			string machineRegistry = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Registry);
-			Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software");
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", machineRegistry);
-			GlobalData.AppWorkingFolder = Folder + Path.DirectorySeparatorChar;
+			SampleWarehouse.SettleRegistry();
+			GlobalData.AppWorkingFolder = SampleWarehouse.Folder + Path.DirectorySeparatorChar;
 			JalreTia.Managers.Logger.Instance();
 			GlobalData.EncodingDictionary = new Dictionary<string, int> { { "UTF-8", 65001 } };
 		}
 
 		public DatecsTests()
 		{
-			string dir = Folder;
-			while (!File.Exists(Path.Combine(dir, "stubs", "warehouse-db", "setup.py")))
-				dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-			ProcessStartInfo start = new ProcessStartInfo("python3", "\"" + Path.Combine(dir, "stubs", "warehouse-db", "setup.py") + "\" \"" + Folder + "\"");
-			start.UseShellExecute = false;
-			start.RedirectStandardOutput = true;
-			start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Registry;
-			using (Process setup = Process.Start(start))
-			{
-				setup.StandardOutput.ReadToEnd();
-				setup.WaitForExit();
-			}
+			SampleWarehouse.Create();
 
 			program = new Thread(() =>
 			{

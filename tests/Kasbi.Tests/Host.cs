@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using JalreTia;
+using Tests.Shared;
 
 namespace Kasbi.Tests
 {
@@ -31,20 +32,12 @@ namespace Kasbi.Tests
 		{
 			if (!(Environment.GetEnvironmentVariable("LD_PRELOAD") ?? "").Contains("libptymodem"))
 				throw new InvalidOperationException("start the tests with LD_PRELOAD=build/serial/libptymodem.so (see .ci/test)");
-			string folder = Path.Combine(Bin, "warehouse");
-			string registry = Path.Combine(folder, "registry");
-			string machineRegistry = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
-			Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software");
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", machineRegistry);
-			ProcessStartInfo start = new ProcessStartInfo("python3", "\"" + Path.Combine(Repo, "stubs/warehouse-db/setup.py") + "\" \"" + folder + "\"") { UseShellExecute = false };
-			start.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
-			using (Process setup = Process.Start(start))
-				setup.WaitForExit();
+			SampleWarehouse.SettleRegistry();
+			SampleWarehouse.Create();
 			using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(WarehouseKey))
 			{
 				installPath = key.GetValue("Install Path");
-				key.SetValue("Install Path", folder);
+				key.SetValue("Install Path", SampleWarehouse.Folder);
 			}
 
 			// The plug-ins stay in the runner's DeviceDrivers (shared with the other test assemblies) only

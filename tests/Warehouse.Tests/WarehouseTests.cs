@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using JalreTia.Operations;
 using Warehouse.ObviZaSynchronization;
+using Tests.Shared;
 using Xunit;
 
 namespace Warehouse.Tests
@@ -17,25 +18,8 @@ namespace Warehouse.Tests
 	{
 		static WarehouseTests()
 		{
-			string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "warehouse");
-			string registry = Path.Combine(folder, "registry");
-			// Mono settles where its registry is at the first registry call of the process and keeps it.
-			string machineRegistry = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
-			Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software");
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", machineRegistry);
-
-			string dir = folder;
-			while (!File.Exists(Path.Combine(dir, "stubs", "warehouse-db", "setup.py")))
-				dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-			ProcessStartInfo start = new ProcessStartInfo("python3", "\"" + Path.Combine(dir, "stubs", "warehouse-db", "setup.py") + "\" \"" + folder + "\"");
-			start.UseShellExecute = false;
-			start.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
-			using (Process setup = Process.Start(start))
-			{
-				setup.WaitForExit();
-				Assert.Equal(0, setup.ExitCode);
-			}
+			SampleWarehouse.SettleRegistry();
+			SampleWarehouse.Create();
 		}
 
 		private static WarehousePro Open()
