@@ -74,6 +74,10 @@ namespace JalreTia
 
 			stateTimer.Tick += delegate { ShowStates(); };
 			stateTimer.Start();
+			// Program.Main opens the window only once the licence check has passed.
+			foreach (ServerSectionConfig section in GlobalData.SectionManager.ServerSections())
+				if (section.AutoStart)
+					GlobalData.ServerManager.StartServer(section.ServerId);
 			ShowTexts();
 			ShowSections();
 		}

@@ -7,17 +7,14 @@ namespace JalreTia
 	/// <summary>
 	/// Keeps the running DeviceServer of each section in GlobalData.ServerCollection. A server is
 	/// made on first use from GlobalData.ServerDictionary by its section's ServerType and gets the
-	/// section's settings; the sections marked AutoStart are started at launch. A server that
-	/// fails to start or stop is logged and leaves the others alone.
+	/// section's settings; MainForm starts the sections marked AutoStart, once the licence check
+	/// has passed. A server that fails to start or stop is logged and leaves the others alone.
 	/// </summary>
 	public class ServerManager
 	{
 		public ServerManager()
 		{
 			GlobalData.ServerCollection = new List<DeviceServer>();
-			foreach (ServerSectionConfig section in GlobalData.SectionManager.ServerSections())
-				if (section.AutoStart)
-					StartServer(section.ServerId);
 		}
 
 		private static DeviceServer FindServer(string serverId)

@@ -57,7 +57,7 @@ namespace Telbebex.Common
 			return serial.ToString();
 		}
 
-		/// <summary>The serial number that a licence number was given for: none, as this stand-in knows no licence number.</summary>
+		/// <summary>The serial number that a licence number was given for: none (null, which no serial equals), as this stand-in knows no licence number.</summary>
 		public string CheckNumber(string license, string serial, bool update)
 		{
 			return CheckNumber(license, serial);
@@ -65,7 +65,7 @@ namespace Telbebex.Common
 
 		public string CheckNumber(string license, string serial)
 		{
-			return "";
+			return null;
 		}
 
 		/// <summary>The user id in a licence number: none, as this stand-in knows no licence number.</summary>

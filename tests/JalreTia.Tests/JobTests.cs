@@ -91,9 +91,11 @@ namespace JalreTia.Tests
 			GlobalData.SectionManager.Save();
 			Host.Restart();
 			string serverId = section.ServerId;
-			Assert.True(GlobalData.ServerManager.IsServerStarted(serverId));
 			using (MainForm form = new MainForm())
 			{
+				Assert.True(GlobalData.ServerManager.IsServerStarted(serverId));
+				ListView sections = form.Controls.OfType<GroupBox>().SelectMany(box => box.Controls.OfType<ListView>()).Single();
+				Assert.Equal(GlobalData.TranslateManager.Localize("Working"), sections.Items[0].SubItems[2].Text);
 				Menu(form, "Actions", "StopAll").PerformClick();
 				Assert.False(GlobalData.ServerManager.IsServerStarted(serverId));
 				Menu(form, "Actions", "StartAll").PerformClick();

@@ -83,14 +83,38 @@ namespace License.Tests
 		}
 
 		[Fact]
-		public void The_first_start_writes_the_trial_record_each_start_counts_and_the_61st_ends_on_Cancel()
+		public void The_first_start_writes_the_trial_record_each_start_counts_and_the_61st_ends_on_Cancel_with_no_AutoStart_server_started()
 		{
 			NoRecord();
 			Assert.Equal(0, LicenseForm.GetLicenseStatus());
 			for (int start = 2; start <= 60; start++)
 				Assert.True(WithForm(null, GlobalData.CheckLicense));
 			Assert.Equal(-1, LicenseForm.GetLicenseStatus());
-			Assert.False(WithForm(null, GlobalData.CheckLicense));
+
+			// An AutoStart section of the build's scanner plug-in, then the 61st start as Program.Main runs it.
+			string drivers = Path.Combine(Application.StartupPath, "DeviceDrivers");
+			Directory.CreateDirectory(drivers);
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../build/JalreTia/DeviceDrivers/SerialReader.dll"), Path.Combine(drivers, "SerialReader.dll"), true);
+			GlobalData.Instance();
+			ServerSectionConfig section = GlobalData.SectionManager.AddSection("Scanner");
+			GlobalData.CurrentSection = section.ServerId;
+			section.ServerType = "Reader/Scanner";
+			section.Interface = Interfaces.WinHook;
+			section.AutoStart = true;
+			GlobalData.SectionManager.Save();
+			try
+			{
+				GlobalData.Instance();
+				bool startedWhileShown = true;
+				Assert.False(WithForm(form => startedWhileShown = GlobalData.ServerManager.IsServerStarted(section.ServerId), GlobalData.CheckLicense));
+				Assert.False(startedWhileShown);
+				Assert.False(GlobalData.ServerManager.IsServerStarted(section.ServerId));
+			}
+			finally
+			{
+				GlobalData.ServerManager.RemoveServer(section.ServerId);
+				GlobalData.SectionManager.RemoveSection(section.ServerId);
+			}
 		}
 
 		[Fact]
