@@ -802,14 +802,14 @@ namespace Kasbi_02K_Online
             // group for the fixed goods record with ID 1.
             if (code == "-1")
             {
-                if (GlobalData.WHPro.goods.Find(_decodedRequest.Section.ToString()) != Telbebex.Nomenclatures.INomenclature.SearchResultsType.NoSearch)
+                if (GlobalData.WHPro.goods.Find(_decodedRequest.Section.ToString()) != Telbebex.Nomenclatures.INomenclature.SearchResultsType.Exact)
                 {
 
                     // Record 1 is then moved to the VAT group that matches the section, or to
                     // group 1 if no group matches. After each update the goods are reloaded and
                     // found again so the Good property reflects the change.
                     GlobalData.WHPro.goods.Find(1L);
-                    if (GlobalData.WHPro.vatgroups.Find(_decodedRequest.Section) == Telbebex.Nomenclatures.INomenclature.SearchResultsType.NoSearch)
+                    if (GlobalData.WHPro.vatgroups.Find(_decodedRequest.Section) == Telbebex.Nomenclatures.INomenclature.SearchResultsType.Exact)
                     {
                         if (GlobalData.WHPro.vatgroups.VATGroup.ID != GlobalData.WHPro.goods.Good.VATGroupID)
                         {
@@ -1124,7 +1124,7 @@ namespace Kasbi_02K_Online
                 if (ECRCurrentIndex >= ECREnumCount) ECRCurrentIndex = 0;
                 // factorySign and ECRSerial are switched to the polled register before
                 // CreatePacket, because CreatePacket puts the serial into the packet.
-                byte.TryParse(ECR[ECRCurrentIndex].Liter, out factorySign);
+                factorySign = Convert.ToByte(ECR[ECRCurrentIndex].Liter);
                 ECRSerial = ECR[ECRCurrentIndex].ECRSerialNumber;
                 CreatePacket((byte)Kasbi_02K_Online.OperationCode.Scan);
                 SendMessage();

@@ -6,10 +6,11 @@
 // 02k: [00][LEN][NR][CMD][data][SUM]; LEN counts the bytes from itself to the end of the data, NR is the
 //   register number in BCD, SUM the low byte of the sum of NR, CMD and data. The PC polls (20); the register
 //   answers with its next request, or 0A when it has none: A1 item by code, A3 item by barcode (the PC
-//   answers 21, the item record), A2 a sold line at the price of that answer, C8 close of the receipt paid
-//   in full (the PC answers 7F, confirmed with 90). While a request waits for its answer, polls get none;
-//   after 3 s the request is sent again. The requests come from stdin, one a line: "code <code> [qtty]",
-//   "barcode <barcode> [qtty]" (each a look-up, then a sold line), "close".
+//   answers 21, the item record), A2 a sold line at the price of that answer, C6 a free sale on a section at
+//   a sum, C8 close of the receipt paid in full (the PC answers 7F, confirmed with 90). While a request waits
+//   for its answer, polls get none; after 3 s the request is sent again. The requests come from stdin, one a
+//   line: "code <code> [qtty]", "barcode <barcode> [qtty]" (each a look-up, then a sold line),
+//   "free <section> <sum> [qtty]", "close".
 // 03m: [02][LEN][NR][CMD][data][SUM]; LEN counts the data bytes, SUM is the low byte of the sum of all bytes
 //   before it. The PC clears the register's goods (13) and writes each good (0B); the register prints them,
 //   prices scaled by the decimal places given. The PC reads the daily journal: state (0E), core (0D) and
@@ -150,6 +151,12 @@ namespace KasbiRegister
       string[] words = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
       double qtty = 1;
       long code;
+      byte section;
+      double sum;
+      if (words.Length > 2 && words.Length < 5 && words[0] == "free" && byte.TryParse(words[1], out section) && double.TryParse(words[2], NumberStyles.Float, Inv, out sum)
+          && (words.Length == 3 || double.TryParse(words[3], NumberStyles.Float, Inv, out qtty)))
+        return Make02K(String.Format(Inv, "C6 free sale: section {0}, qtty {1}, sum {2:F2}", section, qtty, sum), qtty, Math.Round(sum * qtty, 2), 0xC6,
+          new byte[5].Concat(new byte[] { 0, section, 0, 0 }).Concat(Qtty(qtty)).Concat(BigEndian((long)Math.Round(sum * 100), 3)).ToArray());
       if (words.Length > 1 && words.Length < 4 && (words.Length == 2 || double.TryParse(words[2], NumberStyles.Float, Inv, out qtty)) && long.TryParse(words[1], out code))
       {
         if (words[0] == "code")
@@ -224,7 +231,7 @@ namespace KasbiRegister
             break;
           case 0x7F:
             Say("<- 7F accepted{0}", pending == null ? "" : ": " + pending.Value.Text);
-            if (pending != null && pending.Value.Frame[3] == 0xA2) total += pending.Value.Amount;
+            if (pending != null && (pending.Value.Frame[3] == 0xA2 || pending.Value.Frame[3] == 0xC6)) total += pending.Value.Amount;
             if (pending != null && pending.Value.Frame[3] == 0xC8) { receipt++; total = 0; }
             pending = null;
             Send02K(0x90);

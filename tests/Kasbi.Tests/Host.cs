@@ -77,10 +77,10 @@ namespace Kasbi.Tests
 
 		/// <summary>
 		/// A new section of the server type, chosen as the grid chooses it, on COM&lt;port&gt;, with one
-		/// register (number 12, no liter) of the sample's object and partner, saved; the caller sets the
-		/// rest and starts it.
+		/// register (number 12 unless given, productor sign 10) of the sample's object and partner, saved;
+		/// the caller sets the rest and starts it.
 		/// </summary>
-		public ServerSectionConfig Section(string serverType, string port)
+		public ServerSectionConfig Section(string serverType, string port, string register = "12")
 		{
 			ServerSectionConfig section = GlobalData.SectionManager.AddSection(serverType);
 			sections.Add(section.ServerId);
@@ -90,7 +90,7 @@ namespace Kasbi.Tests
 			section.ServerEncoding = GlobalData.EncodingDictionary.First(e => e.Value == 1251).Key;
 			section.DecimalPlaces = 2;
 			GlobalData.SectionManager.Save();
-			GlobalData.SectionManager.SaveClients(section.ServerId, new List<Client> { new Client { ECRSerialNumber = "12", Object = "Main shop", Partner = "Retail customer" } });
+			GlobalData.SectionManager.SaveClients(section.ServerId, new List<Client> { new Client { ECRSerialNumber = register, Liter = "10", Object = "Main shop", Partner = "Retail customer" } });
 			return section;
 		}
 

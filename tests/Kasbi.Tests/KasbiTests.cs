@@ -52,6 +52,24 @@ namespace Kasbi.Tests
 		}
 
 		[Fact]
+		public void Online_free_sale_is_booked_on_the_good_whose_code_is_the_section_else_on_good_1_in_VAT_group_1()
+		{
+			GlobalData.WHPro.dbApp.ExecuteNonQuery("UPDATE Goods SET TaxGroup = 3 WHERE ID = 1");
+			using (Line line = new Line("25", "02k", "13", "2"))
+			{
+				DeviceServer server = host.Start(host.Section(Online, "25", "13"), line);
+				line.Type("free 2 4.50");
+				line.Type("free 6 7.25");
+				line.Type("close");
+				Assert.True(Host.Pump(server, () => line.Has("accepted: C8"), 60), String.Join("\n", line.Printed));
+
+				Assert.Equal(new[] { "11.75 2 1 4.5", "11.75 1 1 7.25" }, Rows("SELECT e.Total, o.GoodID, o.Qtty, o.PriceOut FROM ecrreceipts e "
+					+ "JOIN Operations o ON o.OperType = e.OperType AND o.Acct = e.Acct WHERE e.ECRID = ? AND e.OperType = 2 ORDER BY o.ID", "13"));
+				Assert.Equal(new[] { "1" }, Rows("SELECT TaxGroup FROM Goods WHERE ID = 1"));
+			}
+		}
+
+		[Fact]
 		public void Offline_register_gets_the_goods_of_the_chosen_groups_and_its_journal_becomes_sales()
 		{
 			string journal = Path.Combine(Host.Bin, "journal.txt");
