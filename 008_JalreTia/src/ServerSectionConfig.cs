@@ -364,7 +364,7 @@ namespace JalreTia
         /// </summary>
         [DisplayName("ServerType")]
         [PropertyGridExt.PropertyOrder(20)]
-        [TypeConverter(typeof(PropertyGridExt.ServerTypeConverter))]
+        [TypeConverter(typeof(JalreTia.ServerTypeConverter))]
         [ConfigurationProperty("serverType", IsRequired = false)]
         [Category("General")]
         [PropertyGridExt.PropertyAttributesProvider("DynamicPropertyAttributesProvider")]

@@ -56,11 +56,10 @@ namespace Telbebex.Nomenclatures
 		{
 		}
 
-		/// <summary>Loads the goods not deleted, with their VAT rate and their quantity in the object's store.</summary>
+		/// <summary>Loads the goods not deleted, with their VAT rate; the object, which the callers pass, is not needed here.</summary>
 		public void Load(int objectId)
 		{
-			Fill("goods", "SELECT g.*, IFNULL(v.VATValue, 0.0) AS VATValue, IFNULL((SELECT SUM(s.Qtty) FROM Store s WHERE s.GoodID = g.ID AND s.ObjectID = ?), 0.0) AS Qtty "
-				+ "FROM Goods g LEFT JOIN VATGroups v ON v.ID = g.TaxGroup WHERE g.Deleted = 0 ORDER BY g.ID", objectId);
+			Fill("goods", "SELECT g.*, IFNULL(v.VATValue, 0.0) AS VATValue FROM Goods g LEFT JOIN VATGroups v ON v.ID = g.TaxGroup WHERE g.Deleted = 0 ORDER BY g.ID");
 		}
 
 		public INomenclature.SearchResultsType Find(long id)

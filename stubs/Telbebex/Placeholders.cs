@@ -6,5 +6,4 @@ namespace Telbebex.DBManager { internal class Placeholder { } }
 namespace Telbebex.CommonControls.SearchControl { internal class Placeholder { } }
 namespace Telbebex.DeviceManager { internal class Placeholder { } }
 namespace Telbebex.MHostCLI { internal class Placeholder { } }
-namespace Telbebex.Operations.OleDb { internal class Placeholder { } }
 namespace Telbebex.Nomenclatures.CommonModule { internal class Placeholder { } }

@@ -6,11 +6,6 @@ using System.ComponentModel;
 namespace JalreTia.PropertyGridExt
 {
 	/// <summary>
-	/// The server types offered in the grid (ServerSectionConfig asks for it here).
-	/// </summary>
-	internal class ServerTypeConverter : JalreTia.ServerTypeConverter { }
-
-	/// <summary>
 	/// Offers a list of texts; only they can be chosen while the list comes from a connected
 	/// warehouse.
 	/// </summary>
