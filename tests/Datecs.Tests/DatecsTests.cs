@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -10,44 +9,45 @@ using DatecsRegister;
 using JalreTia;
 using Tests.Shared;
 using Xunit;
-using Plugin = DatecsDP500PlusOnline.DatecsDP500PlusOnline;
+
+namespace Tests.Shared
+{
+	public sealed partial class Host
+	{
+		static readonly string[] Plugins = { "DatecsDP500PlusOnline.dll" };
+	}
+}
 
 namespace Datecs.Tests
 {
 	/// <summary>
-	/// The plug-in, started by its StartWorking as a section of JalreTia starts it, against the register
-	/// stand-in on a free port, over a new sample warehouse (stubs/warehouse-db/setup.py in bin/warehouse,
-	/// with its registry value in a registry of its own there). The plug-in runs on a thread of its own
-	/// that pumps its messages (its timer), as the program's window thread does.
+	/// The plug-in in the program: a section of its type, started through the ServerManager as the main
+	/// window starts it, against the register stand-in on a free port, over the sample warehouse made anew
+	/// for each test. The section runs on a thread of its own that pumps its messages (its timer), as the
+	/// program's window thread does.
 	/// </summary>
-	public class DatecsTests : IDisposable
+	public class DatecsTests : IClassFixture<Host>, IDisposable
 	{
 		readonly Register register = new Register(0) { Output = TextWriter.Null };
 		readonly Thread program;
 		volatile bool stop;
 
-		static DatecsTests()
-		{
-			SampleWarehouse.SettleRegistry();
-			GlobalData.AppWorkingFolder = SampleWarehouse.Folder + Path.DirectorySeparatorChar;
-			JalreTia.Managers.Logger.Instance();
-			GlobalData.EncodingDictionary = new Dictionary<string, int> { { "UTF-8", 65001 } };
-		}
-
-		public DatecsTests()
+		public DatecsTests(Host host)
 		{
 			SampleWarehouse.Create();
+			ServerSectionConfig section = host.Section("Datecs DP 500+ Online", 65001);
+			section.IPAddress = "127.0.0.1";
+			section.IPPort = register.Port.ToString();
 
 			program = new Thread(() =>
 			{
-				Plugin plugin = new Plugin { IPAddress = "127.0.0.1", IPPort = register.Port.ToString(), ServerEncoding = "UTF-8" };
-				plugin.StartWorking();
+				host.Start(section);
 				while (!stop)
 				{
 					Application.DoEvents();
 					Thread.Sleep(5);
 				}
-				plugin.StopWorking();
+				GlobalData.ServerManager.StopServer(section.ServerId);
 			}) { IsBackground = true };
 			program.Start();
 			Assert.True(register.SaleOpen.WaitOne(20000));

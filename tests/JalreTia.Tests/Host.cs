@@ -8,8 +8,8 @@ namespace JalreTia.Tests
 {
 	/// <summary>
 	/// Starts the program's GlobalData as Program.Main does, with the SerialReader plug-in of the
-	/// build in DeviceDrivers (beside the test runner, GlobalData's StartupPath) and an empty
-	/// JalreTia.config.
+	/// build in DeviceDrivers (beside the test runner, GlobalData's StartupPath; shared with the other
+	/// test assemblies, so only while GlobalData loads it) and an empty JalreTia.config.
 	/// </summary>
 	static class Host
 	{
@@ -21,13 +21,19 @@ namespace JalreTia.Tests
 				foreach (DeviceServer server in GlobalData.ServerCollection)
 					if (server.Started)
 						server.StopWorking();
-			string drivers = Path.Combine(Application.StartupPath, "DeviceDrivers");
-			Directory.CreateDirectory(drivers);
-			File.Copy(Path.Combine(Repo, "build/JalreTia/DeviceDrivers/SerialReader.dll"), Path.Combine(drivers, "SerialReader.dll"), true);
 			GlobalData.Instance();
 			File.Delete(GlobalData.AppWorkingFolder + "JalreTia.config");
-			GlobalData.Instance();
+			Load();
 			Licensed();
+		}
+
+		static void Load()
+		{
+			string plugin = Path.Combine(Application.StartupPath, "DeviceDrivers", "SerialReader.dll");
+			Directory.CreateDirectory(Path.GetDirectoryName(plugin));
+			File.Copy(Path.Combine(Repo, "build/JalreTia/DeviceDrivers/SerialReader.dll"), plugin, true);
+			GlobalData.Instance();
+			File.Delete(plugin);
 		}
 
 		/// <summary>
@@ -64,7 +70,7 @@ namespace JalreTia.Tests
 			foreach (DeviceServer server in GlobalData.ServerCollection)
 				if (server.Started)
 					server.StopWorking();
-			GlobalData.Instance();
+			Load();
 			Licensed();
 		}
 	}

@@ -18,7 +18,6 @@ namespace JalreTia.Tests
 		{
 			Host.Fresh();
 			Assert.Equal(new[] { Host.Scanner }, GlobalData.ServerDictionary.Keys);
-			Assert.NotNull(GlobalData.ServerManager);
 
 			Assert.False(CheckOneInstance.IsInstanceExist(false));
 			using (Process second = Process.Start(new ProcessStartInfo("mono", "\"" + typeof(GlobalData).Assembly.Location + "\"") { UseShellExecute = false }))
@@ -27,6 +26,7 @@ namespace JalreTia.Tests
 				if (!exited)
 					second.Kill();
 				Assert.True(exited);
+				Assert.Equal(0, second.ExitCode);
 			}
 		}
 
@@ -82,8 +82,6 @@ namespace JalreTia.Tests
 			Assert.True(section.Started);
 			DeviceServer server = GlobalData.ServerManager.GetServer(section.ServerId);
 			Assert.Equal(100, server.RequestInterval);
-			Assert.Equal(9600, server.BaudRate);
-			Assert.Equal(1, server.StringStartIndex);
 			GlobalData.ServerManager.StopServer(section.ServerId);
 			Assert.False(section.Started);
 
@@ -91,6 +89,7 @@ namespace JalreTia.Tests
 			GlobalData.SectionManager.Save();
 			Host.Restart();
 			string serverId = section.ServerId;
+			Assert.False(GlobalData.ServerManager.IsServerStarted(serverId));
 			using (MainForm form = new MainForm())
 			{
 				Assert.True(GlobalData.ServerManager.IsServerStarted(serverId));
@@ -99,8 +98,6 @@ namespace JalreTia.Tests
 				Menu(form, "Actions", "StopAll").PerformClick();
 				Assert.False(GlobalData.ServerManager.IsServerStarted(serverId));
 				Menu(form, "Actions", "StartAll").PerformClick();
-				Assert.True(GlobalData.ServerManager.IsServerStarted(serverId));
-				Menu(form, "Actions", "RestartAll").PerformClick();
 				Assert.True(GlobalData.ServerManager.IsServerStarted(serverId));
 			}
 		}

@@ -10,84 +10,21 @@ using System.Windows.Forms;
 using JalreTia;
 using Tests.Shared;
 
-namespace Kasbi.Tests
+namespace Tests.Shared
 {
-	/// <summary>
-	/// The program as Program.Main starts it, with the two KASBI plug-ins of the build in DeviceDrivers
-	/// (beside the test runner: GlobalData's StartupPath), on a sample warehouse of its own made by
-	/// stubs/warehouse-db/setup.py in bin/warehouse. The runner's AppDomain keeps the registry where its
-	/// first registry call found it: a registry in bin/warehouse if this is the first, else the one in
-	/// use, whose warehouse value is then set for the tests and put back after.
-	/// </summary>
-	public sealed class Host : IDisposable
+	/// <summary>The program with the two KASBI plug-ins, and their sections on serial lines.</summary>
+	public sealed partial class Host
 	{
-		const string WarehouseKey = @"Software\Telbebex\Warehouse Pro";
 		static readonly string[] Plugins = { "Kasbi_02K_Online.dll", "Kasbi_03M_Offline.dll" };
-		public static readonly string Bin = Path.GetDirectoryName(typeof(Host).Assembly.Location);
-		public static readonly string Repo = Path.GetFullPath(Path.Combine(Bin, "../../.."));
-		readonly List<string> sections = new List<string>();
-		readonly object installPath;
-
-		public Host()
-		{
-			if (!(Environment.GetEnvironmentVariable("LD_PRELOAD") ?? "").Contains("libptymodem"))
-				throw new InvalidOperationException("start the tests with LD_PRELOAD=build/serial/libptymodem.so (see .ci/test)");
-			SampleWarehouse.SettleRegistry();
-			SampleWarehouse.Create();
-			using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(WarehouseKey))
-			{
-				installPath = key.GetValue("Install Path");
-				key.SetValue("Install Path", SampleWarehouse.Folder);
-			}
-
-			// The plug-ins stay in the runner's DeviceDrivers (shared with the other test assemblies) only
-			// while GlobalData loads them.
-			string drivers = Path.Combine(Application.StartupPath, "DeviceDrivers");
-			Directory.CreateDirectory(drivers);
-			try
-			{
-				foreach (string plugin in Plugins)
-					File.Copy(Path.Combine(Repo, "build/JalreTia/DeviceDrivers", plugin), Path.Combine(drivers, plugin), true);
-				GlobalData.Instance();
-				if (!GlobalData.CheckLicense())
-					throw new InvalidOperationException("the licence check ended the start");
-				if (GlobalData.ServerManager == null || !GlobalData.ServerDictionary.ContainsKey("Касби-02К Online"))
-					throw new InvalidOperationException("GlobalData did not start with the KASBI plug-ins, see JalreTia.log in " + GlobalData.AppWorkingFolder);
-			}
-			catch
-			{
-				PutBackInstallPath();
-				throw;
-			}
-			finally
-			{
-				foreach (string plugin in Plugins)
-					File.Delete(Path.Combine(drivers, plugin));
-			}
-		}
-
-		void PutBackInstallPath()
-		{
-			using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(WarehouseKey))
-				if (installPath == null)
-					key.DeleteValue("Install Path", false);
-				else
-					key.SetValue("Install Path", installPath);
-		}
 
 		/// <summary>
-		/// A new section of the server type, chosen as the grid chooses it, on COM&lt;port&gt;, with one
-		/// register (number 12 unless given, productor sign 10) of the sample's object and partner, saved;
-		/// the caller sets the rest and starts it.
+		/// A new section of the server type on COM&lt;port&gt;, with one register (number 12 unless given,
+		/// productor sign 10) of the sample's object and partner, saved; the caller sets the rest and starts it.
 		/// </summary>
 		public ServerSectionConfig Section(string serverType, string port, string register = "12")
 		{
-			ServerSectionConfig section = GlobalData.SectionManager.AddSection(serverType);
-			sections.Add(section.ServerId);
-			GlobalData.CurrentSection = section.ServerId;
-			section.ServerType = serverType;
+			ServerSectionConfig section = Section(serverType, 1251);
 			section.PortNumber = port;
-			section.ServerEncoding = GlobalData.EncodingDictionary.First(e => e.Value == 1251).Key;
 			section.DecimalPlaces = 2;
 			GlobalData.SectionManager.Save();
 			GlobalData.SectionManager.SaveClients(section.ServerId, new List<Client> { new Client { ECRSerialNumber = register, Liter = "10", Object = "Main shop", Partner = "Retail customer" } });
@@ -95,15 +32,10 @@ namespace Kasbi.Tests
 		}
 
 		/// <summary>Starts the section's server on the line, which stops it when disposed.</summary>
-		public DeviceServer Start(ServerSectionConfig section, Line line)
+		public DeviceServer Start(ServerSectionConfig section, Kasbi.Tests.Line line)
 		{
-			GlobalData.SectionManager.Save();
-			GlobalData.ServerManager.StartServer(section.ServerId);
 			line.ServerId = section.ServerId;
-			DeviceServer server = GlobalData.ServerManager.GetServer(section.ServerId);
-			if (!server.Started)
-				throw new InvalidOperationException("the server did not start, see JalreTia.log");
-			return server;
+			return Start(section);
 		}
 
 		/// <summary>
@@ -134,19 +66,11 @@ namespace Kasbi.Tests
 			}
 			return done();
 		}
-
-		public void Dispose()
-		{
-			foreach (string serverId in sections)
-			{
-				GlobalData.ServerManager.RemoveServer(serverId);
-				GlobalData.SectionManager.RemoveSection(serverId);
-			}
-			GlobalData.CurrentSection = "";
-			PutBackInstallPath();
-		}
 	}
+}
 
+namespace Kasbi.Tests
+{
 	/// <summary>
 	/// A serial line: a socat pseudo-terminal pair whose near end is linked as COM&lt;port&gt; in the
 	/// program's folder, and on the far end the stand-in register (with its arguments) or, without
@@ -163,6 +87,8 @@ namespace Kasbi.Tests
 
 		public Line(string port, params string[] registerArgs)
 		{
+			if (!(Environment.GetEnvironmentVariable("LD_PRELOAD") ?? "").Contains("libptymodem"))
+				throw new InvalidOperationException("start the tests with LD_PRELOAD=build/serial/libptymodem.so (see .ci/test)");
 			string dir = Path.Combine(Host.Bin, "line" + port);
 			Directory.CreateDirectory(dir);
 			com = Path.Combine(Application.StartupPath, "COM" + port);

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using JalreTia;
+using Tests.Shared;
 using Xunit;
 
 namespace Kasbi.Tests

@@ -92,26 +92,30 @@ namespace License.Tests
 			Assert.Equal(-1, LicenseForm.GetLicenseStatus());
 
 			// An AutoStart section of the build's scanner plug-in, then the 61st start as Program.Main runs it.
-			string drivers = Path.Combine(Application.StartupPath, "DeviceDrivers");
-			Directory.CreateDirectory(drivers);
-			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../build/JalreTia/DeviceDrivers/SerialReader.dll"), Path.Combine(drivers, "SerialReader.dll"), true);
+			// The plug-in is in the runner's DeviceDrivers only while this test runs, under a name of its own:
+			// Mono keeps a DLL's references resolved in the AppDomain that loaded it first.
+			string plugin = Path.Combine(Application.StartupPath, "DeviceDrivers", "License.Tests.SerialReader.dll");
+			Directory.CreateDirectory(Path.GetDirectoryName(plugin));
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../build/JalreTia/DeviceDrivers/SerialReader.dll"), plugin, true);
 			GlobalData.Instance();
 			ServerSectionConfig section = GlobalData.SectionManager.AddSection("Scanner");
-			GlobalData.CurrentSection = section.ServerId;
-			section.ServerType = "Reader/Scanner";
-			section.Interface = Interfaces.WinHook;
-			section.AutoStart = true;
-			GlobalData.SectionManager.Save();
 			try
 			{
+				GlobalData.CurrentSection = section.ServerId;
+				section.ServerType = "Reader/Scanner";
+				section.Interface = Interfaces.WinHook;
+				section.AutoStart = true;
+				GlobalData.SectionManager.Save();
 				GlobalData.Instance();
 				bool startedWhileShown = true;
 				Assert.False(WithForm(form => startedWhileShown = GlobalData.ServerManager.IsServerStarted(section.ServerId), GlobalData.CheckLicense));
 				Assert.False(startedWhileShown);
 				Assert.False(GlobalData.ServerManager.IsServerStarted(section.ServerId));
+				Assert.NotNull(GlobalData.ServerManager.GetServer(section.ServerId));
 			}
 			finally
 			{
+				File.Delete(plugin);
 				GlobalData.ServerManager.RemoveServer(section.ServerId);
 				GlobalData.SectionManager.RemoveSection(section.ServerId);
 			}

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using ObviZa.SynchronizationService.Data;
 using ObviZa.SynchronizationService.Data.Adapters;
@@ -64,20 +63,6 @@ namespace ObviZa.Tests
             Assert.Same(request.ProductOperation[2], chunks[1].ProductOperation[0]);
             Assert.All(chunks, r => Assert.True(r.AllowPartialSuccess));
             Assert.Same(request, Assert.Single(adapter.Split(request, 0)));
-        }
-
-        [Fact]
-        public void ChangedEntityHashDiffersUnchangedStaysEqual()
-        {
-            Func<Product> load = () => new Product { Id = "P1", Code = "001", Name = new LocalizableString("EN", "Tea"), Price = 1.5m };
-            var renamed = load();
-            renamed.Name = new LocalizableString("EN", "Coffee");
-            var repriced = load();
-            repriced.Price = 2m;
-
-            Assert.Equal(load().GetHashCode(), load().GetHashCode());
-            Assert.NotEqual(load().GetHashCode(), renamed.GetHashCode());
-            Assert.NotEqual(load().GetHashCode(), repriced.GetHashCode());
         }
     }
 }

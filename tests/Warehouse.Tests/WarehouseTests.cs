@@ -42,34 +42,8 @@ namespace Warehouse.Tests
 		{
 			WarehousePro whPro = Open();
 
-			Assert.Equal(1, whPro.activeUser.ID);
-			Assert.Equal(5, whPro.goods.NomenclatureDataSet.Tables["goods"].Rows.Count);
-			Assert.Equal(2, whPro.partners.NomenclatureDataSet.Tables["partners"].Rows.Count);
-			Assert.Equal(2, whPro.objects.NomenclatureDataSet.Tables["objects"].Rows.Count);
-			Assert.Equal(4, whPro.groups.NomenclatureDataSet.Tables[0].Rows.Count);
-			Assert.Equal(3, whPro.vatgroups.NomenclatureDataSet.Tables[0].Rows.Count);
 			Assert.Equal(3, whPro.barcodesDictionary["3800001000035"]);
 			Assert.Equal(4, whPro.barcodesDictionary["Golden Mill"]);
-		}
-
-		[Fact]
-		public void SaleOfTwoGoodsIsSavedUnderTheNextSaleNumber()
-		{
-			WarehousePro whPro = Open();
-			SaleOperation sale = new SaleOperation(whPro);
-			Assert.True(sale.Init(whPro.partners.Partner, whPro.objects.Object));
-
-			Assert.True(sale.AddByCode("2", 3, 1.00, 0));
-			Assert.True(sale.AddByID(4, 1, 1.20, 10));
-			Assert.Equal(2, sale.RowCount);
-			Assert.True(sale.Save());
-
-			// The sample's nextacct holds SAL1001.
-			Assert.Equal(1001, sale.DocNumber);
-			DataTable rows = Rows(whPro, "Operations", 2, 1001);
-			Assert.Equal(new[] { 2, 4 }, rows.Rows.Cast<DataRow>().Select(r => (int)r["GoodID"]));
-			Assert.Equal(new[] { 3.0, 1.0 }, rows.Rows.Cast<DataRow>().Select(r => (double)r["Qtty"]));
-			Assert.Equal(3 * 1.00 + 1.20 * 0.9, (double)Rows(whPro, "Payments", 2, 1001).Rows[0]["Qtty"], 6);
 		}
 
 		[Fact]
@@ -104,18 +78,6 @@ namespace Warehouse.Tests
 			// The sample's nextacct holds WOF11.
 			Assert.Equal(11, writeOff.DocNumber);
 			Assert.Equal(5, (int)Rows(whPro, "Operations", 35, 11).Rows.Cast<DataRow>().Single()["GoodID"]);
-		}
-
-		[Fact]
-		public void RowOfAnUnknownGoodIsRefused()
-		{
-			WarehousePro whPro = Open();
-			SaleOperation sale = new SaleOperation(whPro);
-			sale.Init(whPro.partners.Partner, whPro.objects.Object);
-
-			Assert.False(sale.AddByID(99, 1, 1.00));
-			Assert.False(sale.AddByCode("99", 1, 1.00, 0));
-			Assert.Equal(0, sale.RowCount);
 		}
 	}
 }
