@@ -8,8 +8,8 @@ namespace JalreTia.Tests
 {
 	/// <summary>
 	/// Starts the program's GlobalData as Program.Main does, with the SerialReader plug-in of the
-	/// build in DeviceDrivers (beside the test runner, GlobalData's StartupPath; shared with the other
-	/// test assemblies, so only while GlobalData loads it) and an empty JalreTia.config.
+	/// build in DeviceDrivers (beside the test runner, GlobalData's StartupPath) while it loads, and an
+	/// empty JalreTia.config.
 	/// </summary>
 	static class Host
 	{
@@ -17,18 +17,17 @@ namespace JalreTia.Tests
 
 		public static void Fresh()
 		{
-			if (GlobalData.ServerCollection != null)
-				foreach (DeviceServer server in GlobalData.ServerCollection)
-					if (server.Started)
-						server.StopWorking();
-			GlobalData.Instance();
-			File.Delete(GlobalData.AppWorkingFolder + "JalreTia.config");
 			Load();
-			Licensed();
+			File.Delete(GlobalData.AppWorkingFolder + "JalreTia.config");
+			Restart();
 		}
 
 		static void Load()
 		{
+			if (GlobalData.ServerCollection != null)
+				foreach (DeviceServer server in GlobalData.ServerCollection)
+					if (server.Started)
+						server.StopWorking();
 			string plugin = Path.Combine(Application.StartupPath, "DeviceDrivers", "SerialReader.dll");
 			Directory.CreateDirectory(Path.GetDirectoryName(plugin));
 			File.Copy(Path.Combine(Repo, "build/JalreTia/DeviceDrivers/SerialReader.dll"), plugin, true);
@@ -67,9 +66,6 @@ namespace JalreTia.Tests
 		/// </summary>
 		public static void Restart()
 		{
-			foreach (DeviceServer server in GlobalData.ServerCollection)
-				if (server.Started)
-					server.StopWorking();
 			Load();
 			Licensed();
 		}

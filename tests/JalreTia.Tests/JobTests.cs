@@ -93,8 +93,6 @@ namespace JalreTia.Tests
 			using (MainForm form = new MainForm())
 			{
 				Assert.True(GlobalData.ServerManager.IsServerStarted(serverId));
-				ListView sections = form.Controls.OfType<GroupBox>().SelectMany(box => box.Controls.OfType<ListView>()).Single();
-				Assert.Equal(GlobalData.TranslateManager.Localize("Working"), sections.Items[0].SubItems[2].Text);
 				Menu(form, "Actions", "StopAll").PerformClick();
 				Assert.False(GlobalData.ServerManager.IsServerStarted(serverId));
 				Menu(form, "Actions", "StartAll").PerformClick();

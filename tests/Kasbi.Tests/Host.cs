@@ -12,7 +12,7 @@ using Tests.Shared;
 
 namespace Tests.Shared
 {
-	/// <summary>The program with the two KASBI plug-ins, and their sections on serial lines.</summary>
+	/// <summary>The program with the two KASBI plug-ins, their sections on serial lines.</summary>
 	public sealed partial class Host
 	{
 		static readonly string[] Plugins = { "Kasbi_02K_Online.dll", "Kasbi_03M_Offline.dll" };

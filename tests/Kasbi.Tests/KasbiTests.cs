@@ -32,6 +32,13 @@ namespace Kasbi.Tests
 				.Select(row => String.Join(" ", row.ItemArray.Select(value => Convert.ToString(value, CultureInfo.InvariantCulture)))).ToArray();
 		}
 
+		/// <summary>The register's receipts (number, total) with the lines of their sales (good, quantity, price).</summary>
+		static string[] Receipts(string register)
+		{
+			return Rows("SELECT e.ReceiptID, e.Total, o.GoodID, o.Qtty, o.PriceOut FROM ecrreceipts e "
+				+ "JOIN Operations o ON o.OperType = e.OperType AND o.Acct = e.Acct WHERE e.ECRID = ? AND e.OperType = 2 ORDER BY o.ID", register);
+		}
+
 		[Fact]
 		public void Online_register_gets_goods_by_code_and_barcode_and_its_receipt_is_booked_as_a_sale()
 		{
@@ -46,9 +53,7 @@ namespace Kasbi.Tests
 
 				Assert.True(line.Has("<- 21 item: PLU 2, barcode 3800001000028, name 'Mineral water 0', price 1.00"));
 				Assert.True(line.Has("<- 21 item: PLU 3, barcode 3800001000035, name 'Orange juice 1 ', price 2.80"));
-				// The receipt (number, total) and the lines of its sale (good, quantity, price).
-				Assert.Equal(new[] { "1 5.8 2 3 1", "1 5.8 3 1 2.8" }, Rows("SELECT e.ReceiptID, e.Total, o.GoodID, o.Qtty, o.PriceOut FROM ecrreceipts e "
-					+ "JOIN Operations o ON o.OperType = e.OperType AND o.Acct = e.Acct WHERE e.ECRID = ? AND e.OperType = 2 ORDER BY o.ID", "12"));
+				Assert.Equal(new[] { "1 5.8 2 3 1", "1 5.8 3 1 2.8" }, Receipts("12"));
 			}
 		}
 
@@ -64,8 +69,7 @@ namespace Kasbi.Tests
 				line.Type("close");
 				Assert.True(Host.Pump(server, () => line.Has("accepted: C8"), 60), String.Join("\n", line.Printed));
 
-				Assert.Equal(new[] { "11.75 2 1 4.5", "11.75 1 1 7.25" }, Rows("SELECT e.Total, o.GoodID, o.Qtty, o.PriceOut FROM ecrreceipts e "
-					+ "JOIN Operations o ON o.OperType = e.OperType AND o.Acct = e.Acct WHERE e.ECRID = ? AND e.OperType = 2 ORDER BY o.ID", "13"));
+				Assert.Equal(new[] { "1 11.75 2 1 4.5", "1 11.75 1 1 7.25" }, Receipts("13"));
 				Assert.Equal(new[] { "1" }, Rows("SELECT TaxGroup FROM Goods WHERE ID = 1"));
 			}
 		}

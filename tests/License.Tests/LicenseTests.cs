@@ -91,11 +91,9 @@ namespace License.Tests
 				Assert.True(WithForm(null, GlobalData.CheckLicense));
 			Assert.Equal(-1, LicenseForm.GetLicenseStatus());
 
-			// An AutoStart section of the build's scanner plug-in, then the 61st start as Program.Main runs it.
-			// The plug-in is in the runner's DeviceDrivers only while this test runs, under a name of its own:
-			// Mono keeps a DLL's references resolved in the AppDomain that loaded it first.
+			// The 61st start, as Program.Main runs it, with an AutoStart section of the scanner plug-in, named
+			// apart: Mono keeps a DLL's references resolved in the AppDomain that loaded it first.
 			string plugin = Path.Combine(Application.StartupPath, "DeviceDrivers", "License.Tests.SerialReader.dll");
-			Directory.CreateDirectory(Path.GetDirectoryName(plugin));
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../build/JalreTia/DeviceDrivers/SerialReader.dll"), plugin, true);
 			GlobalData.Instance();
 			ServerSectionConfig section = GlobalData.SectionManager.AddSection("Scanner");
@@ -116,7 +114,6 @@ namespace License.Tests
 			finally
 			{
 				File.Delete(plugin);
-				GlobalData.ServerManager.RemoveServer(section.ServerId);
 				GlobalData.SectionManager.RemoveSection(section.ServerId);
 			}
 		}

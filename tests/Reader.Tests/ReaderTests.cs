@@ -53,8 +53,6 @@ namespace Reader.Tests
 				Directory.CreateDirectory(drivers);
 				File.Copy(Path.Combine(Repo, "build/JalreTia/DeviceDrivers/SerialReader.dll"), Path.Combine(drivers, "SerialReader.dll"), true);
 				GlobalData.Instance();
-				// Only while GlobalData loads it: DeviceDrivers is shared with the other test assemblies.
-				File.Delete(Path.Combine(drivers, "SerialReader.dll"));
 				Assert.True(GlobalData.CheckLicense());
 			}
 			Directory.SetCurrentDirectory(Application.StartupPath);

@@ -8,12 +8,10 @@ using JalreTia;
 namespace Tests.Shared
 {
 	/// <summary>
-	/// The program as Program.Main starts it, with the plug-ins of the build that the test assembly names
-	/// (Plugins, in its part of this class) in DeviceDrivers (beside the test runner: GlobalData's
-	/// StartupPath), on a sample warehouse of its own made by stubs/warehouse-db/setup.py in bin/warehouse.
-	/// The AppDomain keeps the registry where its first registry call found it: a registry in bin/warehouse
-	/// if this is the first, else the one in use, whose warehouse value is then set for the tests and put
-	/// back after.
+	/// The program as Program.Main starts it, with the test assembly's Plugins of the build in DeviceDrivers
+	/// (beside the runner: GlobalData's StartupPath), on a new sample warehouse in bin/warehouse. The
+	/// AppDomain's registry is where its first registry call found it: bin/warehouse's if this is the first,
+	/// else the one in use, whose warehouse value is set for the tests and put back after.
 	/// </summary>
 	public sealed partial class Host : IDisposable
 	{

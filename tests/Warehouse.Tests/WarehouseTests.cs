@@ -1,7 +1,4 @@
-using System;
 using System.Data;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using JalreTia.Operations;
 using Warehouse.ObviZaSynchronization;
