@@ -798,8 +798,8 @@ namespace Kasbi_02K_Online
             // numeric throws here, and the exception ends the whole lookup.
             code = Convert.ToDecimal(code).ToString();
 
-            // "-1" marks a free sale. The section number sent by the register is used as a VAT
-            // group for the fixed goods record with ID 1.
+            // "-1" marks a free sale, booked on the good whose code is the section number sent by
+            // the register, else on the fixed goods record with ID 1, the section as its VAT group.
             if (code == "-1")
             {
                 if (GlobalData.WHPro.goods.Find(_decodedRequest.Section.ToString()) != Telbebex.Nomenclatures.INomenclature.SearchResultsType.Exact)
