@@ -21,10 +21,8 @@ namespace Tests.Shared
 namespace Datecs.Tests
 {
 	/// <summary>
-	/// The plug-in in the program: a section of its type, started through the ServerManager as the main
-	/// window starts it, against the register stand-in on a free port, over the sample warehouse made anew
-	/// for each test. The section runs on a thread of its own that pumps its messages (its timer), as the
-	/// program's window thread does.
+	/// A section of the plug-in against the register stand-in on a free port, over a new sample warehouse,
+	/// started on a thread that pumps its messages (its timer), as the program's window thread does.
 	/// </summary>
 	public class DatecsTests : IClassFixture<Host>, IDisposable
 	{

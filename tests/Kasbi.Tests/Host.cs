@@ -17,10 +17,7 @@ namespace Tests.Shared
 	{
 		static readonly string[] Plugins = { "Kasbi_02K_Online.dll", "Kasbi_03M_Offline.dll" };
 
-		/// <summary>
-		/// A new section of the server type on COM&lt;port&gt;, with one register (number 12 unless given,
-		/// productor sign 10) of the sample's object and partner, saved; the caller sets the rest and starts it.
-		/// </summary>
+		/// <summary>A section on COM&lt;port&gt; with one register (productor sign 10) of the sample's object and partner.</summary>
 		public ServerSectionConfig Section(string serverType, string port, string register = "12")
 		{
 			ServerSectionConfig section = Section(serverType, 1251);

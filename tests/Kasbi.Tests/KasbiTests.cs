@@ -32,7 +32,7 @@ namespace Kasbi.Tests
 				.Select(row => String.Join(" ", row.ItemArray.Select(value => Convert.ToString(value, CultureInfo.InvariantCulture)))).ToArray();
 		}
 
-		/// <summary>The register's receipts (number, total) with the lines of their sales (good, quantity, price).</summary>
+		/// <summary>The register's receipts (number, total) and sale lines (good, quantity, price).</summary>
 		static string[] Receipts(string register)
 		{
 			return Rows("SELECT e.ReceiptID, e.Total, o.GoodID, o.Qtty, o.PriceOut FROM ecrreceipts e "

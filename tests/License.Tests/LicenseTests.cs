@@ -91,8 +91,8 @@ namespace License.Tests
 				Assert.True(WithForm(null, GlobalData.CheckLicense));
 			Assert.Equal(-1, LicenseForm.GetLicenseStatus());
 
-			// The 61st start, as Program.Main runs it, with an AutoStart section of the scanner plug-in, named
-			// apart: Mono keeps a DLL's references resolved in the AppDomain that loaded it first.
+			// The 61st start with an AutoStart scanner section; the plug-in named apart, as Mono keeps a DLL's
+			// references resolved in the AppDomain that loaded it first.
 			string plugin = Path.Combine(Application.StartupPath, "DeviceDrivers", "License.Tests.SerialReader.dll");
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../build/JalreTia/DeviceDrivers/SerialReader.dll"), plugin, true);
 			GlobalData.Instance();

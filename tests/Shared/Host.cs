@@ -66,10 +66,7 @@ namespace Tests.Shared
 					key.SetValue("Install Path", installPath);
 		}
 
-		/// <summary>
-		/// A new section of the server type, chosen as the grid chooses it, with the encoding of the code
-		/// page from the grid's list; the caller sets the rest and starts it.
-		/// </summary>
+		/// <summary>A new section of the server type, chosen as the grid chooses it, in the code page's encoding.</summary>
 		public ServerSectionConfig Section(string serverType, int codePage)
 		{
 			ServerSectionConfig section = GlobalData.SectionManager.AddSection(serverType);
@@ -80,7 +77,7 @@ namespace Tests.Shared
 			return section;
 		}
 
-		/// <summary>Saves the section and starts its server as the main window does.</summary>
+		/// <summary>Saves the section and starts its server.</summary>
 		public DeviceServer Start(ServerSectionConfig section)
 		{
 			GlobalData.SectionManager.Save();
