@@ -55,16 +55,19 @@ namespace JalreTia
                     webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(ProgressChanged);
                     try
                     {
-                        Uri u = new Uri("http://updates.example/pub/utilitycenter.exe");
+                        Uri u = new Uri("https://updates.example/pub/utilitycenter.exe");
                         sw.Start();
                         webClient.DownloadFileAsync(u, location);
                     }
                     catch (Exception error)
                     {
                         MessageBox.Show(error.Message);
+                        button1.Enabled = true;
                     }
                 }
             }
+            else
+                button1.Enabled = true;
         }
         /// <summary>
         /// Event for ProgressChanged
@@ -75,7 +78,7 @@ namespace JalreTia
         {
             try
             {
-                if (labelPerc.Text != (Convert.ToDouble(e.BytesReceived) / 1024 / sw.Elapsed.TotalSeconds).ToString("0"))
+                if (labelSpeed.Text != (Convert.ToDouble(e.BytesReceived) / 1024 / sw.Elapsed.TotalSeconds).ToString("0.00") + " KB/s")
                 {
                     labelSpeed.Text = (Convert.ToDouble(e.BytesReceived) / 1024 / sw.Elapsed.TotalSeconds).ToString("0.00") + " KB/s";
                 }
@@ -122,8 +125,8 @@ namespace JalreTia
 
                 process.StartInfo = start;
                 process.Start();
-                process.WaitForExit(1000);
-                process.Kill();
+                if (!process.WaitForExit(1000))
+                    process.Kill();
                 process.Dispose();
                 Application.Exit();
 

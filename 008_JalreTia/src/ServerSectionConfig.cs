@@ -699,7 +699,7 @@ namespace JalreTia
         [DisplayName("HTTPPort")]
         [PropertyGridExt.PropertyOrder(134)]
         [PropertyGridExt.PropertyAttributesProvider("DynamicPropertyAttributesProvider")]
-        [ConfigurationProperty("httpPort", IsRequired = false), DefaultValue("80")]
+        [ConfigurationProperty("httpPort", IsRequired = false, DefaultValue = 80), DefaultValue(80)]
         [Category("HTTP")]
         /// <summary>
         /// Property for HTTP port
@@ -1080,7 +1080,7 @@ namespace JalreTia
         [DisplayName("OnlyTimeToSendData")]
         [PropertyGridExt.PropertyOrder(110)]
         [PropertyGridExt.PropertyAttributesProvider("DynamicPropertyAttributesProvider")]
-        [ConfigurationProperty("onlyTimeToSendData", IsRequired = false), DefaultValue("12:00:00")]
+        [ConfigurationProperty("onlyTimeToSendData", IsRequired = false), DefaultValue(typeof(TimeSpan), "12:00:00")]
         [Description("HH:MM:SS")]
         [Category("InfoExchangeRules")]
         /// <summary>
@@ -1166,7 +1166,7 @@ namespace JalreTia
         [DisplayName("OnlyTimeToGetData")]
         [PropertyGridExt.PropertyOrder(130)]
         [PropertyGridExt.PropertyAttributesProvider("DynamicPropertyAttributesProvider")]
-        [ConfigurationProperty("onlyTimeToGetData", IsRequired = false), DefaultValue("12:00:00")]
+        [ConfigurationProperty("onlyTimeToGetData", IsRequired = false), DefaultValue(typeof(TimeSpan), "12:00:00")]
         [Description("HH:MM:SS")]
         [Category("InfoExchangeRules")]
         /// <summary>
@@ -1287,7 +1287,7 @@ namespace JalreTia
         [DisplayName("StartDate")]
         [PropertyGridExt.PropertyOrder(136)]
         [PropertyGridExt.PropertyAttributesProvider("DynamicPropertyAttributesProvider")]
-        [ConfigurationProperty("startDate", IsRequired = false), DefaultValue("2000-01-01")]
+        [ConfigurationProperty("startDate", IsRequired = false), DefaultValue(typeof(DateTime), "2000-01-01")]
         [Category("InfoExchangeRules")]
         public DateTime StartDate
         {
@@ -1298,7 +1298,7 @@ namespace JalreTia
         [DisplayName("EndDate")]
         [PropertyGridExt.PropertyOrder(137)]
         [PropertyGridExt.PropertyAttributesProvider("DynamicPropertyAttributesProvider")]
-        [ConfigurationProperty("endDate", IsRequired = false), DefaultValue("2000-01-01")]
+        [ConfigurationProperty("endDate", IsRequired = false), DefaultValue(typeof(DateTime), "2000-01-01")]
         [Category("InfoExchangeRules")]
         public DateTime EndDate
         {

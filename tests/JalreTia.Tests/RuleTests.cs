@@ -54,6 +54,11 @@ namespace JalreTia.Tests
 			Assert.Equal(BaudRates.bps9600, section.BaudRate);
 			Assert.Equal(250, section.RequestInterval);
 			Assert.NotSame(before, GlobalData.ServerManager.GetCurrentServer());
+
+			// A reset in the grid puts back the declared default.
+			section.HTTPPort = 8080;
+			TypeDescriptor.GetProperties(section)["HTTPPort"].ResetValue(section);
+			Assert.Equal(80, section.HTTPPort);
 		}
 
 		[Fact]

@@ -307,11 +307,13 @@ namespace JalreTia.Operations
                     hasErrorInfo = true;
                 }
             }
-            catch(ConcurrencyException)
+            catch(ConcurrencyException ex)
             {
+                Managers.Logger.RegisterMessage(this, ex);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Managers.Logger.RegisterMessage(this, ex);
             }
             return false;
         }
