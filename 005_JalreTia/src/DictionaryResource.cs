@@ -13,9 +13,12 @@ namespace JalreTia
   public class DictionaryResource
   {
     #region Objects
-    System.Globalization.CultureInfo _currentCulture;
+    // Per thread: Localize writes and then reads these, and threads call it at the same time.
+    [ThreadStatic]
+    static System.Globalization.CultureInfo _currentCulture;
 
-    string _localized;
+    [ThreadStatic]
+    static string _localized;
 
     /// <summary>
     /// Each block in the constructor fills one of these tables with the same set of keys.
@@ -137,7 +140,7 @@ namespace JalreTia
       ru.Add("WrongIPFormat", "Неверный формат IP адреса!");
       ru.Add("WrongFormat", "Неверный формат!");
 
-      ru.Add("Serial Reader", "Считыватель данных RS232");
+      ru.Add("SerialReader", "Считыватель данных RS232");
       ru.Add("ExtraSymbols", "Специальные настройки");
       ru.Add("UseExtraSymbols", "Специальные настройки");
       ru.Add("UsePrefixes", "Включить префикс");

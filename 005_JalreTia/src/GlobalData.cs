@@ -181,39 +181,46 @@ namespace JalreTia
 
 				foreach (string file in files)
 				{
-					//загружаем сборку
-					Assembly assembly = Assembly.LoadFrom(file);
-					Type[] types = assembly.GetTypes();
-					object[] tags = assembly.GetCustomAttributes(typeof(AssemblyDescriptionAttribute), false);
-					// Only assemblies whose first AssemblyDescription is exactly "UC Module" are
-					// searched for servers. All other DLLs in the folder are loaded but otherwise
-					// ignored.
-					if (tags.Length == 0 || ((AssemblyDescriptionAttribute)tags[0]).Description != "UC Module")
+					try
 					{
-					}
-					else
-					{
-						foreach (Type type in assembly.GetTypes())
+						//загружаем сборку
+						Assembly assembly = Assembly.LoadFrom(file);
+						Type[] types = assembly.GetTypes();
+						object[] tags = assembly.GetCustomAttributes(typeof(AssemblyDescriptionAttribute), false);
+						// Only assemblies whose first AssemblyDescription is exactly "UC Module" are
+						// searched for servers. All other DLLs in the folder are loaded but otherwise
+						// ignored.
+						if (tags.Length == 0 || ((AssemblyDescriptionAttribute)tags[0]).Description != "UC Module")
 						{
-							// создаем объект
-							if (type.GetField("SERVER_TYPE_NAME") != null)
+						}
+						else
+						{
+							foreach (Type type in assembly.GetTypes())
 							{
-								object activeInstance = Activator.CreateInstance(type);
-								Type[] EmptyTypes = new Type[0];
-								ConstructorInfo emptyConstructor = type.GetConstructor(EmptyTypes);
-								object controlObject = emptyConstructor.Invoke(null);
+								// создаем объект
+								if (type.GetField("SERVER_TYPE_NAME") != null)
+								{
+									object activeInstance = Activator.CreateInstance(type);
+									Type[] EmptyTypes = new Type[0];
+									ConstructorInfo emptyConstructor = type.GetConstructor(EmptyTypes);
+									object controlObject = emptyConstructor.Invoke(null);
 
-								// One module that needs the warehouse is enough to start the
-								// warehouse connection after the scan.
-								warehouseProRequired |= ((DeviceServer)controlObject).WarehouseRequired;
+									// One module that needs the warehouse is enough to start the
+									// warehouse connection after the scan.
+									warehouseProRequired |= ((DeviceServer)controlObject).WarehouseRequired;
 
-								splashScreen.SetStatus(controlObject.ToString());
-								// The server's ToString text is the dictionary key. If two modules
-								// return the same text, Add throws, and the catch below skips the
-								// rest of startup.
-								ServerDictionary.Add(controlObject.ToString(), type);
+									splashScreen.SetStatus(controlObject.ToString());
+									// The server's ToString text is the dictionary key. If two modules
+									// return the same text, Add throws, and the rest of the later module is skipped.
+									ServerDictionary.Add(controlObject.ToString(), type);
+								}
 							}
 						}
+					}
+					catch (Exception ex)
+					{
+						// A module that fails to load, or repeats a server type of another, is skipped.
+						JalreTia.Managers.Logger.RegisterMessage(m_DATA, ex);
 					}
 				}
 
@@ -233,6 +240,7 @@ namespace JalreTia
 				// On any failure the instance is still returned. Fields set after the failing step
 				// keep their previous values or stay null.
 				JalreTia.Managers.Logger.RegisterMessage(m_DATA, ex);
+				splashScreen.Close();
 			}
 			return m_DATA;
 		}

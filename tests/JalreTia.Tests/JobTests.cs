@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -17,6 +18,21 @@ namespace JalreTia.Tests
 		public void Start_offers_the_server_types_of_DeviceDrivers_and_a_second_copy_exits()
 		{
 			Host.Fresh();
+			Assert.Equal(new[] { Host.Scanner }, GlobalData.ServerDictionary.Keys);
+
+			// A copy of the plug-in repeats its server type: the copy is skipped and the start goes on.
+			string copy = Path.Combine(Application.StartupPath, "DeviceDrivers", "Copy of SerialReader.dll");
+			File.Copy(Path.Combine(Host.Repo, "build/JalreTia/DeviceDrivers/SerialReader.dll"), copy, true);
+			ServerManager before = GlobalData.ServerManager;
+			try
+			{
+				Host.Restart();
+			}
+			finally
+			{
+				File.Delete(copy);
+			}
+			Assert.NotSame(before, GlobalData.ServerManager);
 			Assert.Equal(new[] { Host.Scanner }, GlobalData.ServerDictionary.Keys);
 
 			Assert.False(CheckOneInstance.IsInstanceExist(false));

@@ -265,14 +265,16 @@ namespace JalreTia.Operations
                     hasErrorInfo = true;
 				}
 			}
-			catch (Telbebex.Operations.ConcurrencyException)
+			catch (Telbebex.Operations.ConcurrencyException ex)
 			{
+				JalreTia.Managers.Logger.RegisterMessage(this, ex);
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				JalreTia.Managers.Logger.RegisterMessage(this, ex);
 			}
-			// Concurrency and all other exceptions end here with no message. The caller can only
-			// tell that saving failed.
+			// Concurrency and all other exceptions end here, written to the log. The caller gets
+			// false.
 			return false;
 		}
 

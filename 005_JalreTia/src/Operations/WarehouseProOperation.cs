@@ -192,8 +192,9 @@ namespace JalreTia.Operations
 					JalreTia.Managers.Logger.RegisterMessage(this, GlobalData.TranslateManager.Localize("IncompatibleDatabaseSettings"));
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				JalreTia.Managers.Logger.RegisterMessage(this, ex);
 			}
 			return false;
 		}

@@ -283,10 +283,13 @@ namespace JalreTia.Operations
 					hasErrorInfo = true;
 				}
 			}
-			catch (Telbebex.Operations.ConcurrencyException)
-			{ }
-			catch (Exception)
+			catch (Telbebex.Operations.ConcurrencyException ex)
 			{
+				JalreTia.Managers.Logger.RegisterMessage(this, ex);
+			}
+			catch (Exception ex)
+			{
+				JalreTia.Managers.Logger.RegisterMessage(this, ex);
 			}
 
 			return false;
