@@ -419,7 +419,7 @@ namespace WarehouseDataExchange
                     DataTable = whpro.dbApp.ExecuteDataset("SELECT DISTINCT x.OperType,x.Acct,PartnerID,ObjectID,OperatorID,Date,Note,SrcDocID,x.UserID,x.UserRealTime, a.Code AS Partner_Code, b.Code AS Object_Code, c.Code AS Operator_Code, c.Name AS Operator_Name, d.Code AS User_Code, d.Name AS User_Name " +
                                             "FROM ((((Operations x INNER JOIN Partners a ON x.PartnerID = a.ID) INNER JOIN Objects b ON x.ObjectID = b.ID) INNER JOIN Users c ON x.OperatorID = c.ID) INNER JOIN Users d ON x.UserID = d.ID) WHERE x.OperType IN (" + docList + ") " + "AND x.Date BETWEEN ? AND ?", startDate, endDate).Tables[0];
                 }
-                FillObjStruct(objectType.ToString());
+                FillObjStruct(objectType == MITables.Documents ? "Invoices" : objectType.ToString());
             }
 
             public void BuildDatatable()
@@ -484,8 +484,9 @@ namespace WarehouseDataExchange
                     //	set this.goods with the correct list 
                     GetType().GetField(listObjectType).SetValue(this, listObject);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Logger.RegisterMessage(this, ex);
                 }
                 
             }
@@ -551,13 +552,18 @@ namespace WarehouseDataExchange
                 string fileName = Path.Combine(WhObject.FolderToWrite, objectType.ToString() + ".xml");
                 xmlWriter = XmlWriter.Create(fileName);
 
-                
-                //	write the File contents
-                WriteObjToXML(GetType().GetMember(objectType.ToString()).GetValue(0), this);
-                
-                //	write the file
-                xmlWriter.Flush();
-                xmlWriter.Close();
+                try
+                {
+                    //	write the File contents (the Documents are held in Invoices)
+                    WriteObjToXML(GetType().GetMember(objectType == MITables.Documents ? "Invoices" : objectType.ToString()).GetValue(0), this);
+
+                    //	write the file
+                    xmlWriter.Flush();
+                }
+                finally
+                {
+                    xmlWriter.Close();
+                }
             }
 
             public void WriteToDBF()
@@ -745,7 +751,7 @@ namespace WarehouseDataExchange
                         if (!string.IsNullOrEmpty(row["PriceOut10"].ToString())) good.PriceOut10 = Convert.ToDouble(row["PriceOut10"].ToString());
                         if (!string.IsNullOrEmpty(row["Ratio"].ToString())) good.Ratio = Convert.ToDouble(row["Ratio"].ToString());
                         if (!string.IsNullOrEmpty(row["Type"].ToString())) good.Type = (GoodType)Convert.ToInt32(row["Type"].ToString());
-                        if (!string.IsNullOrEmpty(row["VAT_Value"].ToString()) && !int.TryParse(GetValue("ID", "VATValue", Convert.ToDouble(row["VAT_Value"].ToString()).ToString("0.00"), "VATGroups").ToString(), out good.VATGroupID)) good.VATGroupID = 1;
+                        if (!string.IsNullOrEmpty(row["VAT_Value"].ToString()) && !int.TryParse(GetValue("ID", "VATValue", Convert.ToDouble(row["VAT_Value"].ToString()).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), "VATGroups").ToString(), out good.VATGroupID)) good.VATGroupID = 1;
                         if (!string.IsNullOrEmpty(row["Name"].ToString())) good.Name = row["Name"].ToString();
                         if (!string.IsNullOrEmpty(row["Name2"].ToString())) good.DisplayName = row["Name2"].ToString();
                         if (!string.IsNullOrEmpty(row["Description"].ToString())) good.Description = row["Description"].ToString();
@@ -799,7 +805,7 @@ namespace WarehouseDataExchange
                         if (!string.IsNullOrEmpty(row["PriceOut10"].ToString())) good.PriceOut10 = Convert.ToDouble(row["PriceOut10"].ToString()); else { good.PriceOut10 = 0; }
                         if (!string.IsNullOrEmpty(row["Ratio"].ToString())) good.Ratio = Convert.ToDouble(row["Ratio"].ToString()); else { good.Ratio = 1; }
                         if (!string.IsNullOrEmpty(row["Type"].ToString())) good.Type = (GoodType)Convert.ToInt32(row["Type"].ToString()); else { good.Type = 0; }
-                        if (!string.IsNullOrEmpty(row["VAT_Value"].ToString()) && !int.TryParse(GetValue("ID", "VATValue", Convert.ToDouble(row["VAT_Value"]).ToString("0.00"), "VATGroups").ToString(), out good.VATGroupID)) good.VATGroupID = 1; else good.VATGroupID = 1;
+                        if (string.IsNullOrEmpty(row["VAT_Value"].ToString()) || !int.TryParse(GetValue("ID", "VATValue", Convert.ToDouble(row["VAT_Value"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), "VATGroups").ToString(), out good.VATGroupID)) good.VATGroupID = 1;
                         if (!string.IsNullOrEmpty(row["Name"].ToString())) good.Name = row["Name"].ToString(); else { good.Name = " "; }
                         if (!string.IsNullOrEmpty(row["Name2"].ToString())) good.DisplayName = row["Name2"].ToString(); else { good.DisplayName = " "; }
                         if (!string.IsNullOrEmpty(row["Description"].ToString())) good.Description = row["Description"].ToString(); else { good.Description = " "; }
@@ -1238,7 +1244,8 @@ namespace WarehouseDataExchange
                         }
                         lastAcct = acct;
                         lastOper = oper;
-                        lastNote = currentNote;
+                        // The row holds this document's note; currentNote was just cleared.
+                        lastNote = row["Note"].ToString();
 
                         if (OperationExist((int)oper, acct))
                         {
