@@ -22,11 +22,9 @@ namespace DalvaDex
         /// </summary>
         public bool SetupMercury()
         {
-            base.ServerActiveState = ServerActiveState.FullFunctionality;
-
             string path = GlobalData.AppWorkingFolder + ("Third Party Drivers\\Syretec\\MercuryCOM.exe"); 
 
-            // A missing executable returns false, but the active state set above stays in place.
+            // A missing executable returns false and leaves the active state as it was.
             if (!File.Exists(path))
                 return false;
 
@@ -34,6 +32,8 @@ namespace DalvaDex
             // Process.Start returns null when no new process is started.
             if (comServerProcess == null)
                 return false;
+            comServerProcess.Dispose();
+            base.ServerActiveState = ServerActiveState.FullFunctionality;
 
             // Gives the started COM server a fixed second to come up; the code never checks that
             // it is ready, so a slower start can still leave it unavailable.
