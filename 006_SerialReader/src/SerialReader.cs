@@ -21,6 +21,8 @@ namespace SerialReader
 		private Timer _scanTimer;
 		private Timer _scanKeyboard;
 		private string _received = "";
+		// Held while _received is added to on the port's thread or taken on the timer's.
+		private readonly object _receivedLock = new object();
 		private string stringBuffer = "";
 
 		private bool keyboardHook;
@@ -316,19 +318,27 @@ namespace SerialReader
 			if (_port.BytesToRead == 0) return;
 			var buffer = new byte[1024];
 			int count = _port.Read(buffer, 0, buffer.Length);
-			for (int i = 0; i < count; i++)
+			lock (_receivedLock)
 			{
-				_received += FilteredSymbol((char)buffer[i]);
+				for (int i = 0; i < count; i++)
+				{
+					_received += FilteredSymbol((char)buffer[i]);
+				}
 			}
 		}
 
 		private void ScanPacketTick(object sender, EventArgs e)
 		{
-			// Whatever was gathered since the last tick is sent as one packet, then the buffer is
-			// cleared.
-			if (!String.IsNullOrEmpty(_received))
-				SetTextToActiveControl(_received);
-			_received = "";
+			// Whatever was gathered since the last tick is taken and the buffer cleared at once,
+			// then sent as one packet; bytes that come while it is typed wait for the next tick.
+			string received;
+			lock (_receivedLock)
+			{
+				received = _received;
+				_received = "";
+			}
+			if (!String.IsNullOrEmpty(received))
+				SetTextToActiveControl(received);
 		}
 
 		private void ScanPacketKeyboard(object sender, EventArgs e)

@@ -67,14 +67,11 @@ namespace Reader.Tests
 		}
 
 		/// <summary>
-		/// Writes a code to the reader's port as a scanner does, raises DataReceived as Windows
-		/// would (Mono never does) and lets the reader's timer run until it has typed or a second
-		/// has passed.
+		/// Writes a code to the reader's port as a scanner does and raises DataReceived as Windows
+		/// would (Mono never does).
 		/// </summary>
-		private static string[] Scan(DeviceServer server, Scanner scanner, string code)
+		private static void Receive(DeviceServer server, Scanner scanner, string code)
 		{
-			lock (KeyboardInput.Sent)
-				KeyboardInput.Sent.Clear();
 			SerialPort port = (SerialPort)server.GetType().GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
 			scanner.Write(code);
 			Stopwatch wait = Stopwatch.StartNew();
@@ -82,14 +79,30 @@ namespace Reader.Tests
 				Thread.Sleep(10);
 			object args = Activator.CreateInstance(typeof(SerialDataReceivedEventArgs), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { SerialData.Chars }, null);
 			typeof(SerialPort).GetMethod("OnDataReceived", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(SerialDataReceivedEventArgs) }, null).Invoke(port, new[] { args });
-			wait.Restart();
-			while (KeyboardInput.Sent.Count == 0 && wait.ElapsedMilliseconds < 1000)
+		}
+
+		/// <summary>
+		/// Lets the reader's timer run until it has typed the given count of keys and texts or a
+		/// second has passed.
+		/// </summary>
+		private static string[] Typed(int count)
+		{
+			Stopwatch wait = Stopwatch.StartNew();
+			while (KeyboardInput.Sent.Count < count && wait.ElapsedMilliseconds < 1000)
 			{
 				Application.DoEvents();
 				Thread.Sleep(10);
 			}
 			lock (KeyboardInput.Sent)
 				return KeyboardInput.Sent.ToArray();
+		}
+
+		private static string[] Scan(DeviceServer server, Scanner scanner, string code)
+		{
+			lock (KeyboardInput.Sent)
+				KeyboardInput.Sent.Clear();
+			Receive(server, scanner, code);
+			return Typed(1);
 		}
 
 		[Fact]
@@ -159,6 +172,40 @@ namespace Reader.Tests
 
 				Assert.Equal(new[] { "Key F3", "Key F3", "Key X", "Key D7", "Key D1", "Key D2", "Key Tab", "Key Z", "Key Tab" },
 					Scan(GlobalData.ServerManager.GetServer(section.ServerId), scanner, "xAb-12\r\n"));
+
+				GlobalData.ServerManager.StopServer(section.ServerId);
+				GlobalData.SectionManager.RemoveSection(section.ServerId);
+			}
+		}
+
+		[Fact]
+		public void A_code_that_comes_while_the_last_one_is_typed_is_typed_after_it()
+		{
+			Scanner scanner;
+			ServerSectionConfig section = Reader(out scanner);
+			using (scanner)
+			{
+				section.SymbolFilterType = SymbolFilterTypes.Numeric;
+				section.UseExtraSymbols = true;
+				section.UseSuffixes = true;
+				section.Suffix = "<Sleep50>";
+				section.UseEnter = true;
+				GlobalData.ServerManager.StartServer(section.ServerId);
+				DeviceServer server = GlobalData.ServerManager.GetServer(section.ServerId);
+
+				// The port's event thread gets the second code while the first one's suffix waits.
+				lock (KeyboardInput.Sent)
+					KeyboardInput.Sent.Clear();
+				Thread port = new Thread(() =>
+				{
+					while (KeyboardInput.Sent.Count == 0)
+						Thread.Sleep(5);
+					Receive(server, scanner, "2\r\n");
+				});
+				port.Start();
+				Scan(server, scanner, "1\r\n");
+				port.Join();
+				Assert.Equal(new[] { "Key D1", "Key Enter", "Key D2", "Key Enter" }, Typed(4));
 
 				GlobalData.ServerManager.StopServer(section.ServerId);
 				GlobalData.SectionManager.RemoveSection(section.ServerId);
