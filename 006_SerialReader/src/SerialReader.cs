@@ -45,6 +45,11 @@ namespace SerialReader
 		private string prefix;
 		private string suffix;
 
+		// Stand for each <Key...> and <Sleep...> in prefix and suffix once read. No character typed
+		// in the settings or made by <CHRn> is one of them, so a "~" or "|" there is typed as it is.
+		private const char KeyMark = '\uE000';
+		private const char SleepMark = '\uE001';
+
 		private RawInput.InputDevice id;
 
 		#region // Overrides //
@@ -478,7 +483,7 @@ namespace SerialReader
 					{
 						// lIndex points just past '<', so the token runs from "Key" to before '>';
 						// for "<KeyTab>" lenIndex is 6 and the key name is "Tab". Remove then
-						// drops lenIndex + 2 characters, both brackets included, and puts "~" in
+						// drops lenIndex + 2 characters, both brackets included, and puts KeyMark in
 						// their place.
 						int lIndex = prefix.IndexOf("<Key", 0) + 1;
 						int lenIndex = prefix.IndexOf(">", lIndex) - lIndex;
@@ -489,14 +494,13 @@ namespace SerialReader
 						{
 							prefixKeys.Add((Keys)KC.ConvertFrom(key));
 
-							prefix = prefix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, "~");
+							prefix = prefix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, KeyMark.ToString());
 						}
 						catch (Exception)
 						{
-							// A name that KeysConverter cannot read still becomes "~" but adds no
-							// key, so later "~" markers take earlier keys and the last one can
-							// index past the end of the list.
-							prefix = prefix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, "~");
+							// A name that KeysConverter cannot read adds no key, so its token is
+							// dropped without a mark.
+							prefix = prefix.Remove(lIndex - 1, lenIndex + 2);
 						}
 					} while (prefix.Contains("<Key"));
 				}
@@ -511,19 +515,19 @@ namespace SerialReader
 						int lIndex = prefix.IndexOf("<Sleep", 0) + 1;
 						int lenIndex = prefix.IndexOf(">", lIndex) - lIndex;
 
-						// The parse sits outside the try, so a non-numeric sleep such as
-						// "<SleepX>" throws out of GetSpecialSymbols.
-						int sleepTime = Convert.ToInt32(prefix.Substring(lIndex, lenIndex).Replace("Sleep", ""));
+						// A non-numeric sleep such as "<SleepX>" waits 0.
+						int sleepTime;
+						Int32.TryParse(prefix.Substring(lIndex, lenIndex).Replace("Sleep", ""), out sleepTime);
 
 						try
 						{
 							prefixSleeps.Add(sleepTime);
 
-							prefix = prefix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, "|");
+							prefix = prefix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, SleepMark.ToString());
 						}
 						catch (Exception)
 						{
-							prefix = prefix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, "|");
+							prefix = prefix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, SleepMark.ToString());
 						}
 					} while (prefix.Contains("<Sleep"));
 				}
@@ -536,13 +540,13 @@ namespace SerialReader
 				var slps = new List<Int32>();
 
 				// Rebuilds the key and sleep lists so that entry i matches character i of the
-				// prefix. For "A<KeyTab><Sleep5>" the prefix becomes "A~|", keys become None, Tab,
-				// None, and sleeps become 0, 0, 5.
+				// prefix. For "A<KeyTab><Sleep5>" the prefix becomes "A", KeyMark, SleepMark; keys
+				// become None, Tab, None, and sleeps become 0, 0, 5.
 				foreach (var p in prefix)
 				{
 					switch (p)
 					{
-						case '~':   // Key
+						case KeyMark:
 							// Markers are consumed in the order they appear, which matches the
 							// order the Key loop added them, because both scan from the start of
 							// the string.
@@ -550,7 +554,7 @@ namespace SerialReader
 							slps.Add(0);
 							indexKeys++;
 							break;
-						case '|':   // Sleep
+						case SleepMark:
 							preff.Add(Keys.None);
 							slps.Add(prefixSleeps[indexSleeps]);
 							indexSleeps++;
@@ -617,11 +621,11 @@ namespace SerialReader
 						{
 							suffixKeys.Add((Keys)KC.ConvertFrom(key));
 
-							suffix = suffix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, "~");
+							suffix = suffix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, KeyMark.ToString());
 						}
 						catch (Exception)
 						{
-							suffix = suffix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, "~");
+							suffix = suffix.Remove(lIndex - 1, lenIndex + 2);
 						}
 					} while (suffix.Contains("<Key"));
 				}
@@ -636,17 +640,18 @@ namespace SerialReader
 						int lIndex = suffix.IndexOf("<Sleep", 0) + 1;
 						int lenIndex = suffix.IndexOf(">", lIndex) - lIndex;
 
-						int sleepTime = Convert.ToInt32(suffix.Substring(lIndex, lenIndex).Replace("Sleep", ""));
+						int sleepTime;
+						Int32.TryParse(suffix.Substring(lIndex, lenIndex).Replace("Sleep", ""), out sleepTime);
 
 						try
 						{
 							suffixSleeps.Add(sleepTime);
 
-							suffix = suffix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, "|");
+							suffix = suffix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, SleepMark.ToString());
 						}
 						catch (Exception)
 						{
-							suffix = suffix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, "|");
+							suffix = suffix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, SleepMark.ToString());
 						}
 					} while (suffix.Contains("<Sleep"));
 				}
@@ -661,12 +666,12 @@ namespace SerialReader
 				{
 					switch (s)
 					{
-						case '~':   // Key
+						case KeyMark:
 							suff.Add(suffixKeys[indexKeys]);
 							slps.Add(0);
 							indexKeys++;
 							break;
-						case '|':   // Sleep
+						case SleepMark:
 							suff.Add(Keys.None);
 							slps.Add(suffixSleeps[indexSleeps]);
 							indexSleeps++;
@@ -773,7 +778,7 @@ namespace SerialReader
 				{
 					switch (prefix[_p])
 					{
-						case '~':
+						case KeyMark:
 							if (prefixKeys.Count > 0)
 							{
 								// The index here is the position in the prefix string, not a key
@@ -782,7 +787,7 @@ namespace SerialReader
 								_keyboardInput.PressKey(prefixKeys[_p]);
 							}
 							break;
-						case '|':
+						case SleepMark:
 							if (prefixSleeps.Count > 0)
 							{
 								// Sleep values are in tens of milliseconds: <Sleep5> waits 50 ms,
@@ -813,7 +818,7 @@ namespace SerialReader
 				{
 					switch (suffix[_s])
 					{
-						case '~':
+						case KeyMark:
 							if (suffixKeys.Count > 0)
 							{
 								// Indexed by position in the suffix string; suffixKeys has one
@@ -821,7 +826,7 @@ namespace SerialReader
 								_keyboardInput.PressKey(suffixKeys[_s]);
 							}
 							break;
-						case '|':
+						case SleepMark:
 							if (suffixSleeps.Count > 0)
 							{
 								System.Threading.Thread.Sleep(suffixSleeps[_s] * 10);

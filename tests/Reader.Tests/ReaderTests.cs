@@ -213,6 +213,30 @@ namespace Reader.Tests
 		}
 
 		[Fact]
+		public void Tildes_and_pipes_are_typed_and_unreadable_keys_and_sleeps_dropped_in_prefix_and_suffix()
+		{
+			Scanner scanner;
+			ServerSectionConfig section = Reader(out scanner);
+			using (scanner)
+			{
+				section.SymbolFilterType = SymbolFilterTypes.Numeric;
+				section.UseExtraSymbols = true;
+				section.UsePrefixes = true;
+				section.Prefix = "|<KeyNoSuchKey><SleepX><KeyTab>~";
+				section.UseSuffixes = true;
+				section.Suffix = "~<KeyNoSuchKey>|<KeyF2>";
+				section.UseEnter = false;
+				GlobalData.ServerManager.StartServer(section.ServerId);
+
+				Assert.Equal(new[] { "Text |", "Key Tab", "Text ~", "Key D5", "Text ~", "Text |", "Key F2" },
+					Scan(GlobalData.ServerManager.GetServer(section.ServerId), scanner, "5\r\n"));
+
+				GlobalData.ServerManager.StopServer(section.ServerId);
+				GlobalData.SectionManager.RemoveSection(section.ServerId);
+			}
+		}
+
+		[Fact]
 		public void SetupMercury_starts_MercuryCOM_only_when_it_is_in_the_working_folder()
 		{
 			string saved = GlobalData.AppWorkingFolder;
