@@ -137,6 +137,7 @@ namespace SerialReader
 			{
 				_useLightPrefixes = true;
 				string whLightIniPath = WarehouseLightKey.GetValue("Install Path", @"C:\").ToString() + "LiteApp.config";
+				WarehouseLightKey.Close();
 				_whLightIni = new IniFile(whLightIniPath);
 			}
 			else
