@@ -1311,8 +1311,8 @@ namespace Kasbi_02K_Online
                         _decodedRequest.ReceiptNumber = FromBCD(bufferDataByte.GetRange(6, 2)) + 1;
 
                         // OperationRegistration runs before the reply is built. On an empty
-                        // receipt it also sends CancelAllAndClear, ahead of the ClearRequest
-                        // below.
+                        // receipt or a failed save it also sends CancelAllAndClear, ahead of the
+                        // ClearRequest below.
                         OperationRegistration();
 
                         CreatePacket((byte)Kasbi_02K_Online.OperationCode.ClearRequest);
@@ -1329,6 +1329,8 @@ namespace Kasbi_02K_Online
 
                 case OperationCode.CancelReceipt: //0x2A
                     {
+                        OperationRegistration();
+
                         CreatePacket((byte)OperationCode.ClearRequest);
                         SendMessage();
                         break;
@@ -1336,6 +1338,7 @@ namespace Kasbi_02K_Online
 
                 case OperationCode.ConfirmCancelReceipt:
                     {
+                        OperationRegistration();
                         break;
                     }
 
@@ -1563,6 +1566,7 @@ namespace Kasbi_02K_Online
                         break;
                     }
 
+                case (byte)OperationCode.CancelReceipt:
                 case (byte)OperationCode.ConfirmCancelReceipt:
                     {
                         if (ECRLastOperation.TryGetValue(ECR[ECRCurrentIndex], out Operation))
@@ -1624,12 +1628,17 @@ namespace Kasbi_02K_Online
                                 }
                                 else
                                 {
-                                    // On a failed save the operation stays open, so a later close
-                                    // can retry it.
+                                    // On a failed save the sale is not booked: the operation is
+                                    // dropped and the register is told to cancel and clear
+                                    // everything, as for an empty receipt.
                                     PopulateItem(null);
                                     _decodedAnswer.ErrorCode = (byte)ErrorCodes.SaleRestricted;
                                     if (Operation.InvalidData.HasValue)
                                         Logger.RegisterMessage(this, Operation.InvalidData.Value.Message);
+                                    Operation.Clear();
+                                    ECRLastOperation.Remove(ECR[ECRCurrentIndex]);
+                                    CreatePacket((byte)OperationCode.CancelAllAndClear);
+                                    SendMessage();
                                 }
                             }
                         }

@@ -7,10 +7,10 @@
 //   register number in BCD, SUM the low byte of the sum of NR, CMD and data. The PC polls (20); the register
 //   answers with its next request, or 0A when it has none: A1 item by code, A3 item by barcode (the PC
 //   answers 21, the item record), A2 a sold line at the price of that answer, C6 a free sale on a section at
-//   a sum, C8 close of the receipt paid in full (the PC answers 7F, confirmed with 90). While a request waits
-//   for its answer, polls get none; after 3 s the request is sent again. The requests come from stdin, one a
-//   line: "code <code> [qtty]", "barcode <barcode> [qtty]" (each a look-up, then a sold line),
-//   "free <section> <sum> [qtty]", "close".
+//   a sum, 2A cancel of the receipt, C8 close of the receipt paid in full (the PC answers 7F, confirmed with
+//   90). While a request waits for its answer, polls get none; after 3 s the request is sent again. The
+//   requests come from stdin, one a line: "code <code> [qtty]", "barcode <barcode> [qtty]" (each a look-up,
+//   then a sold line), "free <section> <sum> [qtty]", "cancel", "close".
 // 03m: [02][LEN][NR][CMD][data][SUM]; LEN counts the data bytes, SUM is the low byte of the sum of all bytes
 //   before it. The PC clears the register's goods (13) and writes each good (0B); the register prints them,
 //   prices scaled by the decimal places given. The PC reads the daily journal: state (0E), core (0D) and
@@ -166,6 +166,8 @@ namespace KasbiRegister
           return Make02K("A3 item by barcode " + words[1], qtty, 0, 0xA3,
             new byte[] { 0 }.Concat(Qtty(qtty)).Concat(new byte[] { 0, (byte)words[1].Length }).Concat(Encoding.ASCII.GetBytes(words[1])).ToArray());
       }
+      if (words.Length == 1 && words[0] == "cancel")
+        return Make02K("2A cancel receipt", 0, 0, 0x2A);
       if (words.Length == 1 && words[0] == "close")
         return new Request { Text = "close" };
       Say("?? can't read: {0}", text);
@@ -233,6 +235,7 @@ namespace KasbiRegister
             Say("<- 7F accepted{0}", pending == null ? "" : ": " + pending.Value.Text);
             if (pending != null && (pending.Value.Frame[3] == 0xA2 || pending.Value.Frame[3] == 0xC6)) total += pending.Value.Amount;
             if (pending != null && pending.Value.Frame[3] == 0xC8) { receipt++; total = 0; }
+            if (pending != null && pending.Value.Frame[3] == 0x2A) total = 0;
             pending = null;
             Send02K(0x90);
             break;

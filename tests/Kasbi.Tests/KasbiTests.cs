@@ -75,6 +75,31 @@ namespace Kasbi.Tests
 		}
 
 		[Fact]
+		public void Online_receipt_cancelled_on_the_register_is_not_booked_and_one_that_cannot_be_saved_is_cancelled_on_it()
+		{
+			using (Line line = new Line("41", "02k", "14", "2"))
+			{
+				DeviceServer server = host.Start(host.Section(Online, "41", "14"), line);
+				line.Type("code 2");
+				line.Type("cancel");
+				line.Type("code 3");
+				line.Type("close");
+				Assert.True(Host.Pump(server, () => line.Has("accepted: C8"), 60), String.Join("\n", line.Printed));
+				Assert.Equal(new[] { "1 2.8 3 1 2.8" }, Receipts("14"));
+
+				// The good of the open receipt is deleted before the close, so the sale can't be saved.
+				line.Type("code 2");
+				Assert.True(Host.Pump(server, () => line.Printed.Count(p => p.Contains("accepted: A2 line: PLU 2")) == 2, 30));
+				GlobalData.WHPro.dbApp.ExecuteNonQuery("UPDATE Goods SET Deleted = 1 WHERE ID = 2");
+				line.Type("close");
+				bool cancelled = Host.Pump(server, () => line.Has("<- 03 cancel all: C8"), 30);
+				GlobalData.WHPro.dbApp.ExecuteNonQuery("UPDATE Goods SET Deleted = 0 WHERE ID = 2");
+				Assert.True(cancelled, String.Join("\n", line.Printed));
+				Assert.Equal(new[] { "1 2.8 3 1 2.8" }, Receipts("14"));
+			}
+		}
+
+		[Fact]
 		public void Offline_register_gets_the_goods_of_the_chosen_groups_and_its_journal_becomes_sales()
 		{
 			string journal = Path.Combine(Host.Bin, "journal.txt");
