@@ -794,9 +794,9 @@ namespace Kasbi_02K_Online
             // The goods list is reloaded on every lookup so the search sees the current database
             // state.
             JalreTia.GlobalData.WHPro.LoadGoods();
-            // Normalises numeric codes, for example "0012" becomes "12". A code that is not
-            // numeric throws here, and the exception ends the whole lookup.
-            code = Convert.ToDecimal(code).ToString();
+            // Normalises numeric codes, for example "0012" becomes "12". A barcode is looked up as
+            // the register sent it, leading zeros and any other characters kept.
+            if (_decodedRequest.CommandCode != (byte)OperationCode.AddItemByBarcode) code = Convert.ToDecimal(code).ToString();
 
             // "-1" marks a free sale, booked on the good whose code is the section number sent by
             // the register, else on the fixed goods record with ID 1, the section as its VAT group.
@@ -2120,7 +2120,7 @@ namespace Kasbi_02K_Online
                 // The trailing space after the last word is cut off, so the output is as long as
                 // the trimmed text. A ligature shortens a word, and then the result is shorter and
                 // the zero padding fills the gap.
-                retValByte.RemoveRange(text.Length, retValByte.Count - text.Length);
+                retValByte.RemoveAt(retValByte.Count - 1);
                 retValByte.AddRange(new byte[Length - retValByte.Count]);
                 return retValByte.ToArray();
             }

@@ -100,6 +100,24 @@ namespace Kasbi.Tests
 		}
 
 		[Fact]
+		public void Online_register_gets_a_good_by_a_barcode_with_a_leading_zero_and_a_name_with_two_lam_alef_ligatures_in_utf_8()
+		{
+			GlobalData.WHPro.dbApp.ExecuteNonQuery("UPDATE Goods SET Name = ?, BarCode1 = ? WHERE ID = 5", "حلاوة بلا سكر", "0380000100005");
+			using (Line line = new Line("42", "02k", "15", "2"))
+			{
+				ServerSectionConfig section = host.Section(Online, "42", "15");
+				section.ServerEncoding = GlobalData.EncodingDictionary.First(e => e.Value == 65001).Key;
+				DeviceServer server = host.Start(section, line);
+				line.Type("barcode 0380000100005");
+				line.Type("close");
+				bool closed = Host.Pump(server, () => line.Has("accepted: C8"), 60);
+				GlobalData.WHPro.dbApp.ExecuteNonQuery("UPDATE Goods SET Name = 'Dish soap 750 ml', BarCode1 = '3800001000059' WHERE ID = 5");
+				Assert.True(closed, String.Join("\n", line.Printed));
+				Assert.Equal(new[] { "1 3.5 5 1 3.5" }, Receipts("15"));
+			}
+		}
+
+		[Fact]
 		public void Offline_register_gets_the_goods_of_the_chosen_groups_and_its_journal_becomes_sales()
 		{
 			string journal = Path.Combine(Host.Bin, "journal.txt");
