@@ -66,6 +66,8 @@ namespace Kasbi_02K_Online
 
         private char[] receivedData;
 
+        private DateTime sentTime;
+
         private List<byte> bufferDataByte;
 
         private bool _canSend = true;
@@ -758,7 +760,7 @@ namespace Kasbi_02K_Online
             dataPacket.Add(0x00);//BytesToFollow
             // ECRSerial must parse as an integer. Only its lowest two decimal digits fit in this
             // one byte, which is written as decimal digits read as hex: serial 12 becomes 0x12.
-            dataPacket.Add(ToBCDX(Convert.ToInt32(ECRSerial), 0, 1)[0]);//CELK 
+            dataPacket.Add(ToBCDX(Convert.ToInt32(ECRSerial) % 100, 0, 1)[0]);//CELK 
             dataPacket.Add(cmd);//CommandCode
             if (data.Length > 0) dataPacket.AddRange(data);
             // The length byte is set after the payload is added and before the checksum is
@@ -1023,8 +1025,8 @@ namespace Kasbi_02K_Online
                     _port.ReadTimeout = 10000;
                     _port.WriteTimeout = 10000;
                     _scanPacket.Interval = requestInterval;
-                    // The Windows Forms timer raises Tick on the UI thread, so polling and the
-                    // blocking wait in SendMessage run on that thread.
+                    // The Windows Forms timer raises Tick on the UI thread, so polling runs on
+                    // that thread.
                     _scanPacket.Tick += this.ScanPacketTick;
 
                     foreach (Client ecr in Clients)
@@ -1111,10 +1113,12 @@ namespace Kasbi_02K_Online
         /// <summary>
         /// Send packets
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         private void ScanPacketTick(object sender, EventArgs e)
         {
-            // No new poll is sent while a reply is half collected or waiting for decoding.
-            if (startCollect || dataCollected) return;
+            // No new poll is sent while a reply is half collected or waiting for decoding, nor
+            // while the reply to the last packet sent is awaited, at most about 2.5 s.
+            if (startCollect || dataCollected || receivedData == null && DateTime.Now < sentTime.AddSeconds(2.5)) return;
 
             try
             {
@@ -1716,6 +1720,9 @@ namespace Kasbi_02K_Online
 
         #endregion
 
+        // The poll on the UI thread and this handler on the port's thread share the receive
+        // state and dataPacket, so they run one at a time.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         private void PortDataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             // Pending output is discarded before reading, so bytes not yet sent are dropped when a
@@ -1814,22 +1821,16 @@ namespace Kasbi_02K_Online
             _canSend = true;
             _port.Write(dataPacket.ToArray(), 0, dataPacket.Count);
             _canSend = false;
+            receivedData = null;
+            sentTime = DateTime.Now;
             WaitForECR();
         }
 
         private void WaitForECR()
         {
-            int i = 0;
-            // Waits at most 50 × 50 ms, about 2.5 s. The loop ends at once when receivedData has
-            // been set from any earlier packet.
-            while (receivedData == null)
-            {
-                Thread.Sleep(50);
-                i++;
-                if (i == 50) break;
-            }
-
-            // The receive state is cleared after the wait, and any partial reply already gathered
+            // The wait for the reply blocks no thread: receivedData stays null until the next packet
+            // comes, and ScanPacketTick sends no poll until then, or about 2.5 s after the send.
+            // The receive state is cleared after the send, and any partial reply already gathered
             // is dropped.
             ResetParms();
         }

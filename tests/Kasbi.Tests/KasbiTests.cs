@@ -150,8 +150,9 @@ namespace Kasbi.Tests
 		{
 			using (Line line = new Line("22"))
 			{
-				DeviceServer server = host.Start(host.Section(Online, "22"), line);
-				// A poll: start, LEN 3 (the bytes after the start but the checksum), register 12 in BCD, 20, checksum of 12 and 20.
+				DeviceServer server = host.Start(host.Section(Online, "22", "112"), line);
+				// A poll: start, LEN 3 (the bytes after the start but the checksum), register 112's lowest two digits in BCD, 20,
+				// checksum of 12 and 20.
 				byte[] poll = { 0x00, 0x03, 0x12, 0x20, 0x32 };
 				// A look-up of code 2, cut short until the program polls no more; its item record begins so.
 				byte[] lookup = { 0x00, 0x0A, 0x12, 0xA1, 0x00, 0x02, 0x00, 0x00, 0x00, 0x03, 0x00, 0xB8 };
@@ -174,6 +175,25 @@ namespace Kasbi.Tests
 				byte[] item = line.Frame(record, 46);
 				Assert.Equal(item[45], (byte)item.Skip(2).Take(43).Sum(b => b));
 				Assert.Equal("Mineral water 03800001000028", Encoding.ASCII.GetString(item, 4, 28));
+			}
+		}
+
+		[Fact]
+		public void Online_poll_waits_for_the_registers_reply_without_holding_up_the_window()
+		{
+			using (Line line = new Line("43"))
+			{
+				DeviceServer server = host.Start(host.Section(Online, "43"), line);
+				byte[] poll = { 0x00, 0x03, 0x12, 0x20, 0x32 };
+				// While the register keeps silent, the window's messages go on and the poll is not sent again.
+				DateTime start = DateTime.Now;
+				Host.Pump(server, () => false, 1);
+				Assert.True(DateTime.Now - start < TimeSpan.FromSeconds(2));
+				Assert.Equal(1, line.Count(poll));
+				// Its reply lets the next poll go, which again waits for a reply.
+				line.Write(new byte[] { 0x00, 0x03, 0x12, 0x0A, 0x1C });
+				Host.Pump(server, () => false, 1);
+				Assert.Equal(2, line.Count(poll));
 			}
 		}
 
