@@ -1748,15 +1748,15 @@ namespace Kasbi_02K_Online
             }
             if (startCollect)
             {
-                // The size is read from index 1 of the list, not relative to the start index. It
-                // counts the length byte's value plus the start byte and the length byte itself.
-                if (originalPacket.Count > 1) packetSize = originalPacket[1] + 2;
-                if (originalPacket.Count > 3) commandCode = originalPacket[3];
-                if (originalPacket.Count >= packetSize && packetSize > 0)
+                // The size is read from the byte after the start byte. It counts the length byte's
+                // value plus the start byte and the length byte itself.
+                if (originalPacket.Count > packetStartIndex + 1) packetSize = originalPacket[packetStartIndex + 1] + 2;
+                if (originalPacket.Count > packetStartIndex + 3) commandCode = originalPacket[packetStartIndex + 3];
+                if (originalPacket.Count >= packetStartIndex + packetSize && packetSize > 0)
                 {
                     // The packet is copied into bufferDataByte, so the decoders read fixed offsets
                     // from the packet start.
-                    for (int index = packetStartIndex; index < packetSize; index++)
+                    for (int index = packetStartIndex; index < packetStartIndex + packetSize; index++)
                     {
                         bufferData += (char)originalPacket[index];
                         bufferDataByte.Add(originalPacket[index]);
@@ -2153,7 +2153,7 @@ namespace Kasbi_02K_Online
                     }
                     else if (i == last)
                     {
-                        position = text[i - 1] == ' ' ? Position.Indep : Position.Last;
+                        position = text[i - 1] == ' ' || IsGhost(text[i - 1]) ? Position.Indep : Position.Last;
                     }
                     else
                     {
