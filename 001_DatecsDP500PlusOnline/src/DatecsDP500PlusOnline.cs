@@ -1318,12 +1318,16 @@ namespace DatecsDP500PlusOnline
       int j = 0;
       bool received = false;
       byte[] inBuffer = new byte[256];
-      // Reading continues until at least the announced length has arrived and nothing more is
-      // waiting, capped at 256 bytes. The first byte holds the length of the rest of the packet.
-      while (((socket.Available > 0) || (!received)) && (j < inBuffer.Length))
+      // The first byte holds the length of the rest of the packet: it is read alone, then reading
+      // waits for the rest, so the bytes of a next packet stay for the next read. A closed
+      // connection gives no packet.
+      while ((!received) && (j < inBuffer.Length))
       {
-        int count = Math.Min(socket.Available, inBuffer.Length - j);
-        j = j + (socket.Receive(inBuffer, j, count, SocketFlags.None));
+        int count = j == 0 ? 1 : inBuffer[0] + 1 - j;
+        int read = socket.Receive(inBuffer, j, count, SocketFlags.None);
+        if (read == 0)
+          return;
+        j = j + read;
         received = j > inBuffer[0];
       }
 

@@ -3,12 +3,14 @@
 // port given, answers the plug-in's open and close requests of each set, and, once the plug-in has
 // opened the sale and program sets, sends the register's requests for one receipt: a look-up of each
 // item (by code, or by barcode when it has 8 digits or more), a sold line with the code and price of
-// each answer, the payment and the close of the receipt. It prints each frame it gets.
+// each answer, free sales on a section, the payment and the close of the receipt. It prints each frame
+// it gets.
 // Frames as the plug-in builds and parses them: [LEN][SET][COP][EXTRA][LOGN][ERR][data], LEN counting
 // the bytes after itself; data is text in UTF-8 (set the section's ServerEncoding to UTF-8), fields
 // separated by ';' at the places the plug-in reads them (the others are left empty), numbers with a
 // decimal point.
-// Run: mono DatecsRegister.exe <port> <item>[:<qtty>] ... [pay:<amount>]  (no items: read from stdin).
+// Run: mono DatecsRegister.exe <port> <item>[:<qtty>] ... [free:<section>:<sum>] ... [pay:<amount>]
+// (no items: read from stdin).
 // It exits when the plug-in closes the sale connection (the section is stopped).
 using System;
 using System.Collections.Concurrent;
@@ -26,12 +28,14 @@ namespace DatecsRegister
   public class Register : IDisposable
   {
     const byte Sale = 0x01, Program = 0x05;
-    const byte OpenSet = 0x01, CloseSet = 0x02, ItemInfo = 0x04, ByCode = 0x81, ByBarcode = 0x84, ItemSold = 0x80, Payment = 0x88, CloseReceipt = 0x92;
+    const byte OpenSet = 0x01, CloseSet = 0x02, ItemInfo = 0x04, ByCode = 0x81, ByBarcode = 0x84, ItemSold = 0x80, ItemSoldToDepartment = 0x93, Payment = 0x88, CloseReceipt = 0x92;
     const string ECRID = "1";
-    // Sold lines and the payment get no answer: a pause keeps the plug-in from reading two frames at once.
-    const int Pause = 300;
 
     public TextWriter Output = Console.Out;
+    /// <summary>The wait in ms after each sold line and the payment, which get no answer; 0 sends the next frame at once.</summary>
+    public int Pause = 300;
+    /// <summary>Answers the sale set's open one byte short, so that the plug-in does not take the session.</summary>
+    public bool RefuseSale;
     /// <summary>Sends the last byte of each request apart, a moment later, as the network may deliver it.</summary>
     public bool LastByteApart;
     public readonly ManualResetEvent SaleOpen = new ManualResetEvent(false), SaleClosed = new ManualResetEvent(false);
@@ -65,8 +69,8 @@ namespace DatecsRegister
       }
     }
 
-    /// <summary>One receipt of the items (code or barcode, ":qtty" when not 1) and the payment
-    /// ("pay:amount", else the total); gives the fields of each item's answer, null if refused.</summary>
+    /// <summary>One receipt of the items (code or barcode, ":qtty" when not 1), free sales ("free:section:sum")
+    /// and the payment ("pay:amount", else the total); gives the fields of each item's answer, null if refused.</summary>
     public List<string[]> Run(IEnumerable<string> input)
     {
       List<string[]> found = new List<string[]>();
@@ -77,6 +81,12 @@ namespace DatecsRegister
         if (parts[0] == "pay")
         {
           money = Number(parts[1]);
+          continue;
+        }
+        if (parts[0] == "free")
+        {
+          Sell(parts[1], Number(parts[2]), 1, ItemSoldToDepartment);
+          total += Number(parts[2]);
           continue;
         }
         string[] item = LookUp(parts[0]);
@@ -99,10 +109,10 @@ namespace DatecsRegister
       return answer[2] == ItemInfo ? Data(answer).Split(';') : null;
     }
 
-    public void Sell(string code, double price, double qtty)
+    public void Sell(string code, double price, double qtty, byte cop = ItemSold)
     {
       operation++;
-      Send(Sale, ItemSold, string.Format(CultureInfo.InvariantCulture, "{0};;{1};{2:0.00};{3:0.###};;;{4};{5};", ECRID, code, price, qtty, receipt, operation));
+      Send(Sale, cop, string.Format(CultureInfo.InvariantCulture, "{0};;{1};{2:0.00};{3:0.###};;;{4};{5};", ECRID, code, price, qtty, receipt, operation));
       Thread.Sleep(Pause);
     }
 
@@ -184,7 +194,8 @@ namespace DatecsRegister
           Output.WriteLine("got SET {0:X2} COP {1:X2}: {2}", frame[1], frame[2], Data(frame));
           if (frame[2] == OpenSet || frame[2] == CloseSet)
           {
-            socket.Send(Frame(frame[1], frame[2], frame[4], new byte[0]));
+            byte[] answer = Frame(frame[1], frame[2], frame[4], new byte[0]);
+            socket.Send(answer, RefuseSale && frame[1] == Sale && frame[2] == OpenSet ? answer.Length - 1 : answer.Length, SocketFlags.None);
             if (frame[1] == Program && frame[2] == OpenSet)
             {
               sale = socket;

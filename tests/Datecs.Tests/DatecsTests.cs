@@ -27,13 +27,14 @@ namespace Datecs.Tests
 	public class DatecsTests : IClassFixture<Host>, IDisposable
 	{
 		readonly Register register = new Register(0) { Output = TextWriter.Null };
+		readonly ServerSectionConfig section;
 		readonly Thread program;
 		volatile bool stop;
 
 		public DatecsTests(Host host)
 		{
 			SampleWarehouse.Create();
-			ServerSectionConfig section = host.Section("Datecs DP 500+ Online", 65001);
+			section = host.Section("Datecs DP 500+ Online", 65001);
 			section.IPAddress = "127.0.0.1";
 			section.IPPort = register.Port.ToString();
 
@@ -92,12 +93,18 @@ namespace Datecs.Tests
 		}
 
 		[Fact]
-		public void A_request_whose_last_byte_comes_late_is_read_as_one_frame()
+		public void Each_request_is_read_as_one_frame_when_its_last_byte_comes_late_or_the_next_comes_with_it()
 		{
 			register.LastByteApart = true;
 
 			Assert.Equal("Mineral water 0.5 l", register.LookUp("2")[1].Trim());
 			Assert.Equal("White bread 500 g", register.LookUp("4")[1].Trim());
+
+			register.LastByteApart = false;
+			register.Pause = 0;
+			register.Run(new[] { "2", "4" });
+
+			Assert.Equal(2, Rows("SELECT ID FROM Operations WHERE OperType = 2").Length);
 		}
 
 		[Fact]
