@@ -159,8 +159,8 @@ namespace DatecsDP500PlusOnline
               }
             }
 
-            // In the constructor an unknown code falls back to item 1, so a lookup always returns
-            // that item. Populate refuses the code with ItemInfoAbsent.
+            // In the constructor, which the sold lines use, an unknown code falls back to item 1.
+            // The look-ups use Populate, which refuses the code with ItemInfoAbsent.
             if (!bNeedReactivate)
             {
               GlobalData.WHPro.goods.Find(1);
@@ -1347,7 +1347,8 @@ namespace DatecsDP500PlusOnline
 
         case (byte)Cop.GetItemInfoByCode:
           _packet.ParseItemInfo();
-          ItemStruct item = new ItemStruct(_packet.ItemCode);
+          ItemStruct item = new ItemStruct();
+          item.Populate(_packet.ItemCode);
           item.Qtty = _packet.ItemQtty;
           if (item.ErrorCode == ErrorCodes.NoError)
             socketSale.Send(new PacketObject(Set.Sale, Cop.ItemInfo, ECRLogicNumber, item.GetBytes()).GetBytes());
@@ -1357,7 +1358,8 @@ namespace DatecsDP500PlusOnline
 
         case (byte)Cop.GetItemInfoByBarcode:
           _packet.ParseItemInfo();
-          item = new ItemStruct(_packet.ItemCode);
+          item = new ItemStruct();
+          item.Populate(_packet.ItemCode);
           item.Barcode = _packet.ItemCode;
           item.Qtty = _packet.ItemQtty;
 

@@ -85,11 +85,10 @@ namespace Datecs.Tests
 		}
 
 		[Fact]
-		public void An_unknown_code_is_answered_with_good_1()
+		public void An_unknown_code_or_barcode_is_refused()
 		{
-			string[] answer = register.LookUp("999");
-
-			Assert.Equal(new[] { "1", "Sundry goods", "1.00" }, new[] { answer[0], answer[1].Trim(), answer[4] });
+			Assert.Null(register.LookUp("999"));
+			Assert.Null(register.LookUp("3800009999999"));
 		}
 
 		[Fact]
