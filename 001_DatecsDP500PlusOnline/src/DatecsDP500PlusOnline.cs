@@ -1399,8 +1399,10 @@ namespace DatecsDP500PlusOnline
 
         case (byte)Cop.ItemSoldToDepartment:
           _packet.ParseFreeSumInfo();
-          item = new ItemStruct("-1");
+          // The section is set before the look-up, which finds the good by it.
+          item = new ItemStruct();
           item.Section = (byte)_packet.ItemVAT;
+          item.Populate("-1");
           item.Price = _packet.ItemPrice;
           item.Qtty = _packet.ItemQtty;
 

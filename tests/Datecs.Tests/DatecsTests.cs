@@ -107,6 +107,14 @@ namespace Datecs.Tests
 		}
 
 		[Fact]
+		public void A_free_sale_on_a_section_is_booked_on_the_good_with_that_code()
+		{
+			register.Run(new[] { "free:2:4.50" });
+
+			Assert.Equal(new object[] { 2, 1.0, 4.5 }, Assert.Single(Rows("SELECT GoodID, Qtty, PriceOut FROM Operations WHERE OperType = 2")));
+		}
+
+		[Fact]
 		public void A_negative_line_with_no_sale_before_it_is_booked_as_a_refund()
 		{
 			register.Run(new[] { "5:-1" });
