@@ -313,18 +313,20 @@ namespace DatecsDP500PlusOnline
           // Example: 3 sold then -1 gives one line of 2, and a line that drops to zero is not
           // added back.
           ItemStruct same = Items.Find(myItem => myItem.Code == item.Code && myItem.Price == item.Price);
+          double refund = Math.Min((same == null ? 0 : Math.Max(same.Qtty, 0)) + item.Qtty, 0);
           if (same != null)
           {
             Items.Remove(same);
             same.Qtty = same.Qtty + item.Qtty;
             item = same;
           }
-          else
+          if (refund < 0)
           {
-            // A negative line with no match counts as a refund: its 1-based row is recorded and
-            // its absolute amount is added to RefundSum, e.g. -2 at 4.50 adds 9.00.
+            // The part that no earlier sale covers counts as a refund: its 1-based row is recorded
+            // and its absolute amount is added to RefundSum, e.g. -2 at 4.50 with no sale before
+            // it, or 1 sold then -3, adds 9.00.
             refundRows.Add(Items.Count + 1);
-            RefundSum += Math.Abs(item.Qtty * item.Price);
+            RefundSum += Math.Abs(refund * item.Price);
           }
         }
         if (item.Qtty != 0)

@@ -123,5 +123,15 @@ namespace Datecs.Tests
 			Assert.Equal(new object[] { 201, 5, 1.0, 3.5 }, Assert.Single(Rows("SELECT Acct, GoodID, Qtty, PriceOut FROM Operations WHERE OperType = 34")));
 			Assert.Equal(new object[] { 201, 3, 3.5 }, Assert.Single(Rows("SELECT Acct, ReceiptType, Total FROM ecrreceipts")));
 		}
+
+		[Fact]
+		public void A_negative_line_larger_than_the_sale_before_it_books_the_rest_as_a_refund()
+		{
+			register.Run(new[] { "5", "5:-3" });
+
+			Assert.Empty(Rows("SELECT ID FROM Operations WHERE OperType = 2"));
+			Assert.Equal(new object[] { 5, 2.0, 3.5 }, Assert.Single(Rows("SELECT GoodID, Qtty, PriceOut FROM Operations WHERE OperType = 34")));
+			Assert.Equal(new object[] { 3, 7.0 }, Assert.Single(Rows("SELECT ReceiptType, Total FROM ecrreceipts")));
+		}
 	}
 }
