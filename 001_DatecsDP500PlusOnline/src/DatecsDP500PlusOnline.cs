@@ -1170,8 +1170,8 @@ namespace DatecsDP500PlusOnline
             _scanPacket.Start();
           else
           {
-            // If the register is not reachable, the server stops right away after reporting
-            // Started.
+            // If the register is not reachable or does not open the sale set, the server stops
+            // right away after reporting Started.
             StopWorking();
           }
         }
@@ -1218,12 +1218,12 @@ namespace DatecsDP500PlusOnline
 
       try
       {
-        if (!socketSale.Connected)
+        if (socketSale == null || !socketSale.Connected)
           ECRConnected();
 
         // Reading happens only when bytes are waiting, so a tick never blocks on an idle
         // connection.
-        if (socketSale.Available > 0)
+        if (socketSale != null && socketSale.Available > 0)
           ReceiveFromECR(socketSale);
       }
       catch (Exception ex)
@@ -1309,6 +1309,8 @@ namespace DatecsDP500PlusOnline
       DisconnectECR();
 
       socketSale = OpenSocket(Set.Sale);
+      if (socketSale == null)
+        return false;
       // The program set is opened on the sale socket, and its reply is read right away.
       socketSale.Send(new PacketObject(Set.Program, Cop.OpenSet, ECRLogicNumber).GetBytes());
       ReceiveFromECR(socketSale);

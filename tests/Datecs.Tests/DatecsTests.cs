@@ -115,6 +115,16 @@ namespace Datecs.Tests
 		}
 
 		[Fact]
+		public void A_refused_sale_set_stops_the_server()
+		{
+			Stop();
+			register.RefuseSale = true;
+			GlobalData.ServerManager.StartServer(section.ServerId);
+
+			Assert.False(GlobalData.ServerManager.IsServerStarted(section.ServerId));
+		}
+
+		[Fact]
 		public void A_negative_line_with_no_sale_before_it_is_booked_as_a_refund()
 		{
 			register.Run(new[] { "5:-1" });
