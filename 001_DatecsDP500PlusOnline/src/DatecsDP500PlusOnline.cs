@@ -112,7 +112,10 @@ namespace DatecsDP500PlusOnline
         else
         {
           GlobalData.WHPro.LoadGoods();
-          code = Convert.ToDecimal(code).ToString();
+          // Barcodes are looked up as sent; a numeric code without its leading zeros, so "002"
+          // finds code "2".
+          decimal number;
+          string plu = decimal.TryParse(code, out number) ? number.ToString() : code;
           // For a free sum, goods are looked up by the section number. If none is found, item 1 is
           // used and its tax group is updated in the database to match the section's VAT group, or
           // to group 1 when that group does not exist. Goods are then reloaded.
@@ -153,7 +156,7 @@ namespace DatecsDP500PlusOnline
             }
             else
             {
-              if (GlobalData.WHPro.goods.Find(code) == INomenclature.SearchResultsType.Found)
+              if (GlobalData.WHPro.goods.Find(plu) == INomenclature.SearchResultsType.Found)
               {
                 bNeedReactivate = true;
               }
@@ -203,7 +206,10 @@ namespace DatecsDP500PlusOnline
         else
         {
           GlobalData.WHPro.LoadGoods();
-          code = Convert.ToDecimal(code).ToString();
+          // Barcodes are looked up as sent; a numeric code without its leading zeros, so "002"
+          // finds code "2".
+          decimal number;
+          string plu = decimal.TryParse(code, out number) ? number.ToString() : code;
           if (code == "-1")
           {
             if (GlobalData.WHPro.goods.Find(Section.ToString()) != INomenclature.SearchResultsType.Found)
@@ -241,7 +247,7 @@ namespace DatecsDP500PlusOnline
             }
             else
             {
-              if (GlobalData.WHPro.goods.Find(code) == INomenclature.SearchResultsType.Found)
+              if (GlobalData.WHPro.goods.Find(plu) == INomenclature.SearchResultsType.Found)
               {
                 bNeedReactivate = true;
               }

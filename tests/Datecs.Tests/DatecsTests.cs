@@ -92,6 +92,16 @@ namespace Datecs.Tests
 		}
 
 		[Fact]
+		public void Barcodes_with_leading_zeros_or_letters_are_found()
+		{
+			GlobalData.WHPro.dbApp.ExecuteNonQuery("UPDATE goods SET BarCode1 = ? WHERE ID = 3", "0012345678905");
+			GlobalData.WHPro.dbApp.ExecuteNonQuery("UPDATE goods SET BarCode1 = ? WHERE ID = 5", "CLX-750-LEMON");
+
+			Assert.Equal("3", register.LookUp("0012345678905")[0]);
+			Assert.Equal("5", register.LookUp("CLX-750-LEMON")[0]);
+		}
+
+		[Fact]
 		public void Each_request_is_read_as_one_frame_when_its_last_byte_comes_late_or_the_next_comes_with_it()
 		{
 			register.LastByteApart = true;
