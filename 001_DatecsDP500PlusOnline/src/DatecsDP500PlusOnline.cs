@@ -773,8 +773,8 @@ namespace DatecsDP500PlusOnline
 
       public byte[] GetBytes(string text)
       {
-        // The output is padded with zero bytes back to the untrimmed input length. Trimmed text
-        // beyond that is cut off.
+        // The space after the last word is dropped, and the output is padded with zero bytes back
+        // to the untrimmed input length (a lam-alef pair takes one byte).
         int len = text.Length;
         text = text.Trim();
 
@@ -803,7 +803,7 @@ namespace DatecsDP500PlusOnline
           }
         }
 
-        resultData.RemoveRange(text.Length, resultData.Count - text.Length);
+        resultData.RemoveAt(resultData.Count - 1);
         resultData.AddRange(new byte[len - resultData.Count]);
 
         return resultData.ToArray();

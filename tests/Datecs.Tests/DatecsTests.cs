@@ -102,6 +102,14 @@ namespace Datecs.Tests
 		}
 
 		[Fact]
+		public void A_name_with_two_lam_alef_pairs_is_answered()
+		{
+			GlobalData.WHPro.dbApp.ExecuteNonQuery("UPDATE goods SET Name = ? WHERE ID = 3", "سلام سلام");
+
+			Assert.Contains("2.80", register.LookUp("3"));
+		}
+
+		[Fact]
 		public void Each_request_is_read_as_one_frame_when_its_last_byte_comes_late_or_the_next_comes_with_it()
 		{
 			register.LastByteApart = true;
