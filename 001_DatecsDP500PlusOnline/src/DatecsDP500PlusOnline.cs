@@ -1217,13 +1217,14 @@ namespace DatecsDP500PlusOnline
     #region Collecting block
     private void ScanPacketTick(object sender, EventArgs e)
     {
-      // The timer fires every 10 ms, so this guard makes ticks skip work while collection flags
-      // are set.
+      // The timer fires every 10 ms and a reconnect pumps messages, so startCollect is set while a
+      // tick works, and this guard makes the ticks in between skip their work.
       if (startCollect || dataCollected)
         return;
 
       try
       {
+        startCollect = true;
         if (socketSale == null || !socketSale.Connected)
           ECRConnected();
 
@@ -1235,6 +1236,10 @@ namespace DatecsDP500PlusOnline
       catch (Exception ex)
       {
         Logger.RegisterMessage(this, ex.Message);
+      }
+      finally
+      {
+        startCollect = false;
       }
     }
     #endregion
@@ -1265,14 +1270,15 @@ namespace DatecsDP500PlusOnline
 
       IPEndPoint ipEndPoint = new IPEndPoint(ipAddress, port);
       int sentCounter = 0;
-      // Up to three connect attempts are made, with a one-second pause before each, and the form
-      // keeps pumping messages between them. A failed connect is ignored, and the caller checks
+      // Up to three connect attempts are made, with a one-second pause between them, and the form
+      // keeps pumping messages before each. A failed connect is ignored, and the caller checks
       // Connected.
       while (((!Socket.Connected) && (sentCounter < 3)))
       {
         sentCounter = sentCounter + 1;
         Application.DoEvents();
-        Thread.Sleep(1000);
+        if (sentCounter > 1)
+          Thread.Sleep(1000);
         try
         {
           Socket.Connect(ipEndPoint);
