@@ -1297,7 +1297,10 @@ namespace DatecsDP500PlusOnline
       Socket Socket = InitSocket();
 
       if (!Socket.Connected)
+      {
+        Socket.Close();
         return null;
+      }
 
       Socket.Send(new PacketObject(set, Cop.OpenSet, ECRLogicNumber).GetBytes());
       byte[] inBuffer = new byte[255];
@@ -1308,6 +1311,7 @@ namespace DatecsDP500PlusOnline
       {
         return Socket;
       }
+      Socket.Close();
       return null;
     }
 
@@ -1439,15 +1443,16 @@ namespace DatecsDP500PlusOnline
 
         case (byte)Cop.Payment:
           _packet.ParsePaymentInfo();
-          receipt.Sum = _packet.ReceiptSum;
+          if (receipt != null)
+            receipt.Sum = _packet.ReceiptSum;
           break;
 
         case (byte)Cop.CloseReceipt:
           _packet.ParseCloseReceiptInfo();
-          // The receipt is saved only when its number and register ID match the close packet;
-          // either way the register's items are cleared and the collected receipt is dropped, so a
-          // mismatch loses that receipt's lines.
-          if (receipt.Number == _packet.ReceiptNumber
+          // The receipt is saved only when one was collected and its number and register ID match
+          // the close packet; either way the register's items are cleared and the collected receipt
+          // is dropped, so a mismatch loses that receipt's lines.
+          if (receipt != null && receipt.Number == _packet.ReceiptNumber
             && receipt.POSNumber == _packet.ECRID)
             CreateReceipt(receipt);
           ClearECRItems();
@@ -1574,33 +1579,33 @@ namespace DatecsDP500PlusOnline
       if (socketInfo != null && socketInfo.Connected)
       {
         socketInfo.Send(new PacketObject(Set.Info, Cop.CloseSet, ECRLogicNumber).GetBytes());
-        socketInfo.Disconnect(false);
+        socketInfo.Close();
         socketInfo = null;
       }
 
       if (socketSale != null && socketSale.Connected)
       {
         // Each close on the sale socket waits for its reply before the next request, and the
-        // socket is disconnected only after that.
+        // socket is closed only after that.
         socketSale.Send(new PacketObject(Set.Sale, Cop.CloseSet, ECRLogicNumber).GetBytes());
         ReceiveFromECR(socketSale);
         socketSale.Send(new PacketObject(Set.Program, Cop.CloseSet, ECRLogicNumber).GetBytes());
         ReceiveFromECR(socketSale);
-        socketSale.Disconnect(false);
+        socketSale.Close();
         socketSale = null;
       }
 
       if (socketPay != null && socketPay.Connected)
       {
         socketPay.Send(new PacketObject(Set.Pay, Cop.CloseSet, ECRLogicNumber).GetBytes());
-        socketPay.Disconnect(false);
+        socketPay.Close();
         socketPay = null;
       }
 
       if (socketProgram != null && socketProgram.Connected)
       {
         socketProgram.Send(new PacketObject(Set.Program, Cop.CloseSet, ECRLogicNumber).GetBytes());
-        socketProgram.Disconnect(false);
+        socketProgram.Close();
         socketProgram = null;
       }
     }
