@@ -65,6 +65,7 @@ namespace Warehouse.ObviZaSynchronization
                 // When the key exists but has no install path value, this falls back to the root
                 // of drive C.
                 String progPath = firmKey.GetValue("Install Path", "C:\\").ToString();
+                firmKey.Close();
 
                 config = new Configuration(Path.Combine(progPath, "App.config"));
 
@@ -234,9 +235,10 @@ namespace Warehouse.ObviZaSynchronization
 		}
 
 		/// <summary>
-		/// Builds dbApp for the configured database type and tests the connection. It returns false
-		/// when the test fails or anything throws. The threading and transaction flags are copied
-		/// only after a successful test.
+		/// Builds dbApp for the configured database type, and dbRepl for its replication server (dbApp
+		/// itself when none is set), and tests the connections. It returns false when a test fails or
+		/// anything throws. The threading and transaction flags are copied only after a successful
+		/// test.
 		/// </summary>
 		private bool LoadBase()
 		{
@@ -253,22 +255,22 @@ namespace Warehouse.ObviZaSynchronization
 				{
 					case TDBAccessType.MSAccess:
 						dbApp = new Database(config.DatabasePath);
-						dbApp = dbApp;
+						dbRepl = dbApp;
 						break;
 					case TDBAccessType.MSSQLServer:
 					case TDBAccessType.MSAzure:
 						dbApp = new Database(config.ServerName, config.UserName, config.UserPassword, config.DatabaseName, Database.DatabaseTypes.MS_SQL);
 						if (config.ReplicationServerName.Trim() == string.Empty)
-							dbApp = dbApp;
+							dbRepl = dbApp;
 						else 
-							dbApp = new Database(config.ReplicationServerName, config.UserName, config.UserPassword, config.DatabaseName, Database.DatabaseTypes.MS_SQL);
+							dbRepl = new Database(config.ReplicationServerName, config.UserName, config.UserPassword, config.DatabaseName, Database.DatabaseTypes.MS_SQL);
 						break;
 					case TDBAccessType.MySQLServer:
 						dbApp = new Database(config.ServerName, config.UserName, config.UserPassword, config.DatabaseName, Database.DatabaseTypes.MySQL);
 						if (config.ReplicationServerName.Trim() == string.Empty)
-							dbApp = dbApp;
+							dbRepl = dbApp;
 						else 
-							dbApp = new Database(config.ReplicationServerName, config.UserName, config.UserPassword, config.DatabaseName, Database.DatabaseTypes.MySQL);
+							dbRepl = new Database(config.ReplicationServerName, config.UserName, config.UserPassword, config.DatabaseName, Database.DatabaseTypes.MySQL);
 						break;
 					case TDBAccessType.OracleServer:
 						// For Oracle, a non-empty database name replaces the user name before
@@ -278,9 +280,9 @@ namespace Warehouse.ObviZaSynchronization
 						
 						dbApp = new Database(config.ServerName, config.UserName, config.UserPassword, config.DatabaseName, Database.DatabaseTypes.Oracle, config.OracleSID);
 						if (config.ReplicationServerName.Trim() == string.Empty)
-							dbApp = dbApp;
+							dbRepl = dbApp;
 						else 
-							dbApp = new Database(config.ReplicationServerName, config.UserName, config.UserPassword, config.DatabaseName, Database.DatabaseTypes.Oracle, config.OracleSID);
+							dbRepl = new Database(config.ReplicationServerName, config.UserName, config.UserPassword, config.DatabaseName, Database.DatabaseTypes.Oracle, config.OracleSID);
 						break;
 				}
 
@@ -290,7 +292,7 @@ namespace Warehouse.ObviZaSynchronization
 				{
 					if (config.DatabaseType != TDBAccessType.MSAccess && config.ReplicationServerName.Trim() != string.Empty)
 					{
-						isConnected = dbApp.TestConnection();
+						isConnected = dbRepl.TestConnection();
 					}
 				}
 

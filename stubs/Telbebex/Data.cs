@@ -1,5 +1,5 @@
 // Stand-in for the maker's Telbebex.Data (the original can't be had): the database object that the
-// programs reach through WarehousePro.dbApp, on one SQLite file through Mono.Data.Sqlite.
+// programs reach through WarehousePro.dbApp, on SQLite files through Mono.Data.Sqlite.
 using System;
 using System.Data;
 using System.Data.Common;
@@ -25,10 +25,10 @@ namespace Telbebex.Data
 			connectionString = "Data Source=" + databasePath + ";FailIfMissing=True";
 		}
 
-		/// <summary>Database servers are not stood in, only the one-file database.</summary>
+		/// <summary>A database server is stood in by the SQLite file named as the server, which must exist.</summary>
 		public Database(string server, string user, string password, string dbName, DatabaseTypes type)
+			: this(server)
 		{
-			throw new NotSupportedException("The Telbebex stand-in has only the one-file (SQLite) database.");
 		}
 
 		public Database(string server, string user, string password, string dbName, DatabaseTypes type, string oracleSid)

@@ -1,6 +1,8 @@
 using System.Data;
+using System.IO;
 using System.Linq;
 using JalreTia.Operations;
+using Telbebex.Data;
 using Warehouse.ObviZaSynchronization;
 using Tests.Shared;
 using Xunit;
@@ -41,6 +43,30 @@ namespace Warehouse.Tests
 
 			Assert.Equal(3, whPro.barcodesDictionary["3800001000035"]);
 			Assert.Equal(4, whPro.barcodesDictionary["Golden Mill"]);
+		}
+
+		[Fact]
+		public void InitOpensTheServerAsDbAppAndTheReplicationServerAsDbRepl()
+		{
+			// A database server of the stand-in is the SQLite file named as the server: here the
+			// sample as the server, and a copy without goods as the replication server.
+			string config = Path.Combine(SampleWarehouse.Folder, "App.config"), sample = File.ReadAllText(config);
+			string server = Path.Combine(SampleWarehouse.Folder, "Warehouse.db"), replica = Path.Combine(SampleWarehouse.Folder, "Replica.db");
+			File.Copy(server, replica, true);
+			new Database(replica).ExecuteNonQuery("DELETE FROM Goods");
+			File.WriteAllText(config, sample.Replace("\"MSAccess\"", "\"MSSQLServer\"").Replace("</appSettings>",
+				"<add key=\"ServerName\" value=\"" + server + "\" /><add key=\"ReplicationServerName\" value=\"" + replica + "\" /></appSettings>"));
+			try
+			{
+				WarehousePro whPro = Open();
+
+				Assert.Equal(5, whPro.dbApp.ExecuteScalar("SELECT COUNT(*) FROM Goods"));
+				Assert.Equal(0, whPro.dbRepl.ExecuteScalar("SELECT COUNT(*) FROM Goods"));
+			}
+			finally
+			{
+				File.WriteAllText(config, sample);
+			}
 		}
 
 		[Fact]
