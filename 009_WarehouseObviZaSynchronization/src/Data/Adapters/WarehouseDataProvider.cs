@@ -18,8 +18,8 @@ namespace Warehouse.ObviZaSynchronization.Data.Adapters
         private string connectionString;
 
         /// <summary>
-        /// Initializes the stock system on construction. On failure it shows a message box and sets
-        /// WHPro to null, so later queries on this instance throw NullReferenceException.
+        /// Initializes the stock system on construction. On failure it shows a message box and
+        /// throws, so no provider without a stock system is made.
         /// </summary>
         public WarehouseDataProvider()
         {
@@ -35,14 +35,14 @@ namespace Warehouse.ObviZaSynchronization.Data.Adapters
                 case WhProInitResult.LoginFailed :
                 {
                     MessageBox.Show(whInitResult.ToString());
-                    WHPro = null;
+                    throw new InvalidOperationException("The stock system failed to initialize: " + whInitResult);
                 }
                 break;
 
                 default :
                 {
                     MessageBox.Show("WHProNotInstalled" + Environment.NewLine + whInitResult.ToString(), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    WHPro = null;
+                    throw new InvalidOperationException("The stock system failed to initialize: " + whInitResult);
                 }
                 break;
             }
@@ -93,8 +93,8 @@ namespace Warehouse.ObviZaSynchronization.Data.Adapters
         {           
             // Price always comes from PriceOut2. Quantity sums Qtty over every Store row of the
             // good and is NULL when the good has none. EntryDate is the moment of the call,
-            // written with a fixed +02:00 offset.
-            return ExecuteReader("SELECT ID AS Id, Catalog2 AS ProductClassId, Code AS Code, Name AS Name, GroupID AS CategoryId, Catalog1 AS ManufacturerId, 1 AS IsActive, PriceOut2 AS Price, 0 AS Weight, (SELECT SUM(Qtty) FROM Store WHERE Store.GoodID = Id) AS Quantity, '" + DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss+02:00") + "' AS EntryDate FROM Goods WHERE GroupID in " + Program.GroupFilter);
+            // written with the local offset.
+            return ExecuteReader("SELECT ID AS Id, Catalog2 AS ProductClassId, Code AS Code, Name AS Name, GroupID AS CategoryId, Catalog1 AS ManufacturerId, 1 AS IsActive, PriceOut2 AS Price, 0 AS Weight, (SELECT SUM(Qtty) FROM Store WHERE Store.GoodID = Id) AS Quantity, '" + DateTime.Now.ToString("yyyy-MM-ddTHH:mm:sszzz") + "' AS EntryDate FROM Goods WHERE GroupID in " + Program.GroupFilter);
         }
 
         public DbDataReader GetProductsAttributesValues()

@@ -2,6 +2,7 @@ using ObviZa.SynchronizationService.Data;
 using ObviZa.SynchronizationService.Data.Adapters;
 using ObviZa.SynchronizationService.Data.Entities;
 using ObviZa.SynchronizationService.ObviZaService;
+using System.ServiceModel;
 
 namespace Warehouse.ObviZaSynchronization.Data.Adapters
 {
@@ -30,20 +31,28 @@ namespace Warehouse.ObviZaSynchronization.Data.Adapters
        // service client.
        Log.Trace("Preparing service.getSync() request...");
        SoapApiServiceInterfaceClient soapClient = CreateObviZaServiceProxy(); // For the service interface proxy.
-       scSoapApiRequestHeader headers = CreateRequestHeader();                    // For the request headers.
-       scSoapApiSyncRequest request = CreateSyncRequest(catalog, contents);       // For the request body parameters.
+       try
+       {
+         scSoapApiRequestHeader headers = CreateRequestHeader();                    // For the request headers.
+         scSoapApiSyncRequest request = CreateSyncRequest(catalog, contents);       // For the request body parameters.
 
-       scSoapApiSyncResponse res;
+         scSoapApiSyncResponse res;
 
-       // Call the sync method.
-       Log.Trace("Calling service.getSync()...");
-       // The whole remote list for the requested contents comes back in this one response, with no
-       // chunking on the read side.
-       soapClient.getSync(headers, request, out res);
-       Log.Trace("Applying service.getSync() response to catalog...");
+         // Call the sync method.
+         Log.Trace("Calling service.getSync()...");
+         // The whole remote list for the requested contents comes back in this one response, with no
+         // chunking on the read side.
+         soapClient.getSync(headers, request, out res);
+         Log.Trace("Applying service.getSync() response to catalog...");
 
-       // Collect the sync results.
-       ApplySyncResponse(catalog, res);
+         // Collect the sync results.
+         ApplySyncResponse(catalog, res);
+       }
+       finally
+       {
+         // The proxy is closed, or aborted when its channel faulted, also when the call throws.
+         if (soapClient.State == CommunicationState.Faulted) soapClient.Abort(); else soapClient.Close();
+       }
     }
 
     /// <summary>
@@ -57,26 +66,35 @@ namespace Warehouse.ObviZaSynchronization.Data.Adapters
     {
       Log.Trace("Preparing service.modify() request...");
       SoapApiServiceInterfaceClient soapClient = CreateObviZaServiceProxy(); // For the service interface proxy.
-      scSoapApiRequestHeader headers = CreateRequestHeader();                  // For the request headers.
-      scSoapApiModifyRequest request = CreateModifyRequest(catalog, contents);     // For the request body parameters.
-
-      // Nothing to send.
-      if (ModifyRequestIsEmpty(request))
-        return;
-
-      // Split into chunks.
-      scSoapApiModifyRequest[] requests = SplitRequest(request, chunkSize);
-
-      // Chunks are sent one after another and each response is applied to the catalog before the
-      // next call; if one call throws, the later chunks are not sent and the earlier ones stay
-      // applied.
-      for (int i = 0; i < requests.Length; i++)
+      try
       {
-        Log.Trace("Calling service.modify() [{0}/{1} x{2}]...", i + 1, requests.Length, chunkSize);
-        scSoapApiModifyResponse result;
-        soapClient.modify(headers, requests[i], out result);
-        Log.Trace("Applying service.modify() response to catalog...");
-        ApplyModifyResponse(catalog, result);
+        scSoapApiRequestHeader headers = CreateRequestHeader();                  // For the request headers.
+        scSoapApiModifyRequest request = CreateModifyRequest(catalog, contents);     // For the request body parameters.
+
+        // Nothing to send.
+        if (ModifyRequestIsEmpty(request))
+          return;
+
+        // Split into chunks.
+        scSoapApiModifyRequest[] requests = SplitRequest(request, chunkSize);
+
+        // Chunks are sent one after another and each response is applied to the catalog before the
+        // next call; if one call throws, the later chunks are not sent and the earlier ones stay
+        // applied.
+        for (int i = 0; i < requests.Length; i++)
+        {
+          Log.Trace("Calling service.modify() [{0}/{1} x{2}]...", i + 1, requests.Length, chunkSize);
+          scSoapApiModifyResponse result;
+          soapClient.modify(headers, requests[i], out result);
+          Log.Trace("Applying service.modify() response to catalog...");
+          ApplyModifyResponse(catalog, result);
+        }
+      }
+      finally
+      {
+        // The proxy is closed, or aborted when its channel faulted, also on the early return and
+        // when a call throws.
+        if (soapClient.State == CommunicationState.Faulted) soapClient.Abort(); else soapClient.Close();
       }
     }
   }
