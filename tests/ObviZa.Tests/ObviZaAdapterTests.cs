@@ -57,9 +57,9 @@ namespace ObviZa.Tests
 
             var chunks = adapter.Split(request, 2);
 
-            // Slice k of every kind per request, then one request with every list empty.
-            Assert.Equal(new[] { 2, 2, 0 }, chunks.Select(r => r.ProductOperation?.Length ?? 0));
-            Assert.Equal(new[] { 1, 0, 0 }, chunks.Select(r => r.CategoryOperation?.Length ?? 0));
+            // Slice k of every kind per request, and no request with every list empty.
+            Assert.Equal(new[] { 2, 2 }, chunks.Select(r => r.ProductOperation?.Length ?? 0));
+            Assert.Equal(new[] { 1, 0 }, chunks.Select(r => r.CategoryOperation?.Length ?? 0));
             Assert.Same(request.ProductOperation[2], chunks[1].ProductOperation[0]);
             Assert.All(chunks, r => Assert.True(r.AllowPartialSuccess));
             Assert.Same(request, Assert.Single(adapter.Split(request, 0)));

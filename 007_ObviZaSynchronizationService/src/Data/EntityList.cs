@@ -59,6 +59,7 @@ namespace ObviZa.SynchronizationService.Data
             else
             {
                 entity.ObviZaId = obviZaId;
+                IndexByObviZaId[obviZaId] = entity;
                 entity.State = EntityState.Deleted;
             }
         }

@@ -38,15 +38,23 @@ namespace ObviZa.SynchronizationService.Data.Adapters
             // A new proxy is built for every call, using the endpoint configuration named by
             // EndpointName.
             SoapApiServiceInterfaceClient client = CreateObviZaServiceProxy();
-            scSoapApiRequestHeader header = CreateRequestHeader();
-            scSoapApiSyncRequest request = CreateSyncRequest(catalog, contents);
-            Log.Trace("Calling service.getSync()...");
-            scSoapApiSyncResponse response;
-            client.getSync(header, request, out response);
-            Log.Trace("Applying service.getSync() response to catalog...");
-            // Applies the response to the same catalog instance that built the request, because
-            // results are matched back by the local Id sent in the sync info.
-            ApplySyncResponse(catalog, response);
+            try
+            {
+                scSoapApiRequestHeader header = CreateRequestHeader();
+                scSoapApiSyncRequest request = CreateSyncRequest(catalog, contents);
+                Log.Trace("Calling service.getSync()...");
+                scSoapApiSyncResponse response;
+                client.getSync(header, request, out response);
+                Log.Trace("Applying service.getSync() response to catalog...");
+                // Applies the response to the same catalog instance that built the request, because
+                // results are matched back by the local Id sent in the sync info.
+                ApplySyncResponse(catalog, response);
+            }
+            finally
+            {
+                // The proxy is closed, or aborted when its channel faulted, also when the call throws.
+                if (client.State == CommunicationState.Faulted) client.Abort(); else client.Close();
+            }
         }
 
         /// <summary>
@@ -58,30 +66,39 @@ namespace ObviZa.SynchronizationService.Data.Adapters
         {
             Log.Trace("Preparing service.modify() request...");
             SoapApiServiceInterfaceClient client = CreateObviZaServiceProxy();
-            scSoapApiRequestHeader header = CreateRequestHeader();
-            scSoapApiModifyRequest request = CreateModifyRequest(catalog, contents);
-
-            // Returns before any service call when no kind has a pending operation, so an idle run
-            // costs no round trip.
-            if (ModifyRequestIsEmpty(request))
-                return;
-            
-            // All chunks are cut from one request built up front. Entity states that change while
-            // chunks are applied do not add or drop items later in this run.
-            scSoapApiModifyRequest[] requests = SplitRequest(request, chunkSize);
-            for (int i = 0; i < requests.Length; i++)
+            try
             {
-                // The log shows the chunk number, the chunk count and the chunk size, for example
-                // "[2/3 x500]".
-                Log.Trace("Calling service.modify() [{0}/{1} x{2}]...", (i + 1), requests.Length, chunkSize);
-                scSoapApiModifyResponse response;
-                // The same proxy and header are reused for every chunk.
-                client.modify(header, requests[i], out response);
-                Log.Trace("Applying service.modify() response to catalog...");
-                // Each chunk's answer is applied before the next call. If a later call throws, the
-                // items already confirmed stay marked as synchronized.
-                ApplyModifyResponse(catalog, response);
-            }  
+                scSoapApiRequestHeader header = CreateRequestHeader();
+                scSoapApiModifyRequest request = CreateModifyRequest(catalog, contents);
+
+                // Returns before any service call when no kind has a pending operation, so an idle run
+                // costs no round trip.
+                if (ModifyRequestIsEmpty(request))
+                    return;
+            
+                // All chunks are cut from one request built up front. Entity states that change while
+                // chunks are applied do not add or drop items later in this run.
+                scSoapApiModifyRequest[] requests = SplitRequest(request, chunkSize);
+                for (int i = 0; i < requests.Length; i++)
+                {
+                    // The log shows the chunk number, the chunk count and the chunk size, for example
+                    // "[2/3 x500]".
+                    Log.Trace("Calling service.modify() [{0}/{1} x{2}]...", (i + 1), requests.Length, chunkSize);
+                    scSoapApiModifyResponse response;
+                    // The same proxy and header are reused for every chunk.
+                    client.modify(header, requests[i], out response);
+                    Log.Trace("Applying service.modify() response to catalog...");
+                    // Each chunk's answer is applied before the next call. If a later call throws, the
+                    // items already confirmed stay marked as synchronized.
+                    ApplyModifyResponse(catalog, response);
+                }  
+            }
+            finally
+            {
+                // The proxy is closed, or aborted when its channel faulted, also on the early return
+                // and when a call throws.
+                if (client.State == CommunicationState.Faulted) client.Abort(); else client.Close();
+            }
         }
 
         #endregion
@@ -331,7 +348,8 @@ namespace ObviZa.SynchronizationService.Data.Adapters
             bool hasData;
             int chunk = 0;
             // The loop keeps going while at least one kind returned a slice for the current index.
-            // Once every GetChunk call returns null, the loop stops after adding that request.
+            // Once every GetChunk call returns null, that empty request is left out and the loop
+            // stops.
             do
             {
                 hasData = false;
@@ -348,7 +366,7 @@ namespace ObviZa.SynchronizationService.Data.Adapters
                     ProductAttributeValueOperation = GetChunk(completeRequest.ProductAttributeValueOperation, chunk, chunkSize, ref hasData)
                 };
 
-                list.Add(request);
+                if (hasData) list.Add(request);
                 chunk++;
             }
             while (hasData);
