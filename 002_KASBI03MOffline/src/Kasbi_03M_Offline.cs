@@ -924,7 +924,7 @@ namespace KASBI_03M_Offline
                 operType = MIOperation.Sale;
                 break;
               case 1: 
-                operType = MIOperation.Sale;
+                operType = MIOperation.SaleBack;
                 break;
               case 2: 
                 operType = MIOperation.Restitution;
@@ -940,18 +940,22 @@ namespace KASBI_03M_Offline
                 break;
             }
             int goodID = 1;
-            // An unknown code falls back to good ID 1, because GetValue returns "null" and the
-            // parse fails.
-            if (!Int32.TryParse(GetValue("ID", "Code", "'" + item.Code + "'", "goods").ToString(), out goodID)) goodID = 1;
+            // The journal's code is the PLU that PopulateItem made of the digits of the good's code,
+            // so the good is the one whose code's digits give that number. An unknown code falls
+            // back to good ID 1.
+            foreach (DataRow goodRow in GlobalData.WHPro.goods.NomenclatureDataSet.Tables["goods"].Rows)
+              if (GetDigits(goodRow["Code"].ToString()).TrimStart('0') == item.Code.TrimStart('0')) { goodID = (Int32)goodRow["ID"]; break; }
             double docPrice = item.Price;
 
             double docQtty = item.Qtty;
 
             double docSum = item.Value;
 
-            // The note is the register serial, the two-digit operation type and the time to the
-            // minute. OperationExist looks for it so a receipt already imported is skipped.
-            string docNote = cl.ECRSerialNumber + "/" + ((int) operType).ToString("00") + item.DateTime.ToString("_ddMMyyyy_HHmm");
+            // The note is the register serial, the two-digit operation type, the time to the
+            // minute and the receipt's number in the journal. OperationExist looks for it so a
+            // receipt already imported is skipped.
+            if (item.NewReceipt) currentDocumentNumber++;
+            string docNote = cl.ECRSerialNumber + "/" + ((int) operType).ToString("00") + item.DateTime.ToString("_ddMMyyyy_HHmm") + "_" + currentDocumentNumber;
             
             // A new-receipt flag saves and clears any open document before starting the next one,
             // so each receipt becomes one document.
@@ -966,9 +970,9 @@ namespace KASBI_03M_Offline
               // Skipping a receipt that already exists leaves operation null, so its line records
               // are also dropped.
               if (OperationExist(docNote)) continue;
-              // Only Sale and the listed Delivery and Writeoff types create a document. Other
-              // mapped types, such as Restitution and Income, leave operation null, and their
-              // lines are ignored.
+              // Only Sale, SaleBack (a return, booked as a refund) and the listed Delivery and
+              // Writeoff types create a document. Other mapped types, such as Restitution and
+              // Income, leave operation null, and their lines are ignored.
               switch (operType)
               {
                 case MIOperation.Income:
@@ -1028,6 +1032,8 @@ namespace KASBI_03M_Offline
                 case MIOperation.SupplyPlan:
                   break;
                 case MIOperation.SaleBack:
+                  operation = new RefundOperation(GlobalData.WHPro);
+                  ((RefundOperation)operation).Init(GlobalData.WHPro.partners.Partner, GlobalData.WHPro.objects.Object);
                   break;
                 case MIOperation.InvoicePI:
                   break;
@@ -1357,9 +1363,7 @@ namespace KASBI_03M_Offline
 
     private bool OperationExist(string Value)
     {
-      // Matching on a substring with LIKE means a note that contains this note also counts as an
-      // existing document.
-      DataTable table = GlobalData.WHPro.dbApp.ExecuteDataset("SELECT ID FROM " + "operations" + " WHERE Note LIKE " + "'%" + (Value ?? "").Replace("'", "''") + "%'", new object[0]).Tables[0];
+      DataTable table = GlobalData.WHPro.dbApp.ExecuteDataset("SELECT ID FROM " + "operations" + " WHERE Note = ?", new object[] { Value ?? "" }).Tables[0];
       return table.Rows.Count > 0;
     }
     private object GetValue(string Field, string IDField, string IDValue, string Table)

@@ -15,7 +15,8 @@
 //   before it. The PC clears the register's goods (13) and writes each good (0B); the register prints them,
 //   prices scaled by the decimal places given. The PC reads the daily journal: state (0E), core (0D) and
 //   15-byte cells from address 98304 on (01); erased cells read FF. The journal is read from a file:
-//   "date dd.MM.yyyy", then for each receipt "receipt HH:mm" and its lines "<code> <qtty> <price>".
+//   "date dd.MM.yyyy", then for each receipt "receipt HH:mm [operation]" (0, a sale, when not given; 1 a
+//   return) and its lines "<code> <qtty> <price>".
 // Run: mono KasbiRegister.exe 02k <tty> <register number> <decimal places>
 //      mono KasbiRegister.exe 03m <tty> <register number> <decimal places> <journal file>
 using System;
@@ -265,14 +266,14 @@ namespace KasbiRegister
     }
 
     /// <summary>The journal's cells: per line code, quantity (in thousandths for a weight good), line total in
-    /// hundredths, new-receipt flag with cashier 1 and department 1, operation 0 (sale), piece flag with the
-    /// hour and the minute in BCD.</summary>
+    /// hundredths, new-receipt flag with cashier 1 and department 1, the receipt's operation, piece flag with
+    /// the hour and the minute in BCD.</summary>
     static List<byte> Journal(string[] text, out DateTime date)
     {
       List<byte> cells = new List<byte>();
       date = DateTime.Today;
       bool first = false;
-      int hour = 0, minute = 0;
+      int hour = 0, minute = 0, operation = 0;
       foreach (string[] words in text.Select(t => t.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).Where(w => w.Length > 0))
       {
         if (words[0] == "date") { date = DateTime.ParseExact(words[1], "dd.MM.yyyy", Inv); continue; }
@@ -280,6 +281,7 @@ namespace KasbiRegister
         {
           DateTime time = DateTime.ParseExact(words[1], "HH:mm", Inv);
           hour = time.Hour; minute = time.Minute; first = true;
+          operation = words.Length > 2 ? int.Parse(words[2]) : 0;
           continue;
         }
         double qtty = double.Parse(words[1], Inv), price = double.Parse(words[2], Inv);
@@ -288,7 +290,7 @@ namespace KasbiRegister
         cells.AddRange(BigEndian((long)Math.Round(piece ? qtty : qtty * 1000), 2));
         cells.AddRange(BigEndian((long)Math.Round(qtty * price * 100), 4));
         cells.Add((byte)((first ? 0x80 : 0) | 1 << 4 | 1 << 1));
-        cells.Add(0);
+        cells.Add((byte)(operation << 5));
         cells.Add((byte)((piece ? 0x40 : 0) | Bcd(hour)));
         cells.Add(Bcd(minute));
         cells.AddRange(new byte[3]);

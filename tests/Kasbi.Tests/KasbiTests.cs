@@ -118,10 +118,13 @@ namespace Kasbi.Tests
 		}
 
 		[Fact]
-		public void Offline_register_gets_the_goods_of_the_chosen_groups_and_its_journal_becomes_sales()
+		public void Offline_register_gets_the_goods_of_the_chosen_groups_and_its_journal_becomes_sales_and_refunds()
 		{
+			// Good 5's code stored with a leading zero, as the register's PLU 5; two receipts in one minute; a return (1).
+			GlobalData.WHPro.dbApp.ExecuteNonQuery("UPDATE Goods SET Code = '05' WHERE ID = 5");
 			string journal = Path.Combine(Host.Bin, "journal.txt");
-			File.WriteAllLines(journal, new[] { "date 14.03.2025", "receipt 10:15", "2 3 1.00", "4 1 1.20", "receipt 16:40", "3 2 2.80" });
+			File.WriteAllLines(journal, new[] { "date 14.03.2025", "receipt 10:15", "2 3 1.00", "4 1 1.20", "receipt 16:40", "3 2 2.80",
+				"receipt 16:40", "5 1 3.50", "receipt 16:52 1", "2 1 1.00" });
 			using (Line line = new Line("23", "03m", "12", "2", journal))
 			{
 				ServerSectionConfig section = host.Section(Offline, "23");
@@ -138,10 +141,11 @@ namespace Kasbi.Tests
 					"<- 0B good: PLU 3, barcode 3800001000035, name 'Orange juice 1 ', price 2.80, stock 1000, unit 0, VAT 1",
 					"<- 0B good: PLU 4, barcode 3800001000042, name 'White bread 500', price 1.20, stock 1000, unit 0, VAT 2",
 				}, line.Printed.Where(p => p.StartsWith("<- 0B")));
-				// Two sales, noted with the register, the operation and the receipt's time.
-				Assert.Equal(new[] { "12/00_14032025_1015 2 3 1", "12/00_14032025_1015 4 1 1.2", "12/00_14032025_1640 3 2 2.8" },
-					Rows("SELECT Note, GoodID, Qtty, PriceOut FROM Operations WHERE OperType = 2 AND Note LIKE ? ORDER BY ID", "12/00_14032025%"));
-				Assert.Equal(new[] { "2" }, Rows("SELECT COUNT(DISTINCT Acct) FROM Operations WHERE OperType = 2 AND Note LIKE ?", "12/00_14032025%"));
+				// Three sales and a refund (34), noted with the register, the operation, the receipt's time and number.
+				Assert.Equal(new[] { "2 12/00_14032025_1015_1 2 3 1", "2 12/00_14032025_1015_1 4 1 1.2", "2 12/00_14032025_1640_2 3 2 2.8",
+					"2 12/00_14032025_1640_3 5 1 3.5", "34 12/27_14032025_1652_4 2 1 1" },
+					Rows("SELECT OperType, Note, GoodID, Qtty, PriceOut FROM Operations WHERE Note LIKE ? ORDER BY ID", "12/%"));
+				Assert.Equal(new[] { "2 3", "34 1" }, Rows("SELECT OperType, COUNT(DISTINCT Acct) FROM Operations WHERE Note LIKE ? GROUP BY OperType", "12/%"));
 			}
 		}
 
