@@ -835,6 +835,7 @@ namespace KASBI_03M_Offline
           // Command 0x13 is sent to each register before its items are loaded, and it blocks for
           // the reply like any other command.
           ClearPacket();
+          receivedData = null;
 
           foreach (DataRow tovarRow in GlobalData.WHPro.goods.NomenclatureDataSet.Tables["goods"].Rows)
           {

@@ -202,20 +202,20 @@ namespace Kasbi.Tests
 		}
 
 		[Fact]
-		public void Offline_frames_carry_data_length_BCD_register_number_and_checksum_and_a_reply_cut_short_waits_for_its_end()
+		public void Offline_frames_carry_data_length_BCD_register_number_and_checksum_and_each_waits_for_the_whole_reply_to_the_one_before()
 		{
 			using (Line line = new Line("21"))
 			{
 				ServerSectionConfig section = host.Section(Offline, "21");
-				section.GoodsGroupList = "Bakery";
+				section.GoodsGroupList = "Drinks";
 				section.StartTypeSendData = StartTypes.WithServerStart;
 				section.StartTypeGetData = StartTypes.DoNotStart;
 				DeviceServer server = host.Start(section, line);
 				// Clearing the goods: STX, LEN 0 (the data bytes), register 12 in BCD, 13, checksum of all before it;
-				// the register's reply, the same, cut short; the good of the group begins so.
+				// the register's reply, the same, cut short; each of the group's two goods begins so.
 				byte[] clear = { 0x02, 0x00, 0x12, 0x13, 0x27 };
 				byte[] good = { 0x02, 0x27, 0x12, 0x0B };
-				bool early = true;
+				bool early = true, second = true;
 				Thread register = new Thread(() =>
 				{
 					Line.Wait(() => line.Frame(clear, 5) != null, 10);
@@ -224,6 +224,10 @@ namespace Kasbi.Tests
 					early = line.Frame(good, 44) != null;
 					line.Write(clear.Skip(3));
 					Line.Wait(() => line.Frame(good, 44) != null, 10);
+					Thread.Sleep(1000);
+					second = line.Count(good) > 1;
+					line.Write(new byte[] { 0x02, 0x00, 0x12, 0x0B, 0x1F });
+					Line.Wait(() => line.Count(good) > 1, 10);
 					line.Write(new byte[] { 0x02, 0x00, 0x12, 0x0B, 0x1F });
 				});
 				register.Start();
@@ -231,9 +235,10 @@ namespace Kasbi.Tests
 				Assert.True(Host.Pump(server, () => !server.Started, 30));
 				register.Join();
 				Assert.False(early);
+				Assert.False(second);
 				byte[] frame = line.Frame(good, 44);
 				Assert.Equal(frame[43], (byte)frame.Take(43).Sum(b => b));
-				Assert.Equal("3800001000042", Encoding.ASCII.GetString(frame, 4, 13));
+				Assert.Equal("3800001000028", Encoding.ASCII.GetString(frame, 4, 13));
 			}
 		}
 	}
