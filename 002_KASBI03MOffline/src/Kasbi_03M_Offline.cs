@@ -758,6 +758,7 @@ namespace KASBI_03M_Offline
             SendItems();
             SendDataTimer.Tag = true;
           }
+          else SendDataTimer.Start();
           break;
 
       }
@@ -797,6 +798,7 @@ namespace KASBI_03M_Offline
             GetOperations();
             GetDataTimer.Tag = true;
           }
+          else GetDataTimer.Start();
           break;
       }
       deviceBusy = false;

@@ -3,6 +3,7 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using JalreTia;
@@ -146,6 +147,30 @@ namespace Kasbi.Tests
 					"2 12/00_14032025_1640_3 5 1 3.5", "34 12/27_14032025_1652_4 2 1 1" },
 					Rows("SELECT OperType, Note, GoodID, Qtty, PriceOut FROM Operations WHERE Note LIKE ? ORDER BY ID", "12/%"));
 				Assert.Equal(new[] { "2 3", "34 1" }, Rows("SELECT OperType, COUNT(DISTINCT Acct) FROM Operations WHERE Note LIKE ? GROUP BY OperType", "12/%"));
+			}
+		}
+
+		[Fact]
+		public void Offline_schedules_at_a_date_and_time_tick_till_their_minute()
+		{
+			string journal = Path.Combine(Host.Bin, "journal.txt");
+			File.WriteAllLines(journal, new[] { "date 14.03.2025" });
+			using (Line line = new Line("31", "03m", "12", "2", journal))
+			{
+				ServerSectionConfig section = host.Section(Offline, "31");
+				section.GoodsGroupList = "Bakery";
+				section.StartTypeSendData = StartTypes.ExactDateTime;
+				section.StartTypeGetData = StartTypes.ExactDateTime;
+				// The next minute, 10 s ahead or more; both timers tick each second instead of each minute, so
+				// that their first ticks come before it.
+				Line.Wait(() => DateTime.Now.Second < 50, 15);
+				section.TimeToSendData = section.TimeToGetData = DateTime.Now.AddMinutes(1);
+				DeviceServer server = host.Start(section, line);
+				foreach (string timer in new[] { "SendDataTimer", "GetDataTimer" })
+					((System.Windows.Forms.Timer)server.GetType().GetField(timer, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server)).Interval = 1000;
+				Assert.True(Host.Pump(server, () => !server.Started, 80), String.Join("\n", line.Printed));
+				Assert.True(line.Has("<- 0B good: PLU 4"));
+				Assert.True(line.Has("<- 0D journal core"));
 			}
 		}
 
