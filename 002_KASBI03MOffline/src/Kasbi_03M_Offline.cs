@@ -646,7 +646,8 @@ namespace KASBI_03M_Offline
         {
           Started = false;
           base.StopWorking();
-          _port.DiscardInBuffer();
+          // A port that failed to open has no buffer to discard.
+          if (_port.IsOpen) _port.DiscardInBuffer();
           _port.Close();
           ECR.Clear();
           dataPacket = null;

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using JalreTia;
 using Tests.Shared;
 using Xunit;
@@ -171,6 +172,27 @@ namespace Kasbi.Tests
 				Assert.True(Host.Pump(server, () => !server.Started, 80), String.Join("\n", line.Printed));
 				Assert.True(line.Has("<- 0B good: PLU 4"));
 				Assert.True(line.Has("<- 0D journal core"));
+			}
+		}
+
+		[Fact]
+		public void Offline_start_on_a_missing_port_stops_its_schedules()
+		{
+			// No line: COM32 does not exist. The message box that tells so is closed.
+			ServerSectionConfig section = host.Section(Offline, "32");
+			GlobalData.SectionManager.Save();
+			using (System.Windows.Forms.Timer boxes = new System.Windows.Forms.Timer { Interval = 100 })
+			{
+				boxes.Tick += delegate
+				{
+					foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToList())
+						box.Controls.OfType<Button>().First().PerformClick();
+				};
+				boxes.Start();
+				GlobalData.ServerManager.StartServer(section.ServerId);
+				DeviceServer server = GlobalData.ServerManager.GetServer(section.ServerId);
+				Host.Pump(server, () => false, 4);
+				Assert.Equal(ServerActiveState.Stop, server.ServerActiveState);
 			}
 		}
 
