@@ -847,8 +847,8 @@ namespace KASBI_03M_Offline
             GlobalData.WHPro.goods.Find((long)(Int32)tovarRow["ID"]);
             if (String.IsNullOrEmpty(GlobalData.WHPro.goods.Good.Code)) continue;
             // Goods whose digit code is over 2730 are skipped, because PLU only uses the last 4
-            // digits.
-            if (Convert.ToInt32(GetDigits(GlobalData.WHPro.goods.Good.Code)) > 2730) continue;
+            // digits. Read as a double, a code of any length is compared without overflow.
+            if (Convert.ToDouble(GetDigits(GlobalData.WHPro.goods.Good.Code)) > 2730) continue;
             // The group list is matched as ",id,", so the configured string must begin and end
             // with a comma.
             if (!goodGroupsIDList.Contains("," + GlobalData.WHPro.goods.Good.GroupID + ",")) continue;
