@@ -1335,13 +1335,13 @@ namespace KASBI_03M_Offline
         // The length byte counts the data bytes only. Adding 5 covers STX, the length, the
         // register number, the command code and the checksum, which matches how the packets are
         // built.
-        if (originalPacket.Count > 1) packetSize = originalPacket[1] + 5;
-        if (originalPacket.Count > 3) commandCode = originalPacket[3];
-        if (originalPacket.Count >= packetSize && packetSize > 0)
+        if (originalPacket.Count > packetStartIndex + 1) packetSize = originalPacket[packetStartIndex + 1] + 5;
+        if (originalPacket.Count > packetStartIndex + 3) commandCode = originalPacket[packetStartIndex + 3];
+        if (originalPacket.Count >= packetStartIndex + packetSize && packetSize > 0)
         {
-          // The copy runs from packetStartIndex up to packetSize, so the end index is not shifted
-          // by the start. If STX is not at index 0, the tail of the packet is cut short.
-          for (int i = packetStartIndex; i < packetSize; i++)
+          // The copy runs from packetStartIndex over packetSize bytes, so bytes before STX are
+          // left out.
+          for (int i = packetStartIndex; i < packetStartIndex + packetSize; i++)
           {
             bufferData += ((char)originalPacket[i]);
             bufferDataByte.Add(originalPacket[i]);
@@ -1676,7 +1676,8 @@ namespace KASBI_03M_Offline
           else
           if (i == last)
           {
-            position = text[i - 1] == ' ' ? Position.Indep : Position.Last;
+            // A letter after one in IsGhost does not join it, so it stands alone.
+            position = text[i - 1] == ' ' || IsGhost(text[i - 1]) ? Position.Indep : Position.Last;
           }
           else
           {
@@ -1840,7 +1841,7 @@ namespace KASBI_03M_Offline
                 dji.DateTime = Date.AddHours(Convert.ToInt32(String.Format("{0:X2}",dji.Hours))).AddMinutes(Convert.ToInt32(String.Format("{0:X2}", dji.Minutes)));
 
                 //Байты 12-й и 13-й
-                binaryField = Convert.ToString((Convert.ToInt32(String.Format("{0:X2}{1:X2}", journalItem[13],journalItem[12]), 16)), 2).PadLeft(8, '0');
+                binaryField = Convert.ToString((Convert.ToInt32(String.Format("{0:X2}{1:X2}", journalItem[13],journalItem[12]), 16)), 2).PadLeft(16, '0');
                 dji.IsSurcharge = binaryField[0] == '1';
                 dji.Value = Convert.ToInt32(binaryField.Substring(1), 2);
 
