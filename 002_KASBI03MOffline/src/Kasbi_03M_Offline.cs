@@ -1250,7 +1250,8 @@ namespace KASBI_03M_Offline
       }
       journal.Number = Convert.ToInt32(String.Format("{0:X2}{1:X2}", journalStateData[0], journalStateData[1]), 16);
       // The date bytes are BCD day, month and two-digit year, and "20" is put in front of the
-      // year. DateTime.Parse reads the result with the current culture's date order.
+      // year. DateTime.Parse reads the result with the current culture's date order, which
+      // WarehousePro.Init (GlobalData.WHProInit at each start, on this thread) sets to day first.
       journal.Date = DateTime.Parse(String.Format("{0:X2}-{1:X2}-20{2:X2}", journalStateData[4], journalStateData[5], journalStateData[6]));
 
 
