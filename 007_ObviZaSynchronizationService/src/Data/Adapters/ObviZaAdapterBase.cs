@@ -53,7 +53,7 @@ namespace ObviZa.SynchronizationService.Data.Adapters
             finally
             {
                 // The proxy is closed, or aborted when its channel faulted, also when the call throws.
-                if (client.State == CommunicationState.Faulted) client.Abort(); else client.Close();
+                CloseObviZaServiceProxy(client);
             }
         }
 
@@ -97,7 +97,7 @@ namespace ObviZa.SynchronizationService.Data.Adapters
             {
                 // The proxy is closed, or aborted when its channel faulted, also on the early return
                 // and when a call throws.
-                if (client.State == CommunicationState.Faulted) client.Abort(); else client.Close();
+                CloseObviZaServiceProxy(client);
             }
         }
 
@@ -131,6 +131,14 @@ namespace ObviZa.SynchronizationService.Data.Adapters
         protected virtual SoapApiServiceInterfaceClient CreateObviZaServiceProxy()
         {
             return new SoapApiServiceInterfaceClient(EndpointName);
+        }
+
+        /// <summary>
+        /// Closes a proxy made by CreateObviZaServiceProxy, or aborts it when its channel faulted.
+        /// </summary>
+        protected static void CloseObviZaServiceProxy(SoapApiServiceInterfaceClient client)
+        {
+            if (client.State == CommunicationState.Faulted) client.Abort(); else client.Close();
         }
 
         protected virtual scSoapApiSyncRequest CreateSyncRequest(Catalog catalog, CatalogContents contents)

@@ -2,7 +2,6 @@ using ObviZa.SynchronizationService.Data;
 using ObviZa.SynchronizationService.Data.Adapters;
 using ObviZa.SynchronizationService.Data.Entities;
 using ObviZa.SynchronizationService.ObviZaService;
-using System.ServiceModel;
 
 namespace Warehouse.ObviZaSynchronization.Data.Adapters
 {
@@ -51,7 +50,7 @@ namespace Warehouse.ObviZaSynchronization.Data.Adapters
        finally
        {
          // The proxy is closed, or aborted when its channel faulted, also when the call throws.
-         if (soapClient.State == CommunicationState.Faulted) soapClient.Abort(); else soapClient.Close();
+         CloseObviZaServiceProxy(soapClient);
        }
     }
 
@@ -94,7 +93,7 @@ namespace Warehouse.ObviZaSynchronization.Data.Adapters
       {
         // The proxy is closed, or aborted when its channel faulted, also on the early return and
         // when a call throws.
-        if (soapClient.State == CommunicationState.Faulted) soapClient.Abort(); else soapClient.Close();
+        CloseObviZaServiceProxy(soapClient);
       }
     }
   }
