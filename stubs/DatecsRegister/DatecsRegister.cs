@@ -1,5 +1,5 @@
 // Stand-in for the Datecs DP-500+ cash register in online mode, which can't be had here: the TCP end
-// that the JalreTia plug-in 001 (DatecsDP500PlusOnline) connects to. It listens on 127.0.0.1 at the
+// that the JalreTia plug-in DatecsDP500PlusOnline connects to. It listens on 127.0.0.1 at the
 // port given, answers the plug-in's open and close requests of each set, and, once the plug-in has
 // opened the sale and program sets, sends the register's requests for one receipt: a look-up of each
 // item (by code, or by barcode when it has 8 digits or more), a sold line with the code and price of

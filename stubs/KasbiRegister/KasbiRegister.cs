@@ -1,5 +1,5 @@
 // Stand-in for the cash registers of two JalreTia plug-ins, which can't be had here: the KASBI-02K in
-// online mode (plug-in 004) and the KASBI-03M in offline mode (plug-in 002), each on a serial line. It
+// online mode (plug-in Kasbi_02K_Online) and the KASBI-03M in offline mode (plug-in KASBI_03M_Offline), each on a serial line. It
 // opens the far end of the pseudo-terminal pair whose near end is the plug-in's COM port, speaks the
 // plug-in's framing as the plug-in builds and reads it, and prints each frame it gets. Names are in
 // windows-1251 (set the section's ServerEncoding to it).

@@ -1,6 +1,6 @@
 // Stand-in for the online shop's SOAP API (namespace http://schemas.obviza.com/api/soap/v1/, served at
 // /api/soap/v1/Service.php), which cannot be had here. It answers the getSync and modify calls
-// that 007 makes, over a catalogue it keeps in memory: per kind, the sync id with the shop's id,
+// that ObviZa.SynchronizationService makes, over a catalogue it keeps in memory: per kind, the sync id with the shop's id,
 // the hash and the item as sent. A plain HTTP listener that reads the XML by local names, because
 // Mono's WCF client writes the body root unqualified and the header fields as usernameField and
 // passwordField, and reads only replies whose body root is unqualified.

@@ -10,7 +10,7 @@ namespace Telbebex.Nomenclatures
 {
 	public interface INomenclature
 	{
-		/// <summary>The callers name "found" Exact (002) or Found (001); NoSearch is "nothing found".</summary>
+		/// <summary>The callers name "found" Exact (KASBI_03M_Offline) or Found (DatecsDP500PlusOnline); NoSearch is "nothing found".</summary>
 		enum SearchResultsType { NoSearch, Exact, Found = Exact }
 	}
 

@@ -206,8 +206,8 @@ namespace Telbebex.Operations
 		}
 	}
 
-	// The kinds the operations and drivers use. Sale 2 and Refund 34 are the numbers 004 writes to
-	// ecrreceipts; Delivery 1 and Waste 3 follow 010's list of operation kinds; WriteOff has no number in
+	// The kinds the operations and drivers use. Sale 2 and Refund 34 are the numbers Kasbi_02K_Online writes to
+	// ecrreceipts; Delivery 1 and Waste 3 follow WarehouseDataExchange's list of operation kinds; WriteOff has no number in
 	// the code and takes 35 here. Payments go with the kinds where money changes hands.
 	public class Delivery : operations
 	{

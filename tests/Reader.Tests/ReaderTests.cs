@@ -14,8 +14,8 @@ using Xunit;
 namespace Reader.Tests
 {
 	/// <summary>
-	/// The barcode reader (006) in RS mode on a pseudo-terminal pair, with a stand-in scanner writing
-	/// to the other end, and the scale set-up server (003).
+	/// The barcode reader (SerialReader) in RS mode on a pseudo-terminal pair, with a stand-in scanner writing
+	/// to the other end, and the scale set-up server (DalvaDex).
 	/// </summary>
 	public class ReaderTests
 	{
