@@ -22,7 +22,7 @@ namespace DalvaDex
         /// </summary>
         public bool SetupMercury()
         {
-            string path = GlobalData.AppWorkingFolder + ("Third Party Drivers\\Syretec\\MercuryCOM.exe"); 
+            string path = GlobalData.AppWorkingFolder + "Third Party Drivers\\Syretec\\MercuryCOM.exe";
 
             // A missing executable returns false and leaves the active state as it was.
             if (!File.Exists(path))
@@ -33,10 +33,9 @@ namespace DalvaDex
             if (comServerProcess == null)
                 return false;
             comServerProcess.Dispose();
-            base.ServerActiveState = ServerActiveState.FullFunctionality;
+            ServerActiveState = ServerActiveState.FullFunctionality;
 
-            // Gives the started COM server a fixed second to come up; the code never checks that
-            // it is ready, so a slower start can still leave it unavailable.
+            // Gives the started COM server a second to come up.
             Thread.Sleep(1000);
 
             return true;
