@@ -316,15 +316,15 @@ namespace WarehouseDataExchange
         static void SaveRecipe(DataTable recipeTable)
         {
             int RCI_DocNumber = NextReceipt();
-            double idPriceIn = 0;
-            double idPriceOut = 0;
-            string idPriceVAT = " ";
+            double priceIn = 0;
+            double priceOut = 0;
+            string valuesClause = " ";
 			
 			string query = "INSERT INTO operations (OperType, Acct, GoodID, PartnerID, ObjectID, OperatorID, Qtty, Sign, PriceIn, PriceOut, VATIn, VATOut, Discount, CurrencyID, CurrencyRate, [Date], Lot, LotID, [Note], SrcDocID, UserID, UserRealTime) ";
             
             foreach (DataRow item in recipeTable.Rows)
             {
-                idPriceVAT = "VALUES ("
+                valuesClause = "VALUES ("
                               + "?, "
                               + RCI_DocNumber.ToString() + ", "
                               + "?, "
@@ -333,8 +333,8 @@ namespace WarehouseDataExchange
                               + whpro.config.ActiveUserID.ToString() + ", "
                               + "?, "
                               + "0" + ", "
-                              + idPriceIn.ToString() + ", "
-                              + idPriceOut.ToString() + ", "
+                              + priceIn.ToString() + ", "
+                              + priceOut.ToString() + ", "
                               + "0" + ", "
                               + "0" + ", "
                               + "0" + ", "
@@ -348,7 +348,7 @@ namespace WarehouseDataExchange
                               + whpro.config.ActiveUserID.ToString() + ", "
                               + "'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "'" + ")";
 			
-				whpro.dbApp.ExecuteNonQuery(query + idPriceVAT,
+				whpro.dbApp.ExecuteNonQuery(query + valuesClause,
 				    Convert.ToInt32(item["OperType"]),
 				    Convert.ToInt32(item["GoodID"]),
 				    Convert.ToDouble(item["Qtty"]),
@@ -988,7 +988,7 @@ namespace WarehouseDataExchange
                     if (!int.TryParse(GetValue("ID", "Code", "'" + row["Good_Code"].ToString().Replace("'", "''") + "'", "goods").ToString(), out id))
                         id = 1;
                     double price = Convert.ToDouble(row["PriceOut"].ToString());
-                    double submenu = Convert.ToDouble(row["PriceOut"].ToString());
+                    double priceOut = Convert.ToDouble(row["PriceOut"].ToString());
                     double qtty = Convert.ToDouble(row["Qtty"].ToString());
                     double discount = Convert.ToDouble(row["Discount"].ToString());
                      
@@ -1082,8 +1082,8 @@ namespace WarehouseDataExchange
                         {
                             operation.DocDate = DateTime.Parse(row["Date"].ToString());
                             operation.Note = ((int)oper).ToString("00") + acct.ToString("0000000000");
-                            if (submenu == 0) operation.AddByID(id, qtty, price / (1 - discount / 100), discount);
-                            else operation.AddByID(id, qtty, submenu, discount, price / (1 - discount / 100));
+                            if (priceOut == 0) operation.AddByID(id, qtty, price / (1 - discount / 100), discount);
+                            else operation.AddByID(id, qtty, priceOut, discount, price / (1 - discount / 100));
                         }
                     }
                     else
@@ -1162,8 +1162,8 @@ namespace WarehouseDataExchange
 
                             operation.DocDate = DateTime.Parse(row["Date"].ToString());
                             operation.Note = ((int)oper).ToString("00") + acct.ToString("0000000000");
-                            if (submenu == 0) operation.AddByID(id, qtty, price / (1 - discount / 100), discount);
-                            else operation.AddByID(id, qtty, submenu, discount, price / (1 - discount / 100));
+                            if (priceOut == 0) operation.AddByID(id, qtty, price / (1 - discount / 100), discount);
+                            else operation.AddByID(id, qtty, priceOut, discount, price / (1 - discount / 100));
 
                         }
                     }
@@ -1211,8 +1211,8 @@ namespace WarehouseDataExchange
 
                     double qtty = 0;
                     double price = 0;
-                    double aa = 0;
-                    if (!double.TryParse(row["Qtty"].ToString(), out aa))
+                    double parsedQtty = 0;
+                    if (!double.TryParse(row["Qtty"].ToString(), out parsedQtty))
                     {
                         continue;
                     }
@@ -1368,14 +1368,14 @@ namespace WarehouseDataExchange
                                     type = type.GetProperty("Item").PropertyType;
                                     types = new Type[] { };
                                     ctr = type.GetConstructor(types);
-                                    foreach (XmlNode child_2 in child.ChildNodes)
+                                    foreach (XmlNode itemNode in child.ChildNodes)
                                     {
                                         object o = ctr.Invoke(null);
                                         //	add the instantiated object to the property.
                                         Int32 index = ((IList)baseObject.GetType().GetField(child.Name).GetValue(baseObject)).Add(o);
-                                        object j = ((IList)baseObject.GetType().GetField(child.Name).GetValue(baseObject))[index];
+                                        object item = ((IList)baseObject.GetType().GetField(child.Name).GetValue(baseObject))[index];
                                         //	recursive call to this method by invokin Paresenode with the delegate obj and the childnode
-                                        ParseNode(j, child_2);
+                                        ParseNode(item, itemNode);
                                     }
                                 }
                                 else
@@ -1430,11 +1430,11 @@ namespace WarehouseDataExchange
                             if (IsMyTypeList(field.FieldType))
                             {
                                 var list = field.GetValue(obj);
-                                foreach (var prop_3 in (IList)list)
+                                foreach (var item in (IList)list)
                                 {
-                                    foreach (var prop_4 in prop_3.GetType().GetFields())
+                                    foreach (var itemField in item.GetType().GetFields())
                                     {
-                                        row = FormatDataLoad(prop_4, prop_3, row, string.Empty);
+                                        row = FormatDataLoad(itemField, item, row, string.Empty);
                                     }
                                     
                                         try
