@@ -454,7 +454,7 @@ namespace WarehouseDataExchange
                     //		instantiate an empty list oject				
                     listObject = ctr.Invoke(null);
                     //		get the type of the object onj list
-                    type = ((Type)listObject.GetType().GetProperty("Item").PropertyType);
+                    type = listObject.GetType().GetProperty("Item").PropertyType;
                     ctr = type.GetConstructor(types);
                     foreach (DataRow row in DataTable.Rows)
                     {
@@ -608,8 +608,7 @@ namespace WarehouseDataExchange
                             foreach (var obj in (IList)baseObject)
                             {
                                 Application.DoEvents();
-                                var o = obj;
-                                WriteObjToXML(o, baseObject);
+                                WriteObjToXML(obj, baseObject);
                             }
                             xmlWriter.WriteEndElement();
                         }
@@ -621,8 +620,7 @@ namespace WarehouseDataExchange
                             foreach (FieldInfo obj in type.GetFields())
                             {
                                 Application.DoEvents();
-                                var o = obj;
-                                WriteObjToXML(o, baseObject);
+                                WriteObjToXML(obj, baseObject);
                             }
                             xmlWriter.WriteEndElement();
                         }
@@ -1831,7 +1829,7 @@ namespace WarehouseDataExchange
                     ConstructorInfo ctr;
                     Type[] types = new Type[] { };
                     //		get the type of the object onj list
-                    type = ((Type)listObject.GetType().GetProperty("Item").PropertyType);
+                    type = listObject.GetType().GetProperty("Item").PropertyType;
                     ctr = type.GetConstructor(types);
                     foreach (DataRow row in dataTable.Rows)
                     {
@@ -2152,7 +2150,7 @@ namespace WarehouseDataExchange
                     ConstructorInfo ctr;
                     Type[] types = new Type[] { };
                     //		get the type of the object onj list
-                    type = ((Type)listObject.GetType().GetProperty("Item").PropertyType);
+                    type = listObject.GetType().GetProperty("Item").PropertyType;
                     ctr = type.GetConstructor(types);
                     foreach (DataRow row in dataTable.Rows)
                     {
