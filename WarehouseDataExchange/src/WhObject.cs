@@ -1465,10 +1465,10 @@ namespace WarehouseDataExchange
                             }
                             else
                             {
-                                var list = field.GetValue(obj);
-                                foreach (var prop in list.GetType().GetFields())
+                                var innerObject = field.GetValue(obj);
+                                foreach (var prop in innerObject.GetType().GetFields())
                                 {
-                                    row = FormatDataLoad(prop, list, row, field.Name + "_");
+                                    row = FormatDataLoad(prop, innerObject, row, field.Name + "_");
                                 }
                             }
                         }
