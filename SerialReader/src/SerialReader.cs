@@ -356,10 +356,10 @@ namespace SerialReader
 			// the window and are not captured a second time.
 			if (_received.Length > 5)
 			{
-				string x = _received;
+				string received = _received;
 				_received = "";
 				recentKeys.Clear();
-				SetTextToActiveControl(x);
+				SetTextToActiveControl(received);
 			}
 			else
 			{
@@ -537,8 +537,8 @@ namespace SerialReader
 				int indexKeys = 0;
 				int indexSleeps = 0;
 
-				var preff = new List<Keys>();
-				var slps = new List<Int32>();
+				var keys = new List<Keys>();
+				var sleeps = new List<Int32>();
 
 				// Rebuilds the key and sleep lists so that entry i matches character i of the
 				// prefix. For "A<KeyTab><Sleep5>" the prefix becomes "A", KeyMark, SleepMark; keys
@@ -551,24 +551,24 @@ namespace SerialReader
 							// Markers are consumed in the order they appear, which matches the
 							// order the Key loop added them, because both scan from the start of
 							// the string.
-							preff.Add(prefixKeys[indexKeys]);
-							slps.Add(0);
+							keys.Add(prefixKeys[indexKeys]);
+							sleeps.Add(0);
 							indexKeys++;
 							break;
 						case SleepMark:
-							preff.Add(Keys.None);
-							slps.Add(prefixSleeps[indexSleeps]);
+							keys.Add(Keys.None);
+							sleeps.Add(prefixSleeps[indexSleeps]);
 							indexSleeps++;
 							break;
 						default:    // Any symbol
-							preff.Add(Keys.None);
-							slps.Add(0);
+							keys.Add(Keys.None);
+							sleeps.Add(0);
 							break;
 					}
 				}
 
-				prefixKeys = preff;
-				prefixSleeps = slps;
+				prefixKeys = keys;
+				prefixSleeps = sleeps;
 			}
 			else
 			{
@@ -660,32 +660,32 @@ namespace SerialReader
 
 				int indexKeys = 0;
 				int indexSleeps = 0;
-				var suff = new List<Keys>();
-				var slps = new List<Int32>();
+				var keys = new List<Keys>();
+				var sleeps = new List<Int32>();
 
 				foreach (char s in suffix)
 				{
 					switch (s)
 					{
 						case KeyMark:
-							suff.Add(suffixKeys[indexKeys]);
-							slps.Add(0);
+							keys.Add(suffixKeys[indexKeys]);
+							sleeps.Add(0);
 							indexKeys++;
 							break;
 						case SleepMark:
-							suff.Add(Keys.None);
-							slps.Add(suffixSleeps[indexSleeps]);
+							keys.Add(Keys.None);
+							sleeps.Add(suffixSleeps[indexSleeps]);
 							indexSleeps++;
 							break;
 						default:    // Any symbol
-							suff.Add(Keys.None);
-							slps.Add(0);
+							keys.Add(Keys.None);
+							sleeps.Add(0);
 							break;
 					}
 				}
 
-				suffixKeys = suff;
-				suffixSleeps = slps;
+				suffixKeys = keys;
+				suffixSleeps = sleeps;
 			}
 			else
 			{
@@ -704,19 +704,19 @@ namespace SerialReader
 				// "LMenuNumPad6NumPad5LMenuNumPad6NumPad6"; dropping "NumPad" and turning "LMenu"
 				// into char 2 splits it into "", "65", "66", giving 'A' and 'B'. Element 0 is
 				// whatever came before the first LMenu and is skipped.
-				string[] arrayStr = text.Replace("NumPad", "").Replace("Return", "").Replace("LMenu", Convert.ToChar(2).ToString()).Split(Convert.ToChar(2));
+				string[] groups = text.Replace("NumPad", "").Replace("Return", "").Replace("LMenu", Convert.ToChar(2).ToString()).Split(Convert.ToChar(2));
 
 				text = text.Replace("LMenu", "").Replace("NumPad", "").Replace("Return", "");
 				// Split always returns at least one element, so the array length is zero or more;
 				// text with no LMenu gives an empty array and the method returns below.
-				char[] symbolsArray = new char[arrayStr.Length - 1];
+				char[] symbolsArray = new char[groups.Length - 1];
 				for (int i = 0; i < symbolsArray.Length; i++)
 				{
-					byte x0;
+					byte code;
 					// A group that is not a number from 0 to 255 leaves that slot as char 0, which
 					// is still passed through the filter.
-					if (byte.TryParse(arrayStr[i + 1], out x0))
-						symbolsArray[i] = (char) x0;
+					if (byte.TryParse(groups[i + 1], out code))
+						symbolsArray[i] = (char) code;
 				}
 				
 				text = "";
