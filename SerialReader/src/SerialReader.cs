@@ -482,26 +482,26 @@ namespace SerialReader
 				{
 					do
 					{
-						// lIndex points just past '<', so the token runs from "Key" to before '>';
-						// for "<KeyTab>" lenIndex is 6 and the key name is "Tab". Remove then
-						// drops lenIndex + 2 characters, both brackets included, and puts KeyMark in
+						// start points just past '<', so the token runs from "Key" to before '>';
+						// for "<KeyTab>" length is 6 and the key name is "Tab". Remove then
+						// drops length + 2 characters, both brackets included, and puts KeyMark in
 						// their place.
-						int lIndex = prefix.IndexOf("<Key", 0) + 1;
-						int lenIndex = prefix.IndexOf(">", lIndex) - lIndex;
+						int start = prefix.IndexOf("<Key", 0) + 1;
+						int length = prefix.IndexOf(">", start) - start;
 
-						string key = prefix.Substring(lIndex, lenIndex).Replace("Key", "");
+						string key = prefix.Substring(start, length).Replace("Key", "");
 
 						try
 						{
 							prefixKeys.Add((Keys)KC.ConvertFrom(key));
 
-							prefix = prefix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, KeyMark.ToString());
+							prefix = prefix.Remove(start - 1, length + 2).Insert(start - 1, KeyMark.ToString());
 						}
 						catch (Exception)
 						{
 							// A name that KeysConverter cannot read adds no key, so its token is
 							// dropped without a mark.
-							prefix = prefix.Remove(lIndex - 1, lenIndex + 2);
+							prefix = prefix.Remove(start - 1, length + 2);
 						}
 					} while (prefix.Contains("<Key"));
 				}
@@ -513,22 +513,22 @@ namespace SerialReader
 				{
 					do
 					{
-						int lIndex = prefix.IndexOf("<Sleep", 0) + 1;
-						int lenIndex = prefix.IndexOf(">", lIndex) - lIndex;
+						int start = prefix.IndexOf("<Sleep", 0) + 1;
+						int length = prefix.IndexOf(">", start) - start;
 
 						// A non-numeric sleep such as "<SleepX>" waits 0.
 						int sleepTime;
-						Int32.TryParse(prefix.Substring(lIndex, lenIndex).Replace("Sleep", ""), out sleepTime);
+						Int32.TryParse(prefix.Substring(start, length).Replace("Sleep", ""), out sleepTime);
 
 						try
 						{
 							prefixSleeps.Add(sleepTime);
 
-							prefix = prefix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, SleepMark.ToString());
+							prefix = prefix.Remove(start - 1, length + 2).Insert(start - 1, SleepMark.ToString());
 						}
 						catch (Exception)
 						{
-							prefix = prefix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, SleepMark.ToString());
+							prefix = prefix.Remove(start - 1, length + 2).Insert(start - 1, SleepMark.ToString());
 						}
 					} while (prefix.Contains("<Sleep"));
 				}
@@ -613,20 +613,20 @@ namespace SerialReader
 				{
 					do
 					{
-						int lIndex = suffix.IndexOf("<Key", 0) + 1;
-						int lenIndex = suffix.IndexOf(">", lIndex) - lIndex;
+						int start = suffix.IndexOf("<Key", 0) + 1;
+						int length = suffix.IndexOf(">", start) - start;
 
-						string key = suffix.Substring(lIndex, lenIndex).Replace("Key", "");
+						string key = suffix.Substring(start, length).Replace("Key", "");
 
 						try
 						{
 							suffixKeys.Add((Keys)KC.ConvertFrom(key));
 
-							suffix = suffix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, KeyMark.ToString());
+							suffix = suffix.Remove(start - 1, length + 2).Insert(start - 1, KeyMark.ToString());
 						}
 						catch (Exception)
 						{
-							suffix = suffix.Remove(lIndex - 1, lenIndex + 2);
+							suffix = suffix.Remove(start - 1, length + 2);
 						}
 					} while (suffix.Contains("<Key"));
 				}
@@ -638,21 +638,21 @@ namespace SerialReader
 				{
 					do
 					{
-						int lIndex = suffix.IndexOf("<Sleep", 0) + 1;
-						int lenIndex = suffix.IndexOf(">", lIndex) - lIndex;
+						int start = suffix.IndexOf("<Sleep", 0) + 1;
+						int length = suffix.IndexOf(">", start) - start;
 
 						int sleepTime;
-						Int32.TryParse(suffix.Substring(lIndex, lenIndex).Replace("Sleep", ""), out sleepTime);
+						Int32.TryParse(suffix.Substring(start, length).Replace("Sleep", ""), out sleepTime);
 
 						try
 						{
 							suffixSleeps.Add(sleepTime);
 
-							suffix = suffix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, SleepMark.ToString());
+							suffix = suffix.Remove(start - 1, length + 2).Insert(start - 1, SleepMark.ToString());
 						}
 						catch (Exception)
 						{
-							suffix = suffix.Remove(lIndex - 1, lenIndex + 2).Insert(lIndex - 1, SleepMark.ToString());
+							suffix = suffix.Remove(start - 1, length + 2).Insert(start - 1, SleepMark.ToString());
 						}
 					} while (suffix.Contains("<Sleep"));
 				}
