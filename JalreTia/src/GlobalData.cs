@@ -195,14 +195,13 @@ namespace JalreTia
 						}
 						else
 						{
-							foreach (Type type in assembly.GetTypes())
+							foreach (Type type in types)
 							{
 								// создаем объект
 								if (type.GetField("SERVER_TYPE_NAME") != null)
 								{
 									object activeInstance = Activator.CreateInstance(type);
-									Type[] EmptyTypes = new Type[0];
-									ConstructorInfo emptyConstructor = type.GetConstructor(EmptyTypes);
+									ConstructorInfo emptyConstructor = type.GetConstructor(Type.EmptyTypes);
 									object controlObject = emptyConstructor.Invoke(null);
 
 									// One module that needs the warehouse is enough to start the

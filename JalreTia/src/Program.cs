@@ -30,8 +30,7 @@ namespace JalreTia
 
         public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
         {
-            StandardValuesCollection svcServers = new StandardValuesCollection(GlobalData.ServerDictionary.Keys);
-            return svcServers;
+            return new StandardValuesCollection(GlobalData.ServerDictionary.Keys);
         }
     }
 
