@@ -190,10 +190,7 @@ namespace JalreTia
 						// Only assemblies whose first AssemblyDescription is exactly "UC Module" are
 						// searched for servers. All other DLLs in the folder are loaded but otherwise
 						// ignored.
-						if (tags.Length == 0 || ((AssemblyDescriptionAttribute)tags[0]).Description != "UC Module")
-						{
-						}
-						else
+						if (tags.Length != 0 && ((AssemblyDescriptionAttribute)tags[0]).Description == "UC Module")
 						{
 							foreach (Type type in types)
 							{
