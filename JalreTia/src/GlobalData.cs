@@ -246,20 +246,20 @@ namespace JalreTia
 			WHPro = null;
 			WHPro = new WarehousePro();
 
-			WhProInitResult Returning = WHPro.Init();
+			WhProInitResult initResult = WHPro.Init();
 
 			// LoadNomenclatures runs only when Init succeeded. On any failure WHPro ends as null,
 			// so callers must check it before use.
-			if (Returning != WhProInitResult.Normal || !WHPro.LoadNomenclatures(true))
+			if (initResult != WhProInitResult.Normal || !WHPro.LoadNomenclatures(true))
 			{
 				// A failed login is always reported, even when showWarning is false.
-				if (Returning != WhProInitResult.LoginFailed)
+				if (initResult != WhProInitResult.LoginFailed)
 				{
 					if (showWarning)
-						MessageBox.Show(TranslateManager.Localize("WHProNotInstalled") + "\r\n" + Returning.ToString(), TranslateManager.Localize("Error"), MessageBoxButtons.OK,
+						MessageBox.Show(TranslateManager.Localize("WHProNotInstalled") + "\r\n" + initResult.ToString(), TranslateManager.Localize("Error"), MessageBoxButtons.OK,
 														MessageBoxIcon.Error);
 				}
-				else { MessageBox.Show(Returning.ToString()); }
+				else { MessageBox.Show(initResult.ToString()); }
 
 				WHPro = null;
 			}
