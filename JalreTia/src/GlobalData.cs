@@ -266,13 +266,13 @@ namespace JalreTia
 			else
 			{
 				WHPartners = new List<string>();
-				foreach (System.Data.DataRow row in ((Nomenclature)WHPro.partners).NomenclatureDataSet.Tables["partners"].Rows)
+				foreach (System.Data.DataRow row in WHPro.partners.NomenclatureDataSet.Tables["partners"].Rows)
 				{
 					WHPartners.Add((string)row["Company"]);
 				}
 
 				WHObjects = new List<string>();
-				foreach (System.Data.DataRow row in ((Nomenclature)WHPro.objects).NomenclatureDataSet.Tables["objects"].Rows)
+				foreach (System.Data.DataRow row in WHPro.objects.NomenclatureDataSet.Tables["objects"].Rows)
 				{
 					WHObjects.Add((string)row["Name"]);
 				}

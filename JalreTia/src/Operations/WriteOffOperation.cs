@@ -26,7 +26,7 @@ namespace JalreTia.Operations
 			get { 
 				// InvalidData is exposed only after Save has failed validation; otherwise it is
 				// null.
-				if (hasErrorInfo) return (TInvalidData?)whPro.writeoff.InvalidData;
+				if (hasErrorInfo) return whPro.writeoff.InvalidData;
 				else return null;
 			}
 		}
