@@ -240,11 +240,11 @@ namespace JalreTia.Operations
 				if (whPro.refund.Validate())
 				{
 					// The number is fixed before InitPayment because the payment is tied to it.
-					int i = whPro.refund.GetSupposedNextAcct();
-					whPro.refund.DocNumber = i;
+					int docNumber = whPro.refund.GetSupposedNextAcct();
+					whPro.refund.DocNumber = docNumber;
 					if (whPro.refund.Options.HasPayment)
 					{
-                        whPro.refund.InitPayment(true, i);
+                        whPro.refund.InitPayment(true, docNumber);
 						// The last payment row takes the whole SumToPay as type 1. For example, a
 						// refund summing 42.50 puts 42.50 there.
 						int iLast = whPro.refund.Payment.PaymentTable.Rows.Count - 1;

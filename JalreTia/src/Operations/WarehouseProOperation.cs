@@ -173,11 +173,11 @@ namespace JalreTia.Operations
 				hasErrorInfo = false;
 				if (baseOperation.Validate())
 				{
-					int i = baseOperation.GetSupposedNextAcct();
-					baseOperation.DocNumber = i;
+					int docNumber = baseOperation.GetSupposedNextAcct();
+					baseOperation.DocNumber = docNumber;
 					if (baseOperation.Options.HasPayment)
 					{
-						baseOperation.InitPayment(true, i);
+						baseOperation.InitPayment(true, docNumber);
 						int iLast = baseOperation.Payment.PaymentTable.Rows.Count - 1;
 						baseOperation.Payment.PaymentTable.Rows[iLast]["Qtty"] = baseOperation.SumToPay;
 						baseOperation.Payment.PaymentTable.Rows[iLast]["Type"] = 1;
