@@ -19,7 +19,7 @@ namespace Telbebex.Common.CommonModule
 	/// <summary>Goods.Type; 0 is an ordinary good. The operations sell these two at their fixed price (PriceOut2).</summary>
 	public enum GoodType { WithFixedPrice = 1, IntercityTicket = 2 }
 
-	/// <summary>The only payment type the code names; RefundOperation writes the literal 1 in the same place.</summary>
+	/// <summary>The only payment type the code names.</summary>
 	public enum TPaymentType { PART_CASH = 1 }
 
 	/// <summary>The current good of Goods, built from its row.</summary>

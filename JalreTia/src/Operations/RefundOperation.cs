@@ -245,11 +245,11 @@ namespace JalreTia.Operations
 					if (whPro.refund.Options.HasPayment)
 					{
                         whPro.refund.InitPayment(true, docNumber);
-						// The last payment row takes the whole SumToPay as type 1. For example, a
+						// The last payment row takes the whole SumToPay as part cash. For example, a
 						// refund summing 42.50 puts 42.50 there.
 						int iLast = whPro.refund.Payment.PaymentTable.Rows.Count - 1;
 						whPro.refund.Payment.PaymentTable.Rows[iLast]["Qtty"] = whPro.refund.SumToPay;
-						whPro.refund.Payment.PaymentTable.Rows[iLast]["Type"] = 1;
+						whPro.refund.Payment.PaymentTable.Rows[iLast]["Type"] = (int)TPaymentType.PART_CASH;
 					}
 
 					if (whPro.refund.Save())

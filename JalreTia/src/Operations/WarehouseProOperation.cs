@@ -180,7 +180,7 @@ namespace JalreTia.Operations
 						baseOperation.InitPayment(true, docNumber);
 						int iLast = baseOperation.Payment.PaymentTable.Rows.Count - 1;
 						baseOperation.Payment.PaymentTable.Rows[iLast]["Qtty"] = baseOperation.SumToPay;
-						baseOperation.Payment.PaymentTable.Rows[iLast]["Type"] = 1;
+						baseOperation.Payment.PaymentTable.Rows[iLast]["Type"] = (int)TPaymentType.PART_CASH;
 					}
 
 					if (baseOperation.Save())
