@@ -68,7 +68,7 @@ namespace JalreTia.Operations
 			return true;
 		}
 
-		protected override void AddRow(Telbebex.Common.CommonModule.TGood item, double qtty)
+		protected override void AddRow(TGood item, double qtty)
 		{
 			OperationData row = new OperationData();
 			row.GoodID = item.ID;
@@ -110,7 +110,7 @@ namespace JalreTia.Operations
 		/// Same as the overload above, except the caller's sale price is used instead of
 		/// whPro.GetPriceOut.
 		/// </summary>
-		protected override void AddRow(Telbebex.Common.CommonModule.TGood item, double qtty, double price)
+		protected override void AddRow(TGood item, double qtty, double price)
 		{
 			OperationData row = new OperationData();
 			row.GoodID = item.ID;
@@ -145,7 +145,7 @@ namespace JalreTia.Operations
 		/// <summary>
 		/// The caller also supplies the discount, so the partner's discount is not used.
 		/// </summary>
-		protected override void AddRow(Telbebex.Common.CommonModule.TGood item, double qtty, double price, double discount)
+		protected override void AddRow(TGood item, double qtty, double price, double discount)
 		{
 			OperationData row = new OperationData();
 			row.GoodID = item.ID;
@@ -180,7 +180,7 @@ namespace JalreTia.Operations
 		/// <summary>
 		/// The caller also supplies the purchase price in place of item.PriceIn.
 		/// </summary>
-		protected override void AddRow(Telbebex.Common.CommonModule.TGood item, double qtty, double priceOut, double discount, double priceIn)
+		protected override void AddRow(TGood item, double qtty, double priceOut, double discount, double priceIn)
 		{
 			OperationData row = new OperationData();
 			row.GoodID = item.ID;
@@ -215,7 +215,7 @@ namespace JalreTia.Operations
 		/// <summary>
 		/// The caller also supplies VAT in place of item.VATValue.
 		/// </summary>
-		protected override void AddRow(Telbebex.Common.CommonModule.TGood item, double qtty, double priceOut, double discount, double priceIn, double VATValue)
+		protected override void AddRow(TGood item, double qtty, double priceOut, double discount, double priceIn, double VATValue)
 		{
 			OperationData row = new OperationData();
 			row.GoodID = item.ID;
