@@ -40,7 +40,7 @@ namespace JalreTia
         /// The section manager is captured once, when the instance is created; Clients enumerates
         /// its sections on every read.
         /// </summary>
-        SectionManager csm = GlobalData.SectionManager;
+        SectionManager sectionManager = GlobalData.SectionManager;
 
         DeviceServer _currentDeviceServer;
 
@@ -495,7 +495,7 @@ namespace JalreTia
                 // The list is rebuilt from the stored sections on every get, so a list assigned
                 // through the setter is discarded at the next read.
                 _clients.Clear();
-                foreach (ConfigurationSection section in csm.Sections())
+                foreach (ConfigurationSection section in sectionManager.Sections())
                 {
                     // Only sections that carry an ecrSerialNumber attribute are treated as client
                     // records; of those, only the ones whose serverId equals this section's
@@ -1090,11 +1090,11 @@ namespace JalreTia
         {
             get 
             {
-                DateTime dt1 = TimeToSendData;
+                DateTime timeToSend = TimeToSendData;
                 // The round trip through the "yyyy-MM-dd HH:mm" format drops seconds, so 13:45:37
                 // is returned as 13:45:00.
-                dt1 = DateTime.Parse(dt1.ToString("yyyy-MM-dd HH:mm"));
-                return dt1.TimeOfDay;
+                timeToSend = DateTime.Parse(timeToSend.ToString("yyyy-MM-dd HH:mm"));
+                return timeToSend.TimeOfDay;
             }
                 
             set 
@@ -1176,10 +1176,10 @@ namespace JalreTia
         {
             get
             {
-                DateTime dt1 = TimeToGetData;
+                DateTime timeToGet = TimeToGetData;
                 // Seconds are dropped here too: 07:05:59 comes back as 07:05:00.
-                dt1 = DateTime.Parse(dt1.ToString("yyyy-MM-dd HH:mm"));
-                return dt1.TimeOfDay;
+                timeToGet = DateTime.Parse(timeToGet.ToString("yyyy-MM-dd HH:mm"));
+                return timeToGet.TimeOfDay;
             }
 
             set
