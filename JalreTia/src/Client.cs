@@ -47,7 +47,7 @@ namespace JalreTia
 
         #endregion
 
-        #region .
+        #region constructors
 
         public Client(string ecrSerialNumber, string liter, string serverId, string recordId, string exchangeFolderInbox, string exchangeFolderOutBox)
         {
@@ -245,7 +245,7 @@ namespace JalreTia
         }
         #endregion
 
-        #region
+        #region overrides
         public override string ToString()
         {
             return _ecrSerialNumber;
