@@ -281,12 +281,12 @@ namespace JalreTia.Operations
                 {
                     // The number is reserved before the payment is built, because the payment is
                     // created with the same document number.
-                    int maxDoc = whPro.refund.GetSupposedNextAcct();
-                    whPro.refund.DocNumber = maxDoc;
+                    int docNumber = whPro.refund.GetSupposedNextAcct();
+                    whPro.refund.DocNumber = docNumber;
 
                     if (whPro.refund.Options.HasPayment)
                     {
-                        whPro.refund.InitPayment(true, maxDoc);
+                        whPro.refund.InitPayment(true, docNumber);
                         // The last payment row is the one InitPayment just added; it is set to the
                         // whole sum due with payment type 1.
                         int paymentRow = whPro.refund.Payment.PaymentTable.Rows.Count - 1;
