@@ -288,10 +288,10 @@ namespace JalreTia.Operations
                     {
                         whPro.refund.InitPayment(true, docNumber);
                         // The last payment row is the one InitPayment just added; it is set to the
-                        // whole sum due with payment type 1.
+                        // whole sum due as part cash.
                         int paymentRow = whPro.refund.Payment.PaymentTable.Rows.Count - 1;
                         whPro.refund.Payment.PaymentTable.Rows[paymentRow]["Qtty"] = whPro.refund.SumToPay;
-                        whPro.refund.Payment.PaymentTable.Rows[paymentRow]["Type"] = 1;
+                        whPro.refund.Payment.PaymentTable.Rows[paymentRow]["Type"] = (int)TPaymentType.PART_CASH;
                     }
 
                     if (whPro.refund.Save())
