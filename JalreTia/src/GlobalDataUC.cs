@@ -312,8 +312,7 @@ namespace JalreTia
                         {
                             if (type.GetField("SERVER_TYPE_NAME") != null)
                             {
-                                Type[] typeArgs = { };
-                                ConstructorInfo ctor = type.GetConstructor(typeArgs);
+                                ConstructorInfo ctor = type.GetConstructor(Type.EmptyTypes);
                                 object instance = ctor.Invoke(null);
                                 whPro |= ((DeviceServer)instance).WarehouseRequired;
                                 splashScreen.SetStatus(instance.ToString());
