@@ -566,7 +566,7 @@ namespace ObviZa.SynchronizationService.Data.Adapters
             {
                 Manufacturer = new scSoapApiManufacturer()
                 {
-                    ManufacturerId = (int)(manufacturer.ObviZaId ?? 0),
+                    ManufacturerId = manufacturer.ObviZaId ?? 0,
                     ManufacturerIdSpecified = (manufacturer.ObviZaId != null),
                     ManufacturerSyncInfo = new scSoapApiManufacturerSyncInfo()
                     {
@@ -658,7 +658,7 @@ namespace ObviZa.SynchronizationService.Data.Adapters
             {
                 Category = new scSoapApiCategory()
                 {
-                    CategoryId = (int)(category.ObviZaId ?? 0),
+                    CategoryId = category.ObviZaId ?? 0,
                     CategoryIdSpecified = (category.ObviZaId != null),
                     CategorySyncInfo = new scSoapApiCategorySyncInfo()
                     {
@@ -750,7 +750,7 @@ namespace ObviZa.SynchronizationService.Data.Adapters
             {
                 Product = new scSoapApiProduct()
                 {
-                    ProductId = (int)(product.ObviZaId ?? 0),
+                    ProductId = product.ObviZaId ?? 0,
                     ProductIdSpecified = (product.ObviZaId != null),
                     ProductSyncInfo = new scSoapApiProductSyncInfo()
                     {
@@ -862,7 +862,7 @@ namespace ObviZa.SynchronizationService.Data.Adapters
             {
                 ProductClass = new scSoapApiProductClass()
                 {
-                    ProductClassId = (int)(productClass.ObviZaId ?? 0),
+                    ProductClassId = productClass.ObviZaId ?? 0,
                     ProductClassIdSpecified = (productClass.ObviZaId != null),
                     ProductClassSyncInfo = new scSoapApiProductClassSyncInfo()
                     {
@@ -951,7 +951,7 @@ namespace ObviZa.SynchronizationService.Data.Adapters
             {
                 ProductClassAttribute = new scSoapApiProductClassAttribute()
                 {
-                    ProductClassAttributeId = (int)(productClassAttribute.ObviZaId ?? 0),
+                    ProductClassAttributeId = productClassAttribute.ObviZaId ?? 0,
                     ProductClassAttributeIdSpecified = (productClassAttribute.ObviZaId != null),
                     ProductClassAttributeSyncInfo = new scSoapApiProductClassAttributeSyncInfo()
                     {
@@ -1050,7 +1050,7 @@ namespace ObviZa.SynchronizationService.Data.Adapters
             {
                 ProductClassAttributeValue = new scSoapApiProductClassAttributeValue()
                 {
-                    ProductClassAttributeValueId = (int)(productClassAttributeValue.ObviZaId ?? 0),
+                    ProductClassAttributeValueId = productClassAttributeValue.ObviZaId ?? 0,
                     ProductClassAttributeValueIdSpecified = (productClassAttributeValue.ObviZaId != null),
                     ProductClassAttributeValueSyncInfo = new scSoapApiProductClassAttributeValueSyncInfo()
                     {
@@ -1140,7 +1140,7 @@ namespace ObviZa.SynchronizationService.Data.Adapters
             {
                 ProductAttributeValue = new scSoapApiProductAttributeValue()
                 {
-                    ProductAttributeValueId = (int)(productAttributeValue.ObviZaId ?? 0),
+                    ProductAttributeValueId = productAttributeValue.ObviZaId ?? 0,
                     ProductAttributeValueIdSpecified = (productAttributeValue.ObviZaId != null),
                     ProductAttributeValueSyncInfo = new scSoapApiProductAttributeValueSyncInfo()
                     {
