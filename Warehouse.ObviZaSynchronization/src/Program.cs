@@ -34,12 +34,12 @@ namespace Warehouse.ObviZaSynchronization
 
       Configuration configuration = ConfigurationManager.OpenExeConfiguration(Application.ExecutablePath);
       var serviceModel = (System.ServiceModel.Configuration.ClientSection) configuration.GetSection("system.serviceModel/client");
-      var catalog = (ObviZaConfigurationSection) configuration.GetSection("obviZaConfiguration");
+      var obviZaConfiguration = (ObviZaConfigurationSection) configuration.GetSection("obviZaConfiguration");
 
       // Only the first sync agent and the first client endpoint are rewritten; any further entries
       // in the file keep their saved values.
-      catalog.SyncAgents[0].ObviZaAdapter.Username = parameters.SyncUser;
-      catalog.SyncAgents[0].ObviZaAdapter.Password = parameters.SyncUserPassword;
+      obviZaConfiguration.SyncAgents[0].ObviZaAdapter.Username = parameters.SyncUser;
+      obviZaConfiguration.SyncAgents[0].ObviZaAdapter.Password = parameters.SyncUserPassword;
       serviceModel.Endpoints[0].Address = serviceUrl;
       // Saving in Modified mode writes the new credentials and address back to the executable's
       // own configuration file, so they persist for later runs even without -sync.
