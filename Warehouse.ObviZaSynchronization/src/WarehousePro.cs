@@ -150,7 +150,6 @@ namespace Warehouse.ObviZaSynchronization
 		{
 			barcodesDictionary = new Dictionary<string, int>(1000);
 
-			DataTable table = goods.NomenclatureDataSet.Tables["goods"];
 			int goodID;
 			string barcode;
 
