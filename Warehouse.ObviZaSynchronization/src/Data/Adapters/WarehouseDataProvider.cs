@@ -37,14 +37,12 @@ namespace Warehouse.ObviZaSynchronization.Data.Adapters
                     MessageBox.Show(whInitResult.ToString());
                     throw new InvalidOperationException("The stock system failed to initialize: " + whInitResult);
                 }
-                break;
 
                 default :
                 {
                     MessageBox.Show("WHProNotInstalled" + Environment.NewLine + whInitResult.ToString(), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     throw new InvalidOperationException("The stock system failed to initialize: " + whInitResult);
                 }
-                break;
             }
         }
 
