@@ -97,7 +97,7 @@ namespace DatecsDP500PlusOnline
 
       public ItemStruct(string code)
       {
-        bool bNeedReactivate = false;
+        bool itemFound = false;
         if (code == null)
         {
           ErrorCode = ErrorCodes.ReceiptInvalid;
@@ -152,19 +152,19 @@ namespace DatecsDP500PlusOnline
           {
             if (GlobalData.WHPro.goods.FindByBarcode(code))
             {
-              bNeedReactivate = true;
+              itemFound = true;
             }
             else
             {
               if (GlobalData.WHPro.goods.Find(plu) == INomenclature.SearchResultsType.Found)
               {
-                bNeedReactivate = true;
+                itemFound = true;
               }
             }
 
             // In the constructor, which the sold lines use, an unknown code falls back to item 1.
             // The look-ups use Populate, which refuses the code with ItemInfoAbsent.
-            if (!bNeedReactivate)
+            if (!itemFound)
             {
               GlobalData.WHPro.goods.Find(1);
             }
@@ -191,7 +191,7 @@ namespace DatecsDP500PlusOnline
 
       public void Populate(string code)
       {
-        bool bNeedReactivate = false;
+        bool itemFound = false;
         if (code == null)
         {
           ErrorCode = ErrorCodes.ReceiptInvalid;
@@ -243,19 +243,19 @@ namespace DatecsDP500PlusOnline
           {
             if (GlobalData.WHPro.goods.FindByBarcode(code))
             {
-              bNeedReactivate = true;
+              itemFound = true;
             }
             else
             {
               if (GlobalData.WHPro.goods.Find(plu) == INomenclature.SearchResultsType.Found)
               {
-                bNeedReactivate = true;
+                itemFound = true;
               }
             }
 
             // Unlike the constructor, Populate does not fall back to item 1. It clears the fields
             // and returns ItemInfoAbsent.
-            if (!bNeedReactivate)
+            if (!itemFound)
             {
               ErrorCode = ErrorCodes.ItemInfoAbsent;
               Name = "".PadLeft(15, ' ');
@@ -439,17 +439,17 @@ namespace DatecsDP500PlusOnline
       string strFormat = "";
       strFormat = strFormat.PadLeft(qbytes * 2, '0');
       string str = ((Int64)(value * Math.Pow(10, power))).ToString(strFormat);
-      string str1 = "";
+      string newResult = "";
       for (int j = 0; j < str.Length; j++)
       {
         // Each decimal digit gets its own byte, and only the last qbytes digits are kept, e.g. 123
         // in two bytes gives 02 03.
-        str1 += "0" + str.Substring(j, 1);
+        newResult += "0" + str.Substring(j, 1);
       }
-      str1 = str1.Substring(str1.Length - qbytes * 2);
+      newResult = newResult.Substring(newResult.Length - qbytes * 2);
       for (int j = 0; j < qbytes; j++)
       {
-        bytes[j] = Convert.ToByte(str1.Substring(j * 2, 2), 16);
+        bytes[j] = Convert.ToByte(newResult.Substring(j * 2, 2), 16);
       }
       return bytes;
     }
@@ -517,11 +517,11 @@ namespace DatecsDP500PlusOnline
 
     private byte CRC(byte[] sequence)
     {
-      long SEQ_CRC = 0;
+      long sumBytes = 0;
       // The first two bytes are left out of the sum, and only the low byte of the sum is returned.
       for (int i = 2; i < sequence.Length; i++)
-        SEQ_CRC = SEQ_CRC + sequence[i];
-      byte[] crc = BitConverter.GetBytes(SEQ_CRC);
+        sumBytes = sumBytes + sequence[i];
+      byte[] crc = BitConverter.GetBytes(sumBytes);
       if (crc.Length > 2)
       {
         crc = new byte[] { crc[0], crc[1] };
@@ -824,22 +824,22 @@ namespace DatecsDP500PlusOnline
 
         List<byte> resultData = new List<byte>();
 
-        int from = text.Length - 1;
-        int to = 0;
+        int lastIndex = text.Length - 1;
+        int firstIndex = 0;
 
         byte b;
-        for (int i = to; i <= from; i++)
+        for (int i = firstIndex; i <= lastIndex; i++)
         {
-          if (i == to)
+          if (i == firstIndex)
           {
             // The glyph form depends on the neighbours. After a letter that does not join forward
             // (IsGhost), the next letter takes its first form. A word of one character stands alone.
-            if (i == from || text[i + 1] == ' ') position = Position.Indep;
+            if (i == lastIndex || text[i + 1] == ' ') position = Position.Indep;
             else position = Position.First;
           }
           else
           {
-            if (i == from)
+            if (i == lastIndex)
             {
               if (text[i - 1] == ' ') position = Position.Indep;
               else position = Position.Last;
@@ -1259,8 +1259,8 @@ namespace DatecsDP500PlusOnline
     private Socket InitSocket()
     {
       ServerActiveState = ServerActiveState.InitConnection;
-      Socket Socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-      Socket.ExclusiveAddressUse = false;
+      Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+      socket.ExclusiveAddressUse = false;
       System.Net.IPAddress ipAddress = System.Net.IPAddress.Parse(IPAddress);
       int port = int.Parse(IPPort);
       
@@ -1273,7 +1273,7 @@ namespace DatecsDP500PlusOnline
       // Up to three connect attempts are made, with a one-second pause between them, and the form
       // keeps pumping messages before each. A failed connect is ignored, and the caller checks
       // Connected.
-      while (((!Socket.Connected) && (sentCounter < 3)))
+      while (((!socket.Connected) && (sentCounter < 3)))
       {
         sentCounter = sentCounter + 1;
         Application.DoEvents();
@@ -1281,7 +1281,7 @@ namespace DatecsDP500PlusOnline
           Thread.Sleep(1000);
         try
         {
-          Socket.Connect(ipEndPoint);
+          socket.Connect(ipEndPoint);
         }
         catch
         {
@@ -1289,29 +1289,29 @@ namespace DatecsDP500PlusOnline
       }
 
       ServerActiveState = ServerActiveState.Init;
-      return Socket;
+      return socket;
     }
 
     private Socket OpenSocket(Set set)
     {
-      Socket Socket = InitSocket();
+      Socket socket = InitSocket();
 
-      if (!Socket.Connected)
+      if (!socket.Connected)
       {
-        Socket.Close();
+        socket.Close();
         return null;
       }
 
-      Socket.Send(new PacketObject(set, Cop.OpenSet, ECRLogicNumber).GetBytes());
+      socket.Send(new PacketObject(set, Cop.OpenSet, ECRLogicNumber).GetBytes());
       byte[] inBuffer = new byte[255];
-      int j = Socket.Receive(inBuffer);
+      int j = socket.Receive(inBuffer);
       // The open request is accepted only when the reply length equals the first byte plus one,
       // which is the whole packet with its length byte.
       if (j == inBuffer[0] + 1)
       {
-        return Socket;
+        return socket;
       }
-      Socket.Close();
+      socket.Close();
       return null;
     }
 
