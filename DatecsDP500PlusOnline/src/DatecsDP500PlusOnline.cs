@@ -422,8 +422,7 @@ namespace DatecsDP500PlusOnline
     private byte[] ToBCDX(double value, Int16 power, Int16 qbytes)
     {
       byte[] bytes = new byte[qbytes];
-      string strFormat = "";
-      strFormat = strFormat.PadLeft(qbytes * 2, '0');
+      string strFormat = "".PadLeft(qbytes * 2, '0');
       // The decimal digits are packed two per byte, e.g. 1234 in two bytes gives 0x12 0x34.
       string str = ((Int64)(value * Math.Pow(10, power))).ToString(strFormat);
       for (int j = 0; j < qbytes; j++)
@@ -436,8 +435,7 @@ namespace DatecsDP500PlusOnline
     private byte[] ToBCDXDoubles(double value, Int16 power, Int16 qbytes)
     {
       byte[] bytes = new byte[qbytes];
-      string strFormat = "";
-      strFormat = strFormat.PadLeft(qbytes * 2, '0');
+      string strFormat = "".PadLeft(qbytes * 2, '0');
       string str = ((Int64)(value * Math.Pow(10, power))).ToString(strFormat);
       string newResult = "";
       for (int j = 0; j < str.Length; j++)
@@ -531,7 +529,7 @@ namespace DatecsDP500PlusOnline
         if (crc.Length < 2)
           crc = new byte[] { crc[0], 0 };
       }
-      return (byte)(crc[0]);
+      return crc[0];
     }
 
     #endregion
@@ -811,16 +809,12 @@ namespace DatecsDP500PlusOnline
 
       public byte[] GetWordBytes(string text)
       {
-        string res = "";
-
         // Lam-alef pairs are first collapsed to the single "|" mark, so each pair is one glyph
         // with its own table entry.
         text = text.Replace("لا", "|");
         text = text.Replace("لإ", "|");
         text = text.Replace("لأ", "|");
         text = text.Replace("لآ", "|");
-
-        byte[] result = new byte[text.Length];
 
         List<byte> resultData = new List<byte>();
 
@@ -1121,7 +1115,6 @@ namespace DatecsDP500PlusOnline
         string toParse = defString.GetString(FromECR);
         string[] item = toParse.Split(';');
         ECRID = item[0];
-        string oper = item[2];
         ReceiptNumber = Convert.ToInt32(item[7]);
         ReceiptSum = Convert.ToDouble(item[10]);
         ReceiptMoney = Convert.ToDouble(item[11]);
