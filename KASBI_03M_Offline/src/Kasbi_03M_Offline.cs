@@ -309,13 +309,13 @@ namespace KASBI_03M_Offline
     /// <returns></returns>
     private byte CombineHalfBytes(byte oldHalfByte, byte youngHalfByte)
     {
-        int i1 = 0;
-        // Only the low nibble of each argument is kept: DivRem returns the remainder through i1
-        // and i2. For example, 0x1A and 0x2B give 0xAB.
-        int modOld = Math.DivRem(oldHalfByte, 16, out i1);
-        int i2 = 0;
-        int modYoung = Math.DivRem(youngHalfByte, 16, out i2);
-        string str = string.Format("{0:X}{1:X}", i1, i2);
+        int lowOld = 0;
+        // Only the low nibble of each argument is kept: DivRem returns the remainder through lowOld
+        // and lowYoung. For example, 0x1A and 0x2B give 0xAB.
+        int modOld = Math.DivRem(oldHalfByte, 16, out lowOld);
+        int lowYoung = 0;
+        int modYoung = Math.DivRem(youngHalfByte, 16, out lowYoung);
+        string str = string.Format("{0:X}{1:X}", lowOld, lowYoung);
         return Convert.ToByte(str, 16);
     }
 
@@ -340,23 +340,23 @@ namespace KASBI_03M_Offline
 
     public static byte[] ToByteArray(BitArray bits)
     {
-        int cBits = bits.Count / 8;
-        if (bits.Count % 8 != 0) cBits++;
-        byte[] bytes = new byte[cBits];
+        int byteCount = bits.Count / 8;
+        if (bits.Count % 8 != 0) byteCount++;
+        byte[] bytes = new byte[byteCount];
 
-        int ByteCoutner = 0;
-        int currByte = 0;
+        int byteIndex = 0;
+        int bitIndex = 0;
         for (int i = 0; i < bits.Count; i++)
         {
             // Bit index 0 goes to the most significant bit of each byte. So ba[1] = true in
             // GetFlags gives 0x40.
-            if (bits[i]) bytes[ByteCoutner] |= (byte)(1 << (7 - currByte));
-            currByte++;
+            if (bits[i]) bytes[byteIndex] |= (byte)(1 << (7 - bitIndex));
+            bitIndex++;
 
-            if (currByte == 8)
+            if (bitIndex == 8)
             {
-                currByte = 0;
-                ByteCoutner++;
+                bitIndex = 0;
+                byteIndex++;
             }
         }
         return bytes;
@@ -374,12 +374,12 @@ namespace KASBI_03M_Offline
       byte[] bytes = new byte[qbytes];
 
 
-      string dump = "";
-      dump = dump.PadLeft(qbytes * 2, '0');
+      string format = "";
+      format = format.PadLeft(qbytes * 2, '0');
       // The custom format "00", "0000" and so on pads with zeros to qbytes*2 decimal digits, and
       // each pair is then read as hex. That is true BCD: 12 becomes 0x12. A value with more digits
       // than fit makes the string longer, and only the leading digits are used.
-      string sValue = ((Int64)(value * Math.Pow(10, power))).ToString(dump);
+      string sValue = ((Int64)(value * Math.Pow(10, power))).ToString(format);
 
       for (int i = 0; i < qbytes; i++)
       {
@@ -413,8 +413,8 @@ namespace KASBI_03M_Offline
       // Unlike ToBCDFormatX, this writes the hex form of the number, not its decimal digits. For
       // example, 1234 with 2 bytes gives 04 D2. A value that needs more hex digits than qbytes*2
       // makes the string longer, and only the leading bytes are taken.
-      string dump = "{0:X" + (qbytes * 2).ToString() + "}";
-      string sValue = string.Format(dump, (Int64) (value * Math.Pow(10, power)));
+      string format = "{0:X" + (qbytes * 2).ToString() + "}";
+      string sValue = string.Format(format, (Int64) (value * Math.Pow(10, power)));
 
       for (int i = 0; i < qbytes; i++)
       {
@@ -428,8 +428,8 @@ namespace KASBI_03M_Offline
       byte[] bytes = new byte[qbytes];
 
 
-      string dump = "{0:X" + (qbytes * 2).ToString() + "}";
-      string sValue = string.Format(dump, (Int64)(value * Math.Pow(10, power)));
+      string format = "{0:X" + (qbytes * 2).ToString() + "}";
+      string sValue = string.Format(format, (Int64)(value * Math.Pow(10, power)));
 
       for (int i = 0; i < qbytes; i++)
       {
@@ -442,11 +442,11 @@ namespace KASBI_03M_Offline
     private byte[] ToBCDFormatB(string data, short qbytes)
     {
       byte[] bytes = new byte[qbytes];
-      int i1 = 0;
-      int modData = Math.DivRem(data.Length, 2, out i1);
+      int remainder = 0;
+      int modData = Math.DivRem(data.Length, 2, out remainder);
       // An odd-length digit string is padded with 'f' to fill the last nibble. Unused bytes stay
       // 0xFF. At most 14 digits, which is 7 bytes, are kept.
-      if (i1 == 1) data += "f";
+      if (remainder == 1) data += "f";
       if (data.Length > 14) data = data.Substring(0, 14);
       for (int i = 0; i < qbytes; i++)
       {
@@ -906,7 +906,7 @@ namespace KASBI_03M_Offline
 
           if (GlobalData.WHPro.partners.Find(cl.Partner) != INomenclature.SearchResultsType.Exact) continue;
 
-          Journal j = ReadJournal();
+          Journal journal = ReadJournal();
 
           MIOperation currentOperationType = MIOperation.Income;
           int currentDocumentNumber = 0;
@@ -914,9 +914,9 @@ namespace KASBI_03M_Offline
 
           bool needClear = false;
 
-          for (int i = 0; i < j.decodedJournal.Count; i++)
+          for (int i = 0; i < journal.decodedJournal.Count; i++)
           {
-            Journal.JournalItem item = j.decodedJournal[i];
+            Journal.JournalItem item = journal.decodedJournal[i];
 
             MIOperation operType = MIOperation.Income;
             
@@ -1168,7 +1168,7 @@ namespace KASBI_03M_Offline
 
 
             // Завершение транзакции по добавлению документа
-            if (i == j.decodedJournal.Count - 1)
+            if (i == journal.decodedJournal.Count - 1)
               {
                 if (operation != null)
                 {
@@ -1373,9 +1373,9 @@ namespace KASBI_03M_Offline
     }
     private object GetValue(string Field, string IDField, string IDValue, string Table)
     {
-      object obj2 = GlobalData.WHPro.dbApp.ExecuteScalar("SELECT " + "TOP 1" + " " + Field + " FROM " + Table + " WHERE " + IDField + " = " + IDValue);
+      object value = GlobalData.WHPro.dbApp.ExecuteScalar("SELECT " + "TOP 1" + " " + Field + " FROM " + Table + " WHERE " + IDField + " = " + IDValue);
       // A missing value comes back as the string "null", not as null.
-      return obj2 ?? "null";
+      return value ?? "null";
     }
 
     #endregion
@@ -1663,19 +1663,19 @@ namespace KASBI_03M_Offline
 
         byte[] outBytes = new byte[text.Length];
         List<byte> newBytes = new List<byte>();
-        int last = text.Length - 1;
-        int first = 0;
+        int lastIndex = text.Length - 1;
+        int firstIndex = 0;
         byte outNew = 0;
-        for (int i = first; i <= last; i++)
+        for (int i = firstIndex; i <= lastIndex; i++)
         {
-          if (i == first)
+          if (i == firstIndex)
           {
             // The first character of a word is the isolated form only when it stands alone.
             // Otherwise it takes the initial form.
-            position = (i == last || text[i + 1] == ' ') ? Position.Indep : Position.First;
+            position = (i == lastIndex || text[i + 1] == ' ') ? Position.Indep : Position.First;
           }
           else
-          if (i == last)
+          if (i == lastIndex)
           {
             // A letter after one in IsGhost does not join it, so it stands alone.
             position = text[i - 1] == ' ' || IsGhost(text[i - 1]) ? Position.Indep : Position.Last;
