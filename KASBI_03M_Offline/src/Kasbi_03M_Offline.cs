@@ -6,9 +6,7 @@ using System.IO.Ports;
 using System.Windows.Forms;
 using System.Reflection;
 using System.Text;
-using System.IO.Ports;
 using System.Linq;
-using System.Windows.Forms;
 using System.Runtime;
 using JalreTia;
 using Managers = JalreTia.Managers;
@@ -312,9 +310,9 @@ namespace KASBI_03M_Offline
         int lowOld = 0;
         // Only the low nibble of each argument is kept: DivRem returns the remainder through lowOld
         // and lowYoung. For example, 0x1A and 0x2B give 0xAB.
-        int modOld = Math.DivRem(oldHalfByte, 16, out lowOld);
+        Math.DivRem(oldHalfByte, 16, out lowOld);
         int lowYoung = 0;
-        int modYoung = Math.DivRem(youngHalfByte, 16, out lowYoung);
+        Math.DivRem(youngHalfByte, 16, out lowYoung);
         string str = string.Format("{0:X}{1:X}", lowOld, lowYoung);
         return Convert.ToByte(str, 16);
     }
@@ -374,8 +372,7 @@ namespace KASBI_03M_Offline
       byte[] bytes = new byte[qbytes];
 
 
-      string format = "";
-      format = format.PadLeft(qbytes * 2, '0');
+      string format = "".PadLeft(qbytes * 2, '0');
       // The custom format "00", "0000" and so on pads with zeros to qbytes*2 decimal digits, and
       // each pair is then read as hex. That is true BCD: 12 becomes 0x12. A value with more digits
       // than fit makes the string longer, and only the leading digits are used.
@@ -443,7 +440,7 @@ namespace KASBI_03M_Offline
     {
       byte[] bytes = new byte[qbytes];
       int remainder = 0;
-      int modData = Math.DivRem(data.Length, 2, out remainder);
+      Math.DivRem(data.Length, 2, out remainder);
       // An odd-length digit string is padded with 'f' to fill the last nibble. Unused bytes stay
       // 0xFF. At most 14 digits, which is 7 bytes, are kept.
       if (remainder == 1) data += "f";
@@ -834,7 +831,6 @@ namespace KASBI_03M_Offline
           if (GlobalData.WHPro.objects.Find(cl.Object) != INomenclature.SearchResultsType.Exact) continue;
 
           if (GlobalData.WHPro.partners.Find(cl.Partner) != INomenclature.SearchResultsType.Exact) continue;
-          bool needClear = false;
           // Command 0x13 is sent to each register before its items are loaded, and it blocks for
           // the reply like any other command.
           ClearPacket();
@@ -911,8 +907,6 @@ namespace KASBI_03M_Offline
           MIOperation currentOperationType = MIOperation.Income;
           int currentDocumentNumber = 0;
           WarehouseProOperation operation = null;
-
-          bool needClear = false;
 
           for (int i = 0; i < journal.decodedJournal.Count; i++)
           {
@@ -1268,7 +1262,7 @@ namespace KASBI_03M_Offline
         dataPacket.Add(0x0F); //номер действия 15 = чтение операций за выбранный период
         // The offset is sent as the hex form of the address in 4 bytes, through ToBCDFormat. For
         // example, 98304 goes out as 00 01 80 00.
-        dataPacket.AddRange(ToBCDFormat((double) 98304 + offset*15, 0, 4)); //смещение
+        dataPacket.AddRange(ToBCDFormat(98304 + offset*15, 0, 4)); //смещение
         dataPacket[1] = (byte)(dataPacket.Count - 4); //Определяем длину пакета
         dataPacket.Add(CRC(dataPacket.ToArray())); //Подсчитываем контрольную сумма
         receivedData = null;
@@ -1355,8 +1349,6 @@ namespace KASBI_03M_Offline
       // thread, not the UI thread.
       if (!dataCollected) return;
       _port.DiscardOutBuffer();
-      // The first array is replaced straight away by ToCharArray.
-      receivedData = new char[bufferData.Length];
       receivedData = bufferData.ToCharArray();
       // Clearing here also sets _canSend again, so the next SendMessage can write.
       ResetParms();
@@ -1652,8 +1644,6 @@ namespace KASBI_03M_Offline
 
       public byte[] GetWordBytes(string text)
       {
-        string symbol = "";
-
         // The lam-alef ligatures are folded to '|' before positions are worked out, so the pair
         // counts as one character. The tables map '|' to the ligature code.
         text = text.Replace("لا", "|");
@@ -1661,7 +1651,6 @@ namespace KASBI_03M_Offline
         text = text.Replace("لأ", "|");
         text = text.Replace("لآ", "|");
 
-        byte[] outBytes = new byte[text.Length];
         List<byte> newBytes = new List<byte>();
         int lastIndex = text.Length - 1;
         int firstIndex = 0;
