@@ -706,10 +706,10 @@ namespace Kasbi_02K_Online
         /// </summary>
         private byte CRC(byte[] sequence)
         {
-            long retNum = 0;
+            long sumBytes = 0;
             // Starts at index 2 so the start byte and the length byte are left out of the sum.
-            for (int i = 2; i < sequence.Length; i++) retNum += sequence[i];
-            byte[] arr = BitConverter.GetBytes(retNum);
+            for (int i = 2; i < sequence.Length; i++) sumBytes += sequence[i];
+            byte[] arr = BitConverter.GetBytes(sumBytes);
             // Only the low byte of the running sum is returned, so the checksum is the sum of
             // bytes from index 2 onward modulo 256. Example: bytes 00 03 05 20 give 0x05 + 0x20 =
             // 0x25.
@@ -2089,8 +2089,8 @@ namespace Kasbi_02K_Online
 
             public byte[] GetBytes(string text)
             {
-                int Length = text.Length;
-                // Length is measured before trimming. Trimmed spaces come back as zero bytes at
+                int textLen = text.Length;
+                // The length is measured before trimming. Trimmed spaces come back as zero bytes at
                 // the end, so the output length matches the input.
                 text = text.Trim();
                 string[] words = text.Split(' ');
@@ -2122,7 +2122,7 @@ namespace Kasbi_02K_Online
                 // the trimmed text. A ligature shortens a word, and then the result is shorter and
                 // the zero padding fills the gap.
                 retValByte.RemoveAt(retValByte.Count - 1);
-                retValByte.AddRange(new byte[Length - retValByte.Count]);
+                retValByte.AddRange(new byte[textLen - retValByte.Count]);
                 return retValByte.ToArray();
             }
 
@@ -2139,19 +2139,19 @@ namespace Kasbi_02K_Online
                 byte[] retValByte = new byte[text.Length];
                 List<byte> retListByte = new List<byte>();
 
-                int last = text.Length - 1;
-                int first = 0;
+                int lastIndex = text.Length - 1;
+                int firstIndex = 0;
                 byte b;
 
-                for (int i = first; i <= last; i++)
+                for (int i = firstIndex; i <= lastIndex; i++)
                 {
-                    if (i == first)
+                    if (i == firstIndex)
                     {
                         // A letter that stands alone takes the Indep shape. The first letter of a
                         // longer word takes the First shape.
-                        position = (i == last || text[i + 1] == ' ') ? Position.Indep : Position.First;
+                        position = (i == lastIndex || text[i + 1] == ' ') ? Position.Indep : Position.First;
                     }
-                    else if (i == last)
+                    else if (i == lastIndex)
                     {
                         position = text[i - 1] == ' ' || IsGhost(text[i - 1]) ? Position.Indep : Position.Last;
                     }
