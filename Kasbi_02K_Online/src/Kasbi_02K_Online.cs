@@ -585,8 +585,7 @@ namespace Kasbi_02K_Online
         private byte[] ToBCDX(double value, short power, short qbytes)
         {
             byte[] retVal = new byte[qbytes];
-            string format = "";
-            format = format.PadLeft(qbytes * 2, '0');
+            string format = "".PadLeft(qbytes * 2, '0');
             // A zero-padded decimal string is read back two digits at a time as hex, so each byte
             // holds two decimal digits: 1234 with qbytes 2 gives { 0x12, 0x34 }.
             string result = ((long)(value * Math.Pow(10, power))).ToString(format);
@@ -604,8 +603,7 @@ namespace Kasbi_02K_Online
         private byte[] ToBCDXDoubles(double value, short power, short qbytes)
         {
             byte[] retVal = new byte[qbytes];
-            string format = "";
-            format = format.PadLeft(qbytes * 2, '0');
+            string format = "".PadLeft(qbytes * 2, '0');
             string result = ((long)(value * Math.Pow(10, power))).ToString(format);
 
             string newResult = "";
@@ -900,7 +898,7 @@ namespace Kasbi_02K_Online
             result.AddRange(ToBCDXDoubles(_item.Price, (short)this.DecimalPlaces, 7));//ItemPrice 
             result.Add(_item.VAT);//ItemTaxGroup
             result.Add(_item.Measure);//ItemMeasure
-            result.AddRange(ToBCD(Convert.ToInt32(_item.PLU), 2));//Plu
+            result.AddRange(ToBCD(_item.PLU, 2));//Plu
             // Two reserved zero bytes close the item record.
             result.AddRange(new byte[2]);
             return result;
@@ -1152,8 +1150,7 @@ namespace Kasbi_02K_Online
             _decodedRequest = new RequestStruct();
             _decodedRequest.CommandCode = (byte)commandCode;
 
-            OperationCode type = (OperationCode)((byte)commandCode);
-            _decodedRequest.CommandCode = (byte)commandCode;
+            OperationCode type = (OperationCode)commandCode;
             switch (type)
             {
                 case OperationCode.Scan: //0x20
@@ -1422,7 +1419,7 @@ namespace Kasbi_02K_Online
             {
                 textbyte += (char)b;
             }
-            RegisterEvent((IEnumerable<char>)textbyte, packetType);
+            RegisterEvent(textbyte, packetType);
             GC.Collect();
         }
 
@@ -1732,7 +1729,6 @@ namespace Kasbi_02K_Online
             if (inputBytesLength == 0) return;
             byte[] myByteArr = new byte[inputBytesLength];
             int countread = _port.Read(myByteArr, 0, myByteArr.Length);
-            string packetHex = "";
 
             // Bytes pile up across DataReceived events until a whole packet is there. ResetParms
             // empties the list.
@@ -1782,7 +1778,6 @@ namespace Kasbi_02K_Online
 
             _port.DiscardOutBuffer();
 
-            receivedData = new char[bufferData.Length];
             receivedData = bufferData.ToCharArray();
 
             // The receive state is cleared after every full packet, so the next packet starts with
@@ -2128,15 +2123,11 @@ namespace Kasbi_02K_Online
 
             public byte[] GetWordBytes(string text)
             {
-                string t = "";
                 text = text.Replace("لا", "|");
                 text = text.Replace("لإ", "|");
                 text = text.Replace("لأ", "|");
                 text = text.Replace("لآ", "|");
 
-                // This array is never used. The length counts ligatures as one char after the
-                // replacement.
-                byte[] retValByte = new byte[text.Length];
                 List<byte> retListByte = new List<byte>();
 
                 int lastIndex = text.Length - 1;
