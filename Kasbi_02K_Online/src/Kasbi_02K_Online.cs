@@ -754,7 +754,7 @@ namespace Kasbi_02K_Online
         {
             dataPacket = new List<byte>();
 
-            dataPacket.Add(0x00);//PacketStart
+            dataPacket.Add(STX);//PacketStart
             dataPacket.Add(0x00);//BytesToFollow
             // ECRSerial must parse as an integer. Only its lowest two decimal digits fit in this
             // one byte, which is written as decimal digits read as hex: serial 12 becomes 0x12.
@@ -1657,7 +1657,7 @@ namespace Kasbi_02K_Online
 
         private void GetErrorCode()
         {
-            _decodedAnswer.ErrorCode = 0x00; // => 0 errors
+            _decodedAnswer.ErrorCode = (byte)ErrorCodes.NoError;
             OperationRegistration();
         }
 
@@ -1736,11 +1736,11 @@ namespace Kasbi_02K_Online
 
             #region RecivePacket
 
-            if (originalPacket.Contains(0x00) && !startCollect)
+            if (originalPacket.Contains(STX) && !startCollect)
             {
                 startCollect = true;
-                // A packet starts at the first 0x00 byte in the accumulated data.
-                packetStartIndex = originalPacket.FindIndex(0, myByte => myByte == 0x00);
+                // A packet starts at the first STX byte (0x00) in the accumulated data.
+                packetStartIndex = originalPacket.FindIndex(0, myByte => myByte == STX);
             }
             if (startCollect)
             {
