@@ -793,7 +793,7 @@ namespace Kasbi_02K_Online
 
             // The goods list is reloaded on every lookup so the search sees the current database
             // state.
-            JalreTia.GlobalData.WHPro.LoadGoods();
+            GlobalData.WHPro.LoadGoods();
             // Normalises numeric codes, for example "0012" becomes "12". A barcode is looked up as
             // the register sent it, leading zeros and any other characters kept.
             if (_decodedRequest.CommandCode != (byte)OperationCode.AddItemByBarcode) code = Convert.ToDecimal(code).ToString();
@@ -1128,7 +1128,7 @@ namespace Kasbi_02K_Online
                 // CreatePacket, because CreatePacket puts the serial into the packet.
                 factorySign = Convert.ToByte(ECR[ECRCurrentIndex].Liter);
                 ECRSerial = ECR[ECRCurrentIndex].ECRSerialNumber;
-                CreatePacket((byte)Kasbi_02K_Online.OperationCode.Scan);
+                CreatePacket((byte)OperationCode.Scan);
                 SendMessage();
             }
             catch (Exception e1)
@@ -1234,7 +1234,7 @@ namespace Kasbi_02K_Online
 
                         OperationRegistration();
 
-                        CreatePacket((byte)Kasbi_02K_Online.OperationCode.ClearRequest);
+                        CreatePacket((byte)OperationCode.ClearRequest);
                         SendMessage();
                         break;
                     }
@@ -1297,7 +1297,7 @@ namespace Kasbi_02K_Online
 
                         OperationRegistration();
 
-                        CreatePacket((byte)Kasbi_02K_Online.OperationCode.ClearRequest);
+                        CreatePacket((byte)OperationCode.ClearRequest);
                         SendMessage();
                         break;
                     }
@@ -1316,14 +1316,14 @@ namespace Kasbi_02K_Online
                         // ClearRequest below.
                         OperationRegistration();
 
-                        CreatePacket((byte)Kasbi_02K_Online.OperationCode.ClearRequest);
+                        CreatePacket((byte)OperationCode.ClearRequest);
                         SendMessage();
                         break;
                     }
 
                 case OperationCode.ConfirmCloseReceiptRequest: // 0xE4
                     {
-                        CreatePacket((byte)Kasbi_02K_Online.OperationCode.ClearRequest);
+                        CreatePacket((byte)OperationCode.ClearRequest);
                         SendMessage();
                         break;
                     }
@@ -1385,21 +1385,21 @@ namespace Kasbi_02K_Online
 
                 case OperationCode.ConfirmWeight:
                     {
-                        CreatePacket((byte)Kasbi_02K_Online.OperationCode.ClearRequest);
+                        CreatePacket((byte)OperationCode.ClearRequest);
                         SendMessage();
                         break;
                     }
 
                 case OperationCode.CloseDayRequest: //0xCC
                     {
-                        CreatePacket((byte)Kasbi_02K_Online.OperationCode.ClearRequest);
+                        CreatePacket((byte)OperationCode.ClearRequest);
                         SendMessage();
                         break;
                     }
 
                 case OperationCode.LockKeyboardRequest:
                     {
-                        CreatePacket((byte)Kasbi_02K_Online.OperationCode.ClearRequest);
+                        CreatePacket((byte)OperationCode.ClearRequest);
                         SendMessage();
                         break;
                     }
@@ -1439,7 +1439,7 @@ namespace Kasbi_02K_Online
                                      packetType, _decodedRequest.OperationName);
             content += String.Format("{0}\r\n", textbyte);
 
-            if (packetType == Kasbi_02K_Online.PacketType.Answer)
+            if (packetType == PacketType.Answer)
             {
                 content += String.Format("PacketStart: 0x{0:X}\r\n", _decodedAnswer.PacketStart);
                 content += String.Format("ECRLogicNumber: {0} {1}\r\n", factorySign, this.ECRSerial);
@@ -1805,7 +1805,7 @@ namespace Kasbi_02K_Online
 
         public override string ToString()
         {
-            return Kasbi_02K_Online.SERVER_TYPE_NAME;
+            return SERVER_TYPE_NAME;
         }
 
         private void SendMessage()
