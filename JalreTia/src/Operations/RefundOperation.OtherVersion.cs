@@ -307,10 +307,6 @@ namespace JalreTia.Operations
                     hasErrorInfo = true;
                 }
             }
-            catch(ConcurrencyException ex)
-            {
-                Managers.Logger.RegisterMessage(this, ex);
-            }
             catch (Exception ex)
             {
                 Managers.Logger.RegisterMessage(this, ex);

@@ -265,10 +265,6 @@ namespace JalreTia.Operations
                     hasErrorInfo = true;
 				}
 			}
-			catch (Telbebex.Operations.ConcurrencyException ex)
-			{
-				JalreTia.Managers.Logger.RegisterMessage(this, ex);
-			}
 			catch (Exception ex)
 			{
 				JalreTia.Managers.Logger.RegisterMessage(this, ex);
