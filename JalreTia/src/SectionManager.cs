@@ -13,7 +13,8 @@ namespace JalreTia
 	{
 		/// <summary>
 		/// The server and device sections of the configuration. A section without its id is a
-		/// removed one: Mono keeps the declaration of a removed section and makes an empty one of it.
+		/// removed one: Mono keeps the declaration of a removed section and makes an empty one of it,
+		/// and keeps a section removed in this run, so removing one clears its id.
 		/// </summary>
 		public IEnumerable<ConfigurationSection> Sections()
 		{
@@ -65,6 +66,7 @@ namespace JalreTia
 		public void RemoveSection(string serverId)
 		{
 			SaveClients(serverId, new List<Client>());
+			GetSection(serverId).ServerId = "";
 			GlobalData.Config.Sections.Remove(serverId);
 			Save();
 		}
@@ -79,7 +81,10 @@ namespace JalreTia
 			{
 				ClientConf stored = section as ClientConf;
 				if (stored != null && stored.ServerId == serverId && !clients.Exists(c => c.RecordId == stored.RecordId))
-					GlobalData.Config.Sections.Remove(stored.SectionInformation.Name);
+				{
+					GlobalData.Config.Sections.Remove(stored.RecordId);
+					stored.RecordId = "";
+				}
 			}
 			foreach (Client client in clients)
 			{

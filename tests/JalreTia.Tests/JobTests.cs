@@ -63,6 +63,14 @@ namespace JalreTia.Tests
 			GlobalData.SectionManager.RemoveSection(kept.ServerId);
 			Host.Restart();
 			Assert.Empty(GlobalData.SectionManager.ServerSections());
+
+			// A section and its device, both added in this run: gone at once, and from the file.
+			string serverId = Host.NewScanner("Line").ServerId;
+			GlobalData.SectionManager.SaveClients(serverId, new List<Client> { new Client { ECRSerialNumber = "12" } });
+			GlobalData.SectionManager.RemoveSection(serverId);
+			Assert.Empty(GlobalData.SectionManager.ServerSections());
+			Host.Restart();
+			Assert.DoesNotContain(GlobalData.Config.Sections.OfType<ClientConf>(), c => c.ServerId == serverId);
 		}
 
 		[Fact]
