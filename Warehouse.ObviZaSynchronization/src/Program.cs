@@ -44,6 +44,18 @@ namespace Warehouse.ObviZaSynchronization
       // Saving in Modified mode writes the new credentials and address back to the executable's
       // own configuration file, so they persist for later runs even without -sync.
       configuration.Save(ConfigurationSaveMode.Modified);
+      // This run's -sync reads them through ConfigurationManager, which holds the file as it was first
+      // read: .NET reloads the two sections; Mono's RefreshSection does nothing, but its sections can
+      // take the values themselves.
+      ConfigurationManager.RefreshSection("obviZaConfiguration");
+      ConfigurationManager.RefreshSection("system.serviceModel/client");
+      var servedObviZaConfiguration = (ObviZaConfigurationSection) ConfigurationManager.GetSection("obviZaConfiguration");
+      if (!servedObviZaConfiguration.IsReadOnly())
+      {
+        servedObviZaConfiguration.SyncAgents[0].ObviZaAdapter.Username = parameters.SyncUser;
+        servedObviZaConfiguration.SyncAgents[0].ObviZaAdapter.Password = parameters.SyncUserPassword;
+        ((System.ServiceModel.Configuration.ClientSection) ConfigurationManager.GetSection("system.serviceModel/client")).Endpoints[0].Address = serviceUrl;
+      }
 
       // Prepare the group filter
       GroupFilter = "(" + parameters.SyncGroups + ")";

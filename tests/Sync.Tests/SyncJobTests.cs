@@ -13,8 +13,7 @@ namespace Sync.Tests
 {
     // Each test runs a copy of build/WarehouseObviZaSynchronization as its own mono process, over a
     // sample warehouse made by stubs/warehouse-db/setup.py in a temporary folder, against the shop
-    // stand-in started here. A -sync run uses the address and credentials that its config file held
-    // when it started (see README), so each sync is preceded by the run that writes them.
+    // stand-in started here.
     public class SyncJobTests : IDisposable
     {
         static readonly string Root = FindRoot();
@@ -62,7 +61,8 @@ namespace Sync.Tests
         [Fact]
         public void SyncSendsTheGroupsCatalogueInOrderAndUpdatesAChangedGood()
         {
-            Run("-http:" + url, "-user:shop", "-password:secret");
+            // The config file names another shop: the sync goes to the one its own -http names.
+            Run("-http:http://127.0.0.1:1", "-user:shop", "-password:secret");
             Sync("1,2,3,4");
 
             // The shop numbers items as it takes them, so the ids show the order of the kinds.
@@ -91,8 +91,7 @@ namespace Sync.Tests
         [Fact]
         public void RefusedCredentialsAndItemsAreLoggedAndLeftUnsynchronised()
         {
-            Run("-http:" + url, "-user:shop", "-password:wrong");
-            string output = Sync("1,2,3,4");
+            string output = Run("-http:" + url, "-user:shop", "-password:wrong", "-sync", "-agent:Warehouse", "-groups:1,2,3,4");
 
             Assert.Contains("|ERROR|", output);
             Assert.Contains("Wrong user name or password", output);
@@ -100,7 +99,6 @@ namespace Sync.Tests
 
             // Group 2 (Drinks) without its parent group: the shop refuses the category, then the
             // goods in it and their values, and takes the rest.
-            Run("-http:" + url, "-user:shop", "-password:secret");
             output = Sync("2");
 
             Assert.Contains("|WARN|", output);
